@@ -1,0 +1,9 @@
+using DorteRia.FB;
+using DorteRia.Global;
+using UnityEngine;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class CandyRewardPopUp : MonoBehaviour {
+}

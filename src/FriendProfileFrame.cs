@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Links a friend to a profile frame through ProfileID.
+/// </summary>
+public class FriendProfileFrame
+{
+    public string FriendID;
+    public int ProfileID;
+}
