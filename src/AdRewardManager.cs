@@ -25,6 +25,8 @@ public class RewardsItem
 
 public class AdRewardManager : MonoBehaviour
 {
+	public enum AdRewardID { FREE_BOOSTER_ITEM_CANDY_1 = 2, FREE_BOOSTER_ITEM_CANDY_2 = 3, FREE_BOOSTER_ITEM_WILD_BALL_1 = 4, FREE_BOOSTER_ITEM_WILD_BALL_2 = 5 }
+
 	private static AdRewardManager _instance;
 
 	public int RequestedAdRewardID = -1;

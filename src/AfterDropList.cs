@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DorteRia.Global;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Holds the special blocks waiting to be removed, and the new special blocks to create, after

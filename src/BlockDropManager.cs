@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using DorteRia.Data;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 /// <summary>
 /// Drives one full drop pass: vertical falls, spout and top-row spawns, diagonal slides, then the
 /// fall animation and the post-drop checks.

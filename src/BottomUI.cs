@@ -5,6 +5,7 @@ using Holoville.HOTween;
 using DorteRia.Global;
 using DorteRia.UI;
 using DorteRia.Data;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Bottom bar of the play screen. It shows the Dart, Sap, Wild and DuckHammer boosters, each as a

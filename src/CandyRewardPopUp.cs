@@ -1,4 +1,3 @@
-using DorteRia.FB;
 using DorteRia.Global;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
-using DorteRia.FB;
 using DorteRia.Global;
 using Holoville.HOTween;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class CandyTutorialPopUp : MonoBehaviour {
     

@@ -3,6 +3,7 @@ using UnityEngine;
 using DorteRia.Global;
 using DorteRia.Networks;
 using DorteRia.Define;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Counts down the cohort, event and daily-spin timers each frame and corrects them for time spent

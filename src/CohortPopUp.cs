@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using DorteRia.FB;
 using DorteRia.Global;
 using Holoville.HOTween;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class CohortPopUp : MonoBehaviour
 {

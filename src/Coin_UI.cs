@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class Coin_UI : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using DorteRia.Global;
 using DorteRia.Networks;
 using DorteRia;
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Shown on a failed request; closing it either restarts the title buttons, moves to the main

@@ -4,7 +4,8 @@ using System;
 using DorteRia.Global;
 using DorteRia.Define;
 using DorteRia.Networks;
-using POPUP_DEFINE;
+using static POPUP_DEFINE;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Countdown icon for the Black Friday sale; clicking it opens the sale popup, fetching the product

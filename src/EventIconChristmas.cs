@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System;
 using DorteRia.Global;
-using POPUP_DEFINE;
+using static POPUP_DEFINE;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Countdown icon for the holiday sale; it hides itself once the sale ends or the product has been

@@ -10,6 +10,7 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 
 using DorteRia.Global.Define;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 // 인게임에서는 게임에 필요로 하는 UI만 담당..json XML을 함께 쓰는곳
 

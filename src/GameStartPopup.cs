@@ -8,6 +8,7 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using DorteRia.Util;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Intro popup shown before each level: it slides down from above, shows the level, score target

@@ -5,6 +5,7 @@ using System.Security.Policy;
 using DorteRia.Data;
 using DorteRia.Global;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Drives the heart display from a coroutine polled every 0.3 s; hearts refill one per

@@ -6,6 +6,8 @@ using DorteRia.Networks;
 using DorteRia.Global;
 using DorteRia.Data;
 using System.Xml.XPath;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
+using Data = DorteRia.Data;
 
 public class InGameHeartShopPopup : MonoBehaviour {
 	

@@ -7,6 +7,7 @@ using DorteRia.Define;
 using Holoville.HOTween;
 using UnityEngine.Purchasing;
 using JsonFx.Json;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Gem shop popup. Four fixed slots map to the first four JewelInfoObj entries. Each slot has a

@@ -7,6 +7,7 @@ using DorteRia.Networks;
 using Holoville.HOTween;
 using DorteRia.Define;
 using DorteRia.Data;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class InGameLevelInfoPopup : MonoBehaviour {	
 	public Game _game;

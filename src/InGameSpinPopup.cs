@@ -7,6 +7,7 @@ using Prime31;
 using DorteRia.Define;
 using System.Collections.Generic;
 using BestHTTP;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Daily spin wheel popup. A spin may start free when GlobalVariable.c_gv.IngameDailySpin is 1,

@@ -1,4 +1,5 @@
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Free-lives popup. It slides in from above, gives a short squash-and-settle, then pulses its Okay

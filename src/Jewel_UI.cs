@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DorteRia.Global;
 using System;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class Jewel_UI : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using DorteRia.Global;
 using DorteRia.Networks;
 using DorteRia.Define;
 using UnityEngine.UI;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Builds the lobby map as a sliding window of three stage screens and recycles them through the

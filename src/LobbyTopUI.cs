@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
+using Define = DorteRia.Global.Define;
 
 /// <summary>
 /// Lobby header bar: currency counters, sale and cohort countdowns, shop and mail entry points, and
@@ -9,7 +11,7 @@ using DorteRia.Global;
 /// overlap.
 /// </summary>
 public class LobbyTopUI : MonoBehaviour {
-	public WS_HeartShopPopUp mPopUp_HeartShop;
+	public WS_MoreLifePopUp mPopUp_HeartShop;
 	public WS_CoinShopPopUp mPopUp_CoinShop;
 	public WS_JewelShopPopUp mPopUp_JewelShop;
 	public WS_MessageCenterPopUp mPopUp_MessageCenter;
@@ -312,7 +314,7 @@ public class LobbyTopUI : MonoBehaviour {
 			return;
 		}
 		
-		mPopUp_HeartShop.ShowPopUp();
+		mPopUp_HeartShop.ShowPopup();
 	}
 
 	public void ClickCoin()

@@ -11,6 +11,7 @@ using DorteRia.Global.Define;
 using DorteRia.Define;
 
 using System.Timers;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 
 

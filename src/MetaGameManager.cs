@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DorteRia.Networks;
 using DorteRia.Global;
 using DorteRia.Define;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class BingoBall
 {

@@ -3,6 +3,7 @@ using DorteRia.Networks;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Notice shown when there is no network connection. Depending on IsReconnectRequired, it offers

@@ -1,6 +1,7 @@
 using DorteRia.Global;
 using Holoville.HOTween;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Surprise gift popup. Watching a rewarded ad grants the gift and closes the popup. Closing always

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 
 public class UnibillManager : MonoBehaviour, IStoreListener

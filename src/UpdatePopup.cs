@@ -1,6 +1,7 @@
 using UnityEngine;
 using Holoville.HOTween;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class UpdatePopup : MonoBehaviour
 {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Xml;
 using UI3D;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class WSLobby : MonoBehaviour
 {
@@ -40,7 +41,7 @@ public class WSLobby : MonoBehaviour
 
 	public WS_GameStartPopUp _WS_GameStartPopUp;
 
-	public WS_HeartShopPopUp _WS_HeartShopPopUp;
+	public WS_MoreLifePopUp _WS_HeartShopPopUp;
 
 	public WS_JewelShopPopUp _WS_JewelShopPopUp;
 
@@ -701,7 +702,7 @@ public class WSLobby : MonoBehaviour
 			else if (POPUP_DEFINE.POPUP_MANAGER[POPUP_DEFINE.POPUP_MANAGER.Count - 1] == POPUP_DEFINE.POPUP_HEARTSHOP)
 			{
 				POPUP_DEFINE.POPUP_MANAGER.RemoveAt(POPUP_DEFINE.POPUP_MANAGER.Count - 1);
-				_WS_HeartShopPopUp.ShowPopUp();
+				_WS_HeartShopPopUp.ShowPopup();
 			}
 			else if (POPUP_DEFINE.POPUP_MANAGER[POPUP_DEFINE.POPUP_MANAGER.Count - 1] == POPUP_DEFINE.POPUP_COINSHOP)
 			{
@@ -902,7 +903,7 @@ public class WSLobby : MonoBehaviour
 		}
 		else if (POPUP_DEFINE.POPUP_STATE == POPUP_DEFINE.POPUP_HEARTSHOP)
 		{
-			_WS_HeartShopPopUp.ClosePopUp();
+			_WS_HeartShopPopUp.Close();
 		}
 		else if (POPUP_DEFINE.POPUP_STATE == POPUP_DEFINE.POPUP_COINSHOP)
 		{

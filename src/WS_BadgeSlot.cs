@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// One badge row: the stage label, the stage picture shown once the third star goal is met, the

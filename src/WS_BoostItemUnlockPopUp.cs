@@ -3,6 +3,7 @@ using UnityEngine;
 using Holoville.HOTween;
 using DorteRia.Global;
 using DorteRia.Networks;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Pop-up shown when the player's level unlocks a boost item. It fills in the item text and image,

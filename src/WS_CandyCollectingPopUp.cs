@@ -3,6 +3,7 @@ using Holoville.HOTween;
 using DorteRia.Networks;
 using DorteRia.Global;
 using DorteRia.Define;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Collection notice pop-up. It has the same slide-in and slide-out flow as the other lobby

@@ -6,6 +6,7 @@ using JsonFx.Json;
 using DorteRia.Networks;
 using DorteRia.Define;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Time-limited gem bundle offer. It shows the bonus figures and a countdown, and buys the bundle

@@ -6,7 +6,6 @@ using DorteRia.Network.Info;
 using DorteRia.Network.Event;
 using DorteRia.Network.Net;
 using DorteRia.Networks;
-using DorteRia.Game.GDC;
 using DorteRia.Determine;
 using DorteRia.Util;
 using DorteRia.Global;

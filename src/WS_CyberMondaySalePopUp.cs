@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using JsonFx.Json;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using DorteRia.Game.Core;
 using DorteRia.Network;
 using DorteRia.Network.Net;
 using DorteRia.Network.Event;
@@ -13,7 +12,6 @@ using DorteRia.Networks;
 using DorteRia.Global;
 using DorteRia.Global.GlobalVariable;
 using DorteRia.Define;
-using DorteRia.Game.GDC;
 using DorteRia.Util;
 using UnityEngine.Purchasing;
 

@@ -6,6 +6,7 @@ using DorteRia.Global;
 using DorteRia.Networks;
 using DorteRia.Stage;
 using ParseMini;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Paged friend list that shows two friends per row. It builds rows in batches of 25 as the user

@@ -4,6 +4,7 @@ using DorteRia.Global;
 using DorteRia.Networks;
 using ParseMini;
 using System.Text;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 	/// <summary>
 	/// Ranking row showing a friend's name, rank, score and photo, with a send-life button. The

@@ -2,6 +2,7 @@ using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 
 /// <summary>

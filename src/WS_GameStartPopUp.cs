@@ -8,6 +8,7 @@ using DorteRia.Model;
 using DorteRia.Networks;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Pre-level popup. ShowPopup fills and slides it in, the booster buttons toggle paid or free

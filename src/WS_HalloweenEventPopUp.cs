@@ -10,6 +10,7 @@ using UnityEngine.Purchasing;
 using JsonFx.Json;
 using DorteRia.Global;
 using DorteRia.Define;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class WS_HalloweenEventPopUp : MonoBehaviour
 {

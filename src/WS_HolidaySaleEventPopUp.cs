@@ -7,6 +7,7 @@ using DorteRia.Define;
 using DorteRia.Global;
 using Holoville.HOTween;
 using JsonFx.Json;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Popup offering the time-limited sale product; fields are filled from c_xml.SaleEventProductObj

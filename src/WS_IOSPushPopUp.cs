@@ -4,6 +4,7 @@ using Holoville.HOTween;
 using DorteRia.Networks;
 
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Notification prompt popup. It only handles language switching and open and close animation.

@@ -5,6 +5,7 @@ using DorteRia.Networks;
 
 using Facebook;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// One popup shared by invite, ask-for-flags, ask-for-lives, ask-for-moves and help-friends. _type

@@ -2,6 +2,7 @@ using UnityEngine;
 using DorteRia;
 using DorteRia.Global;
 using ParseMini;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// One list row holding two friends. Each friend has its own check box and uid.

@@ -10,6 +10,7 @@ using DorteRia.Tool;
 using ZipTool;
 using Ionic.Zip;
 using UnityEngine.Purchasing;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 #if UNITY_ANDROID
 using SimpleJSON;

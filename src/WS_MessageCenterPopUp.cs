@@ -6,6 +6,7 @@ using DorteRia.Network.Bridge;
 using DorteRia.Networks;
 using DorteRia.Define;
 using DorteRia.Tool;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 #if UNITY_ANDROID
 using SimpleJSON;

@@ -4,6 +4,7 @@ using DorteRia.Global;
 using DorteRia.Metas;
 using DorteRia.Tool;
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class WS_MetaBingoGameAllClearPopUp : MonoBehaviour
 {

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using JsonFx.Json;
 using Holoville.HOTween;
 using UnityEngine.Purchasing;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Pop-up store with four gem packs. Labels, sale state and prices come from

@@ -7,6 +7,7 @@ using DorteRia.Global;
 using SimpleJSON;
 using JsonFx.Json;
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Slide-in popup announcing the next or a new bingo mission; isTween and isWaiting gate input so

@@ -4,6 +4,7 @@ using DorteRia.Global;
 using DorteRia.Networks;
 
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Time-over panel for the bingo event: slides in from the left and offers give-up or a paid

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 using Holoville.HOTween;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 
 /// <summary>

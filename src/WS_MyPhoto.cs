@@ -1,5 +1,6 @@
 using UnityEngine;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Moves the player's photo marker across the world map and swaps the placeholder image for the

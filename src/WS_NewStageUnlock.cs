@@ -5,6 +5,7 @@ using DorteRia.Networks;
 
 using Holoville.HOTween;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Stage-unlock panel: announces a new zone, posts an Open Graph action when logged in, and offers

@@ -3,6 +3,7 @@ using DorteRia.Data;
 using DorteRia.Global;
 
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Lost-connection panel: shows OK, or Reconnect when IsReconnectRequired is set, and on close

@@ -4,6 +4,7 @@ using Holoville.HOTween;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class WS_NoticePopUp : MonoBehaviour {
     public GameObject Switch;

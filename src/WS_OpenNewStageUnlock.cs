@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Popup showing up to three key senders' photos and asking the server to open the next gate.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using DorteRia.Global;
 using PathologicalGames;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// One row in the profile-frame list: the frame preview with the player's photo, its description,

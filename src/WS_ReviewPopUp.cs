@@ -1,5 +1,6 @@
 using UnityEngine;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Store review request popup, with the same slide-in and slide-out behaviour as the options popup.

@@ -5,6 +5,7 @@ using DorteRia.Networks;
 using DorteRia.Global;
 using DorteRia.Define;
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Popup for the ten-day holiday gift calendar. Days are 1-based on the server

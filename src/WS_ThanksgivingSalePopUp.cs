@@ -7,6 +7,7 @@ using DorteRia.Networks;
 using DorteRia.Global;
 using DorteRia.Define;
 using Holoville.HOTween;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Popup for the limited-time gem bundle. It reads the product from c_xml.SaleEventProductObj,

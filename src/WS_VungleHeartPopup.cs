@@ -3,6 +3,7 @@ using DorteRia.Global;
 using DorteRia;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Slides a heart-reward popup in from above and back out; isTween blocks a second open or close

@@ -6,6 +6,7 @@ using Holoville.HOTween.Core;
 using DorteRia.Networks;
 using DorteRia.Define;
 using System.Collections.Generic;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Returning-player popup: a plain claim grants 12 hours-worth of unlimited hearts, watching an ad

@@ -6,6 +6,7 @@ using Holoville.HOTween.Core;
 using System.Collections.Generic;
 using System;
 using BestHTTP;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 /// <summary>
 /// Cross-promotion banner that logs install, impression and click events to the promo server.

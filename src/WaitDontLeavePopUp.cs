@@ -2,6 +2,8 @@ using UnityEngine;
 using Holoville.HOTween;
 using DorteRia;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
+using Data = DorteRia.Data;
 public class WaitDontLeavePopUp : MonoBehaviour
 {
     public GameObject Switch;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DorteRia.Global;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 public class iOSNativeManager : MonoBehaviour
 {

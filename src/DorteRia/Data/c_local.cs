@@ -670,7 +670,7 @@ namespace DorteRia.Data {
                                 packet.result = (Convert.ToInt32(reader.ReadByte()) == 0 ? "success" : "fail");
                                 packet.score = reader.ReadUInt32();
                                 packet.remainmoves = reader.ReadUInt16();
-                                packet.result_reason = (int)reader.ReadUInt16();
+                                packet.result_reason = reader.ReadInt32();
                                 packet.star_point = reader.ReadUInt16();
 
                                 localPacketList.Add(packet);

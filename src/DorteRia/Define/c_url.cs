@@ -11,9 +11,9 @@ namespace DorteRia.Define
 
         /// <summary>
         /// Every endpoint below is built from this base at type initialisation, so changing it
-        /// moves all of them together.
+        /// moves all of them together. The setting GAME_SERVER_URL (ending in "/"), when set, replaces it.
         /// </summary>
-        public static readonly string BASE_URL = "https://api.example/watersplash_mobile_139/";
+        public static readonly string BASE_URL = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://api.example/watersplash_mobile_139/";
 
         /// <summary>
         /// Asset bundle base address, used on its own and never joined with the API base address.

@@ -17,6 +17,8 @@ namespace DorteRia.Networks
 {
 	public class c_network : MonoBehaviour
 	{
+		public enum ServerAPI { SET_PROFILE_FRAME = 76 }
+
 		public delegate void AppRequestOK();
 		public static event AppRequestOK onCompleteAppRequestEvent;
 		public static event AppRequestOK onCompleteKeyEvent;
@@ -72,7 +74,10 @@ namespace DorteRia.Networks
 			}
 		}
 
-		public static void setPost(string url, Dictionary<string, string> post, int type , bool _bZip )
+		// The two-argument form is the guest join, whose request asks for a zipped reply.
+		public static void setPost(string url, Dictionary<string, string> post) { setPost(url, post, (int)NETWORK_COMMAND.JOIN, true); }
+
+		public static void setPost(string url, Dictionary<string, string> post, int type , bool _bZip = false)
 		{
 			// While a built request is still waiting to be sent, a new call is dropped and not
 			// queued, so the caller's request is lost rather than replacing the pending one.

@@ -12,6 +12,7 @@ using System.Xml;
 using DorteRia.Util;
 using DorteRia.Global;
 using DorteRia.Networks;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
 
 namespace DorteRia.Networks
 {

@@ -1,0 +1,170 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Holoville.HOTween;
+using DorteRia.Define;
+using GlobalVariable = DorteRia.Global.GlobalVariable;
+using DorteRia.Networks;
+
+/// <summary>
+/// Gate popup ("UnlockNextPopUp") of the zone after the player's stage: shows the keys friends
+/// sent for it and the stars it needs. Enough stars unlock it through the server (reply 22 queues
+/// this popup again with the new keys); three keys lead on to the open-new-stage popup; friends
+/// can be asked for keys.
+/// </summary>
+public class WS_UnlockPopUp : MonoBehaviour
+{
+	public GameObject Switch;
+	public GameObject Main;
+	public WSLobby _WSLobby;
+
+	public GameObject key1;
+	public GameObject key2;
+	public GameObject key3;
+	public GameObject tKeyCount;
+	public GameObject tStar;
+	public GameObject buttonStar;
+	public GameObject buttonAsk;
+	public GameObject buttonOpen;
+
+	private bool isTween = false;
+	private int _zone;
+	private int _keyCount;
+	private int _starRequirement;
+
+	// zone is levelZone - 1; its box is tBoxInfoObj[zone - 1].
+	public void ShowPopup(int zone)
+	{
+		GlobalVariable.c_gv.bShowPopup = true;
+		if (isTween)
+			return;
+
+		if (GlobalVariable.c_gv.bEff_on)
+			AudioController.Play(SoundCommon.ONPOPUPFADEIN);
+
+		_WSLobby.BlockAlpha.SetActive(true);
+		_zone = zone;
+		initTBox_re();
+
+		POPUP_DEFINE.POPUP_STATE = POPUP_DEFINE.POPUP_UNLOCK;
+		isTween = true;
+		Main.transform.localPosition = new Vector3(0f, 900f, -30.4f);
+		Switch.SetActive(true);
+		HOTween.To(Main.transform, 0.05f, new TweenParms().Prop("localScale", new Vector3(1.05f, 0.95f, 1f)).Ease(EaseType.EaseOutCirc).Delay(0.3f));
+		HOTween.To(Main.transform, 0.05f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseInCirc).Delay(0.4f));
+		HOTween.To(Main.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(0f, 0f, -30.4f)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp));
+	}
+
+	// Shows the box's keys and stars; also called after c_xml.RefreshTbox (reply 23).
+	public void initTBox_re()
+	{
+		_keyCount = c_xml.GetKeySenderCount(_zone - 1);
+		_starRequirement = int.Parse(c_xml.tBoxInfoObj[_zone - 1]["star_requirement"]);
+		int stars = GlobalVariable.c_gv.myInfo.star_point;
+
+		key1.SetActive(_keyCount >= 1);
+		key2.SetActive(_keyCount >= 2);
+		key3.SetActive(_keyCount >= 3);
+		tKeyCount.GetComponent<tk2dTextMesh>().text = System.Math.Min(_keyCount, 3) + "/3";
+		tStar.GetComponent<tk2dTextMesh>().text = stars + "/" + _starRequirement;
+
+		buttonOpen.SetActive(_keyCount >= 3);
+		buttonStar.SetActive(_keyCount < 3 && stars >= _starRequirement);
+		buttonAsk.SetActive(_keyCount < 3 && stars < _starRequirement);
+	}
+
+	public void TweenComp()
+	{
+		isTween = false;
+	}
+
+	public void Close()
+	{
+		if (isTween)
+			return;
+
+		if (GlobalVariable.c_gv.bEff_on)
+			AudioController.Play(SoundCommon.ONPOPUPFADEOUT);
+
+		isTween = true;
+		HOTween.To(Main.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0f, 900f, -30.4f)).Ease(EaseType.EaseInBack).OnComplete(TweenCompClose));
+	}
+
+	public void TweenCompClose()
+	{
+		if (POPUP_DEFINE.POPUP_MANAGER.Count == 0)
+		{
+			GlobalVariable.c_gv.bShowPopup = false;
+			_WSLobby.BlockAlpha.SetActive(false);
+		}
+		POPUP_DEFINE.POPUP_STATE = 0;
+		isTween = false;
+		Switch.SetActive(false);
+	}
+
+	// Three keys: the open-new-stage popup takes over.
+	public void OpenButton()
+	{
+		if (isTween || _keyCount < 3)
+			return;
+
+		if (GlobalVariable.c_gv.bEff_on)
+			AudioController.Play(SoundCommon.ONBUTTONCLICK);
+
+		Close();
+		POPUP_DEFINE.POPUP_MANAGER.Add(POPUP_DEFINE.POPUP_OPENNEWSTAGE);
+	}
+
+	// The same request as LB_StageManager.OnClickUnlockButton sends when the stars are enough.
+	public void StarUnlockButton()
+	{
+		if (isTween || GlobalVariable.c_gv.isNetworking || GlobalVariable.c_gv.myInfo.star_point < _starRequirement)
+			return;
+
+		if (GlobalVariable.c_gv.bEff_on)
+			AudioController.Play(SoundCommon.ONBUTTONCLICK);
+
+		Close();
+		var postData = new Dictionary<string, string>();
+		postData.Add("tid", GlobalVariable.c_gv.levelZone.ToString());
+		if (GlobalVariable.c_gv.bLogin)
+		{
+			postData.Add("access_token", c_facebook.s_userAccessToken);
+			c_network.setPost(c_url.UNLOCK_STAGE_KEY, postData, 22, false);
+		}
+		else
+		{
+			postData.Add("unique_id", GlobalVariable.c_gv.sUnique_id);
+			postData.Add("ccid", GlobalVariable.c_gv.sCid);
+			if (GlobalVariable.c_gv.isFBLogin)
+			{
+				postData.Add("uid", GlobalVariable.c_gv.sGuest_uid);
+				c_network.setPost(c_url.UNLOCK_STAGE_KEY, postData, 22, false);
+			}
+			else
+			{
+				c_network.setPost(c_url.UNLOCK_STAGE_KEY_NF, postData, 22, false);
+			}
+		}
+	}
+
+	// Signed-in players ask friends for keys (this popup reopens after the ask popup); guests sign in.
+	public void AskFriendButton()
+	{
+		if (isTween)
+			return;
+
+		if (GlobalVariable.c_gv.bEff_on)
+			AudioController.Play(SoundCommon.ONBUTTONCLICK);
+
+		if (GlobalVariable.c_gv.bLogin)
+		{
+			Close();
+			POPUP_DEFINE.POPUP_MANAGER.Add(POPUP_DEFINE.POPUP_UNLOCK);
+			POPUP_DEFINE.POPUP_MANAGER.Add(POPUP_DEFINE.POPUP_ASKFORFLAGS);
+		}
+		else if (c_facebook.isInit)
+		{
+			c_facebook.loginToFacebook();
+		}
+	}
+}

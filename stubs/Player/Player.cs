@@ -1,0 +1,154 @@
+// Stand-in for the Unity player host: starts the first scene and turns typed commands into taps, keys and frames.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using DorteRia.Global.GlobalVariable;
+
+public static class Player
+{
+	public static bool Quit;
+
+	// Fresh engine on dataFolder, the host's hooks, then the first scene (MainScene) with its first frames.
+	public static void Start(string dataFolder)
+	{
+		EngineLoop.Reset(dataFolder);
+		EngineLoop.SceneLoader = Scenes.Load;
+		Resources.Provider = Prefabs.Resource;
+		PathologicalGames.SpawnPool.PrefabProvider = Prefabs.ForPool;
+		Prefabs.Reset();
+		Quit = false;
+		Application.LoadLevel("MainScene");
+		EngineLoop.Step();
+		Settle();
+	}
+
+	// One typed command; returns what it prints. Commands:
+	//   call <Component> <method> [args]   invoke a handler on the live component (inactive ones too)
+	//   tap <col> <row>, swipe <col1> <row1> <col2> <row2>   touches on the board cell (col, row), row 0 at the top
+	//   key <KeyCode>, wait <seconds>, show, offline, online, quit
+	public static string Run(string command)
+	{
+		var a = command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0) return "";
+		string result = "";
+		switch (a[0])
+		{
+			case "call": result = Call(a); break;
+			case "tap":
+				Input.PushTouch(TouchPhase.Began, Cell(a, 1));
+				Input.PushTouch(TouchPhase.Ended, Cell(a, 1));
+				break;
+			case "swipe":
+				Input.PushTouch(TouchPhase.Began, Cell(a, 1));
+				Input.PushTouch(TouchPhase.Moved, Cell(a, 3));
+				Input.PushTouch(TouchPhase.Ended, Cell(a, 3));
+				break;
+			case "key": Input.PushKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
+			case "wait": EngineLoop.RunSeconds(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
+			case "show": return Show();
+			case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
+			case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
+			case "quit": Quit = true; return "";
+			default: return "unknown command: " + a[0];
+		}
+		Settle();
+		return result;
+	}
+
+	// About a second of frames (longer while a request is out), stopping one frame after a scene switch so
+	// that each new screen can be looked at before the next command.
+	static void Settle()
+	{
+		string scene = EngineLoop.LoadedScene;
+		for (int i = 0; i < 30 || (c_gv.isNetworking && i < 900); i++)
+		{
+			EngineLoop.Step();
+			if (EngineLoop.LoadedScene != scene) { EngineLoop.Step(); return; }
+		}
+	}
+
+	// Screen point of the centre of board cell (col, row), as Game.getBlockPoint reads a touch back.
+	static Vector2 Cell(string[] a, int i)
+	{
+		float col = float.Parse(a[i], CultureInfo.InvariantCulture), row = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+		float size = 80 * GAME_DEFINE.SCALE_X;
+		return new Vector2((col + 0.5f) * size, GAME_DEFINE.SCREEN_HEIGHT - (GAME_DEFINE.START_Y + (row + 0.5f) * size));
+	}
+
+	static string Call(string[] a)
+	{
+		if (a.Length < 3) return "usage: call <Component> <method> [args]";
+		var t = Scenes.FindType(a[1]);
+		if (t == null) return "no component type " + a[1];
+		var target = Scenes.Live(t);
+		if (target == null) return "no live " + a[1];
+		var args = a.Skip(3).ToArray();
+		MethodInfo m = null;
+		for (var bt = t; bt != null && m == null; bt = bt.BaseType)
+			m = bt.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(x => x.Name == a[2] && x.GetParameters().Length == args.Length);
+		if (m == null) return "no method " + a[1] + "." + a[2] + " with " + args.Length + " args";
+		var ps = m.GetParameters();
+		var values = new object[args.Length];
+		for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+		try
+		{
+			object r = m.Invoke(target, values);
+			if (r is System.Collections.IEnumerator e) ((MonoBehaviour)target).StartCoroutine(e);
+			else if (r != null) return r.ToString();
+		}
+		catch (TargetInvocationException ex) { return "error: " + ex.InnerException; }
+		return "";
+	}
+
+	// Text to a parameter: numbers, bools, enums, strings; a component or object by the name of its object.
+	static object Convert(string s, Type t)
+	{
+		if (t == typeof(string)) return s;
+		if (t.IsEnum) return Enum.Parse(t, s, true);
+		if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+		{
+			var p = s.Split(new[] { '/' }, 2);
+			var go = EngineLoop.objects.FirstOrDefault(o => o.name == p[0] && !o.destroyed);
+			if (go != null && p.Length > 1) go = go.transform.Find(p[1])?.gameObject;
+			if (go == null) return null;
+			return t == typeof(GameObject) ? (object)go : go.GetComponent(t);
+		}
+		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+	}
+
+	// The screen as text: scene, open popup, then every active object's texts and sprite names by path.
+	public static string Show()
+	{
+		var sb = new StringBuilder();
+		sb.Append("scene: ").Append(EngineLoop.LoadedScene);
+		int state = POPUP_DEFINE.POPUP_STATE;
+		string popup = state == 0 ? "none" : typeof(POPUP_DEFINE).GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Where(f => f.Name != "POPUP_STATE" && f.FieldType == typeof(int) && (int)f.GetValue(null) == state).Select(f => f.Name).FirstOrDefault() ?? state.ToString();
+		sb.Append("  popup: ").Append(popup).AppendLine();
+		foreach (var go in EngineLoop.objects.ToArray())
+			if (go.transform.parent == null && go.activeInHierarchy) ShowTree(go, "", sb);
+		return sb.ToString().TrimEnd();
+	}
+
+	static void ShowTree(GameObject go, string path, StringBuilder sb)
+	{
+		if (!go.activeInHierarchy) return;
+		path = path.Length == 0 ? go.name : path + "/" + go.name;
+		var bits = new List<string>();
+		foreach (var c in go.components)
+		{
+			if (c is tk2dTextMesh tm && tm.text != "") bits.Add("\"" + tm.text + "\"");
+			else if (c is EasyFontTextMesh ef && ef.Text != "") bits.Add("\"" + ef.Text + "\"");
+			else if (c is UnityEngine.UI.Text ut && ut.text != "") bits.Add("\"" + ut.text + "\"");
+			else if (c is tk2dBaseSprite sp && sp.spriteName != "") bits.Add("[" + sp.spriteName + "]");
+			else if (c is SpriteRenderer sr && sr.sprite != null && sr.sprite.name != "") bits.Add("[" + sr.sprite.name + "]");
+		}
+		if (bits.Count > 0) sb.Append(path).Append(": ").AppendLine(string.Join(" ", bits));
+		foreach (Transform ch in go.transform) ShowTree(ch.gameObject, path, sb);
+	}
+}
