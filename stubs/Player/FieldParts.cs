@@ -73,7 +73,16 @@ public static class FieldParts
 		["WS_ThanksgivingRewardPopUp"] = "RewardName=tk2dTextMesh RewardName_kr=EasyFontTextMesh",
 		["WS_ThanksgivingSalePopUp"] = "TimerText=tk2dTextMesh TimerText_kr=EasyFontTextMesh JewelNum1=tk2dTextMesh JewelNum2=tk2dTextMesh PriceInUSD=tk2dTextMesh BonusRate=tk2dTextMesh",
 		["WS_UIStarGauge"] = "StarNum=tk2dTextMesh tStar1=tk2dTextMesh tRewardCoin1=tk2dTextMesh tStar2=tk2dTextMesh tRewardCoin2=tk2dTextMesh tStar3=tk2dTextMesh tRewardCoin3=tk2dTextMesh badgeImg=tk2dSprite",
+		["WS_UnlockPopUp"] = "tKeyCount=tk2dTextMesh tStar=tk2dTextMesh",
 		["WS_WelcomeBackPopUp"] = "tDes1=tk2dTextMesh tDes1_kr=EasyFontTextMesh",
+		["WS_XmotionPopUp"] = "_mainBg=SpriteRenderer",
+	};
+
+	// Added by hand: prefab fields (assets, kept off) and tutorial parts that the scene keeps off until shown.
+	public static readonly Dictionary<string, string> Extra = new Dictionary<string, string>
+	{
 		["LB_StageManager"] = "-stagePrefab -levelBallPrefab -starPrefab starPrefab/Lit",
+		["WSLobby"] = "-_TutorialSkipButton -LobbyTuto0",
+		["WS_GameStartPopUp"] = "-Level5Tuto -Level8Tuto -Level13Tuto",
 	};
 }

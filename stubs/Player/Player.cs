@@ -35,26 +35,30 @@ public static class Player
 		var a = command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0) return "";
 		string result = "";
-		switch (a[0])
+		try
 		{
-			case "call": result = Call(a); break;
-			case "tap":
-				Input.PushTouch(TouchPhase.Began, Cell(a, 1));
-				Input.PushTouch(TouchPhase.Ended, Cell(a, 1));
-				break;
-			case "swipe":
-				Input.PushTouch(TouchPhase.Began, Cell(a, 1));
-				Input.PushTouch(TouchPhase.Moved, Cell(a, 3));
-				Input.PushTouch(TouchPhase.Ended, Cell(a, 3));
-				break;
-			case "key": Input.PushKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
-			case "wait": EngineLoop.RunSeconds(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
-			case "show": return Show();
-			case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
-			case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
-			case "quit": Quit = true; return "";
-			default: return "unknown command: " + a[0];
+			switch (a[0])
+			{
+				case "call": result = Call(a); break;
+				case "tap":
+					Input.PushTouch(TouchPhase.Began, Cell(a, 1));
+					Input.PushTouch(TouchPhase.Ended, Cell(a, 1));
+					break;
+				case "swipe":
+					Input.PushTouch(TouchPhase.Began, Cell(a, 1));
+					Input.PushTouch(TouchPhase.Moved, Cell(a, 3));
+					Input.PushTouch(TouchPhase.Ended, Cell(a, 3));
+					break;
+				case "key": Input.PushKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
+				case "wait": EngineLoop.RunSeconds(float.Parse(a[1], CultureInfo.InvariantCulture)); return "";
+				case "show": return Show();
+				case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
+				case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
+				case "quit": Quit = true; return "";
+				default: return "unknown command: " + a[0];
+			}
 		}
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) { return "bad command: " + command; }
 		Settle();
 		return result;
 	}
@@ -130,14 +134,33 @@ public static class Player
 		string popup = state == 0 ? "none" : typeof(POPUP_DEFINE).GetFields(BindingFlags.Public | BindingFlags.Static)
 			.Where(f => f.Name != "POPUP_STATE" && f.FieldType == typeof(int) && (int)f.GetValue(null) == state).Select(f => f.Name).FirstOrDefault() ?? state.ToString();
 		sb.Append("  popup: ").Append(popup).AppendLine();
+		var board = new HashSet<GameObject>();
+		var gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+		if (gm != null && gm._blockList != null) ShowBoard(gm._blockList, board, sb);
 		foreach (var go in EngineLoop.objects.ToArray())
-			if (go.transform.parent == null && go.activeInHierarchy) ShowTree(go, "", sb);
+			if (go.transform.parent == null && go.activeInHierarchy) ShowTree(go, "", sb, board);
 		return sb.ToString().TrimEnd();
 	}
 
-	static void ShowTree(GameObject go, string path, StringBuilder sb)
+	// The board as a grid of block sprite names, row 0 at the top, in the cells that tap and swipe take.
+	static void ShowBoard(List<List<BlockData>> cols, HashSet<GameObject> board, StringBuilder sb)
 	{
-		if (!go.activeInHierarchy) return;
+		var names = cols.Select(col => col.Select(b =>
+		{
+			if (b == null || b._MainObj == null) return ".";
+			board.Add(b._MainObj);
+			var sp = b._MainObj.GetComponent<tk2dBaseSprite>();
+			return sp == null || sp.spriteName == "" ? "?" : sp.spriteName.Replace("block_", "");
+		}).ToList()).ToList();
+		int w = names.SelectMany(c => c).Select(n => n.Length).DefaultIfEmpty(1).Max(), rows = names.Select(c => c.Count).DefaultIfEmpty(0).Max();
+		if (rows > 0) sb.AppendLine("board (col across, row down):");
+		for (int y = 0; y < rows; y++)
+			sb.AppendLine("  " + string.Join(" ", names.Select(c => (y < c.Count ? c[y] : "").PadRight(w))).TrimEnd());
+	}
+
+	static void ShowTree(GameObject go, string path, StringBuilder sb, HashSet<GameObject> board)
+	{
+		if (!go.activeInHierarchy || board.Contains(go)) return;
 		path = path.Length == 0 ? go.name : path + "/" + go.name;
 		var bits = new List<string>();
 		foreach (var c in go.components)
@@ -149,6 +172,6 @@ public static class Player
 			else if (c is SpriteRenderer sr && sr.sprite != null && sr.sprite.name != "") bits.Add("[" + sr.sprite.name + "]");
 		}
 		if (bits.Count > 0) sb.Append(path).Append(": ").AppendLine(string.Join(" ", bits));
-		foreach (Transform ch in go.transform) ShowTree(ch.gameObject, path, sb);
+		foreach (Transform ch in go.transform) ShowTree(ch.gameObject, path, sb, board);
 	}
 }

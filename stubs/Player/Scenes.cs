@@ -64,6 +64,20 @@ public static class Scenes
 		["WS_MetaBingoGameNextPopUp.MissionGrid"] = 25,
 	};
 
+	// Parts that sit on another part of the same object ("holder>held"; "*" keeps the rest of the name, "_kr"
+	// ignored): the in-game tutorial's texts are on their step's panel, and the panels start off.
+	static readonly Dictionary<string, string> Nests = new Dictionary<string, string>
+	{
+		["GameTutorialManage"] = "tuto*>tdes* _skipButton>tSkip tuto1_3>tContinue1 tuto2_2>tContinue2 tuto4_3>tContinue3 tuto5_2>tContinue4 "
+			+ "tuto6_2>tContinue5 tuto9_1>tContinue6 tuto11_2>tContinue7 tuto14_2>tContinue8 tuto14_3>tContinue9 tutoBoss_1>tContinue10 tutoBoss_3>tContinue11",
+		// The end popup's continue, clear, result and no-moves panels, each with the parts named for it.
+		["GameEndPopup"] = "Switch_Continue>Align* Switch_Continue>Co_Object* Switch_Continue>_Continue* Switch_Continue>tContinue Switch_Continue>tBuy "
+			+ "Switch_Continue>LuckySpinContainer Switch_Clear>tGameSuccess Switch_Clear>tscore Switch_Clear>tpoint Switch_Clear>_clearPoint "
+			+ "Switch_Clear>_ClearScore Switch_Result>Re_* Switch_Result>_levelTxt Switch_Result>tLevel Switch_Result>tShare Switch_Result>tNext "
+			+ "Switch_Result>tRetry Switch_Result>tScore_c Switch_Result>tReward_c Switch_Result>_rewardNumT Switch_Result>star* "
+			+ "NoShuffleSwitch>tShuffleFail* NoShuffleSwitch>noShufflePopup",
+	};
+
 	static Dictionary<string, Type> types;
 	static HashSet<Type> tableTypes;
 	static Dictionary<Type, Component> made;
@@ -183,7 +197,8 @@ public static class Scenes
 	static void Fill(Component c)
 	{
 		FieldParts.Table.TryGetValue(c.GetType().Name, out string partSpec);
-		var parts = partSpec == null ? new string[0] : Split(partSpec);
+		FieldParts.Extra.TryGetValue(c.GetType().Name, out string extra);
+		var parts = Split(partSpec + " " + extra);
 		// A popup keeps its plain parts under its "Switch" object, which stays off until the popup opens.
 		var sw = c.GetType().GetField("Switch");
 		Transform under = c.transform;
@@ -195,7 +210,7 @@ public static class Scenes
 		for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
 			{
-				if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 				var ft = f.FieldType;
 				object v = f.GetValue(c);
 				if (ft == typeof(string)) { if (v == null) f.SetValue(c, ""); continue; }
@@ -238,7 +253,10 @@ public static class Scenes
 		}
 		else if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject)) return null;
 		var go = new GameObject(field + index);
-		go.transform.SetParent(IsProject(ft) ? owner.transform : under, false);
+		var holder = Holder(owner, field);
+		if (holder != null && holder.GetValue(owner) as GameObject == null) holder.SetValue(owner, Make(owner, under, holder.Name, "", typeof(GameObject), parts));
+		go.transform.SetParent(IsProject(ft) ? owner.transform : holder != null ? ((GameObject)holder.GetValue(owner)).transform : under, false);
+		if (Nested(owner, field)) go.SetActive(false);
 		foreach (var p in parts)
 		{
 			string body = p.TrimStart('-');
@@ -253,6 +271,30 @@ public static class Scenes
 		var c = go.GetComponent(ft) ?? go.AddComponent(ft);
 		if (IsProject(ft)) { made[ft] = c; toFill.Enqueue(c); }
 		return c;
+	}
+
+	static (string holder, string held)[] NestPairs(Component owner)
+	{
+		if (!Nests.TryGetValue(owner.GetType().Name, out string spec)) return new (string, string)[0];
+		return Split(spec).Select(p => p.Split('>')).Select(p => (p[0], p[1])).ToArray();
+	}
+
+	static System.Reflection.FieldInfo Holder(Component owner, string field)
+	{
+		string f = field.EndsWith("_kr") ? field.Substring(0, field.Length - 3) : field;
+		foreach (var (holder, held) in NestPairs(owner))
+		{
+			string name = held.EndsWith("*") ? (f.StartsWith(held.TrimEnd('*')) ? (holder.EndsWith("*") ? holder.TrimEnd('*') + f.Substring(held.Length - 1) : holder) : null)
+				: held == f ? holder : null;
+			var hf = name == null ? null : owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.IgnoreCase);
+			if (hf != null && hf.FieldType == typeof(GameObject)) return hf;
+		}
+		return null;
+	}
+
+	static bool Nested(Component owner, string field)
+	{
+		return NestPairs(owner).Any(p => p.holder.EndsWith("*") ? field.StartsWith(p.holder.TrimEnd('*')) : p.holder == field);
 	}
 
 	// A live (possibly inactive) instance of t outside prefabs, e.g. the persistent managers.
