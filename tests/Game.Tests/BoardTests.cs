@@ -7,9 +7,6 @@ using DorteRia.Networks;
 using UnityEngine;
 using Xunit;
 
-// Every test drives the one engine loop and its statics.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class BoardTests
 {
 	const string RandomMap = "N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N/N^N^N^N^N^N^N^N";
