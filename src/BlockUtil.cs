@@ -241,6 +241,13 @@ public class BlockUtil
 		block._colorType = BlockDefine.DB_BLOCK_COLOR_WILD;
 		block._magicBlockType = BlockDefine.MAGICBLOCK_TYPE_WILD;
 		block.colorSetting();
+		// Game.onPressBallon takes touch away right after this call, so the check runs once the brush has landed.
+		_gameManager.StartCoroutine(checkAfter());
+	}
+
+	private IEnumerator checkAfter()
+	{
+		yield return new WaitForSeconds(REMOVE_DELAY);
 		allBlockCheck();
 	}
 

@@ -22,6 +22,7 @@ public class GameManager : MonoBehaviour
 	public TopUI _topUI;
 	public GameObject _5MoveButton;
 	public GameObject _JewelText2;
+	public OneTryStartPopup _oneTryStartPopup;
 
 	public BlockUtil _blockUtil;
 	public TileUtil _tileUtil;
@@ -78,10 +79,18 @@ public class GameManager : MonoBehaviour
 		_bringDownAbleZone.BringdownAbleZoneInit();
 		_bringDownAbleZone.init(_gameModel.bottom_board);
 		_topUI.init();
-		_gameEndPopup.init();
 		_gameStartPopup.GameStartPopupInit(_gameModel);
 		_gameStartPopup.init();
-		_gameStartPopup.ShowPopupTween();
+		// After the start popup, which marks a bingo level as playing for the end popup's result report.
+		_gameEndPopup.init();
+		// A one-try level holds the mission intro until the one-try notice (queued for Game's popup dispatch) closes.
+		if (GlobalVariable.c_gv.IsOneTryLevel)
+		{
+			_oneTryStartPopup.ContinueGameStartProcess = _gameStartPopup.ShowPopupTween;
+			POPUP_DEFINE.POPUP_MANAGER.Add(POPUP_DEFINE.POPUP_ONETRY_START);
+		}
+		else
+			_gameStartPopup.ShowPopupTween();
 	}
 
 	// Tiles from map_data; returns each cell's codes for blockSetting. Missing cells are holes.

@@ -173,12 +173,12 @@ public class NoticeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Acts as a toggle; the date is stored only when switching on, so the check later compares
-    /// against the day it was set.
+    /// Acts as a toggle of what the popup shows; the date is stored only when switching on, so the
+    /// check later compares against the day it was set, and a tick left from an earlier day switches on.
     /// </summary>
     public void SetDontShowNoticeToday()
     {
-        if(c_data.GetDontShowNoticeToday() == 0)
+        if(!IsDontShowNoticeTodayChecked())
         {
             c_data.SetDontShowNoticeToday(1);
             c_data.SetLastNoticeTime(DateTime.Now);

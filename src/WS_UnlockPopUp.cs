@@ -8,8 +8,8 @@ using DorteRia.Networks;
 /// <summary>
 /// Gate popup ("UnlockNextPopUp") of the zone after the player's stage: shows the keys friends
 /// sent for it and the stars it needs. Enough stars unlock it through the server (reply 22 queues
-/// this popup again with the new keys); three keys lead on to the open-new-stage popup; friends
-/// can be asked for keys.
+/// this popup again with the box unlocked); three keys or an unlocked box lead on to the
+/// open-new-stage popup; friends can be asked for keys.
 /// </summary>
 public class WS_UnlockPopUp : MonoBehaviour
 {
@@ -67,9 +67,11 @@ public class WS_UnlockPopUp : MonoBehaviour
 		tKeyCount.GetComponent<tk2dTextMesh>().text = System.Math.Min(_keyCount, 3) + "/3";
 		tStar.GetComponent<tk2dTextMesh>().text = stars + "/" + _starRequirement;
 
-		buttonOpen.SetActive(_keyCount >= 3);
-		buttonStar.SetActive(_keyCount < 3 && stars >= _starRequirement);
-		buttonAsk.SetActive(_keyCount < 3 && stars < _starRequirement);
+		// A box unlocked by stars (reply 22) opens like one with three keys.
+		bool open = _keyCount >= 3 || c_xml.tBoxInfoObj[_zone - 1]["opened"] == "true";
+		buttonOpen.SetActive(open);
+		buttonStar.SetActive(!open && stars >= _starRequirement);
+		buttonAsk.SetActive(!open && stars < _starRequirement);
 	}
 
 	public void TweenComp()
@@ -101,10 +103,10 @@ public class WS_UnlockPopUp : MonoBehaviour
 		Switch.SetActive(false);
 	}
 
-	// Three keys: the open-new-stage popup takes over.
+	// Three keys or stars: the open-new-stage popup takes over.
 	public void OpenButton()
 	{
-		if (isTween || _keyCount < 3)
+		if (isTween || !buttonOpen.activeSelf)
 			return;
 
 		if (GlobalVariable.c_gv.bEff_on)
@@ -125,7 +127,7 @@ public class WS_UnlockPopUp : MonoBehaviour
 
 		Close();
 		var postData = new Dictionary<string, string>();
-		postData.Add("tid", GlobalVariable.c_gv.levelZone.ToString());
+		postData.Add("tid", (GlobalVariable.c_gv.levelZone - 1).ToString());
 		if (GlobalVariable.c_gv.bLogin)
 		{
 			postData.Add("access_token", c_facebook.s_userAccessToken);

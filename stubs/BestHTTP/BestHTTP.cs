@@ -57,6 +57,7 @@ namespace BestHTTP
 			{
 				// This machine's stand-ins only: other hosts fail as unreachable.
 				if (!Uri.IsLoopback) throw new HttpRequestException("host not reachable here: " + Uri.Host);
+				if (Application.internetReachability == NetworkReachability.NotReachable) throw new HttpRequestException("the device's network is off");
 				HttpRequestMessage msg = new HttpRequestMessage(method, Uri) { Content = content };
 				using (HttpResponseMessage res = client.Send(msg))
 				{

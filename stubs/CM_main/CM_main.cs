@@ -1,4 +1,5 @@
-// Stand-in for the CM_main cross-promotion banner client: no banner server; Initialize gives blank icons.
+// Stand-in for the CM_main cross-promotion banner client: no banner server; a banner (name and target
+// address) is on offer only when a test's own call sets one, and Initialize takes it up.
 using UnityEngine;
 
 public class CM_main : MonoBehaviour
@@ -15,13 +16,17 @@ public class CM_main : MonoBehaviour
 		}
 	}
 
+	public static string OfferedBanner, OfferedUrl;
+
 	public Texture2D CM_LageIconIcon;
 	public Texture2D CM_SmallIcon;
 	public string TargetAppUrl = "";
 
 	public void Initialize()
 	{
-		CM_LageIconIcon = new Texture2D(2, 2);
-		CM_SmallIcon = new Texture2D(2, 2);
+		if (OfferedBanner == null) return;
+		CM_LageIconIcon = new Texture2D(2, 2) { name = OfferedBanner };
+		CM_SmallIcon = new Texture2D(2, 2) { name = OfferedBanner + "_small" };
+		TargetAppUrl = OfferedUrl;
 	}
 }

@@ -7,6 +7,7 @@ public static class FieldParts
 {
 	public static readonly Dictionary<string, string> Table = new Dictionary<string, string>
 	{
+		["BingoBallon"] = "BingoBallonNumber=EasyFontTextMesh",
 		["BottomUI"] = "DartCnt=tk2dTextMesh SapCnt=tk2dTextMesh WildCnt=tk2dTextMesh DuckCnt=tk2dTextMesh BgmObj=tk2dSprite EffectObj=tk2dSprite",
 		["CohortPopUp"] = "percentText=tk2dTextMesh exJewelText=tk2dTextMesh nowJewelText=tk2dTextMesh leftTimeText=tk2dTextMesh jewelPriceText=tk2dTextMesh",
 		["Coin_UI"] = "_NumText=tk2dTextMesh",
@@ -54,6 +55,8 @@ public static class FieldParts
 		["WS_InviteFriendSlot"] = "_name=tk2dTextMesh _name_kr=EasyFontTextMesh _name1=tk2dTextMesh _name1_kr=EasyFontTextMesh",
 		["WS_JewelShopPopUp"] = "tTitle=tk2dTextMesh tdes1=tk2dTextMesh tdes2=tk2dTextMesh tJewel1=tk2dTextMesh tJewel2=tk2dTextMesh tJewel3=tk2dTextMesh tJewel4=tk2dTextMesh tTitle_kr=EasyFontTextMesh tdes1_kr=EasyFontTextMesh tdes2_kr=EasyFontTextMesh tJewel1_kr=EasyFontTextMesh tJewel2_kr=EasyFontTextMesh tJewel3_kr=EasyFontTextMesh tJewel4_kr=EasyFontTextMesh jewelPrice1=tk2dTextMesh jewelPrice2=tk2dTextMesh jewelPrice3=tk2dTextMesh jewelPrice4=tk2dTextMesh saleEXjewelText1=tk2dTextMesh saleEXjewelText2=tk2dTextMesh saleEXjewelText3=tk2dTextMesh saleEXjewelText4=tk2dTextMesh saleNowjewelText1=tk2dTextMesh saleNowjewelText2=tk2dTextMesh saleNowjewelText3=tk2dTextMesh saleNowjewelText4=tk2dTextMesh",
 		["WS_MessageCenterPopUp"] = "tTitle=tk2dTextMesh tTitle_kr=EasyFontTextMesh",
+		["WS_MetaBingoGameAllClearPopUp"] = "AllMissionClearText=EasyFontTextMesh:ALL_MISSIONS_CLEAR ThanksText=EasyFontTextMesh:THANK_YOU OkText=EasyFontTextMesh:OK",
+		["WS_MetaBingoGameTimeOverPopUp"] = "SorryText=EasyFontTextMesh:SORRY TimeOverText=EasyFontTextMesh:TIME_OVER GiveUpText=EasyFontTextMesh:GIVE_UP",
 		["WS_MetaBingoGameJewelShopPopUp"] = "tTitle=tk2dTextMesh tTitle_kr=EasyFontTextMesh tdes1=tk2dTextMesh tdes2=tk2dTextMesh tdes1_kr=EasyFontTextMesh tdes2_kr=EasyFontTextMesh tJewel1=tk2dTextMesh tJewel2=tk2dTextMesh tJewel3=tk2dTextMesh tJewel4=tk2dTextMesh tJewel1_kr=EasyFontTextMesh tJewel2_kr=EasyFontTextMesh tJewel3_kr=EasyFontTextMesh tJewel4_kr=EasyFontTextMesh jewelPrice1=tk2dTextMesh jewelPrice2=tk2dTextMesh jewelPrice3=tk2dTextMesh jewelPrice4=tk2dTextMesh saleEXjewelText1=tk2dTextMesh saleEXjewelText2=tk2dTextMesh saleEXjewelText3=tk2dTextMesh saleEXjewelText4=tk2dTextMesh saleNowjewelText1=tk2dTextMesh saleNowjewelText2=tk2dTextMesh saleNowjewelText3=tk2dTextMesh saleNowjewelText4=tk2dTextMesh",
 		["WS_MetaBingoGameNextPopUp"] = "NextBingoText=EasyFontTextMesh NextBingoText_kr=EasyFontTextMesh MissionNameText=EasyFontTextMesh MissionBallRange=EasyFontTextMesh",
 		["WS_MetaBingoGamePopUp"] = "ResultSlotNumbers=EasyFontTextMesh UserTicketNum=EasyFontTextMesh UserJewelNum=EasyFontTextMesh DrawTicketNum=EasyFontTextMesh DrawJewelNumDisabled=EasyFontTextMesh RedrawJewelNum=EasyFontTextMesh RedrawJewelNumDisabled=EasyFontTextMesh TimerText=EasyFontTextMesh TimerText_kr=EasyFontTextMesh ResultUI=tk2dCameraAnchor TipButtonUI=tk2dCameraAnchor ButtonsUI=tk2dCameraAnchor TopBG=tk2dCameraAnchor BottomBG=tk2dCameraAnchor",
@@ -65,7 +68,8 @@ public static class FieldParts
 		["WS_OpenNewStageUnlock"] = "tTitle=tk2dTextMesh tdes1=tk2dTextMesh tdes2=tk2dTextMesh tPass=tk2dTextMesh tTitle_kr=EasyFontTextMesh tdes1_kr=EasyFontTextMesh tdes2_kr=EasyFontTextMesh tPass_kr=EasyFontTextMesh",
 		["WS_OptionPopUp"] = "BgmObj=tk2dSprite EffectObj=tk2dSprite",
 		["WS_ProfileFrameSlot"] = "Description=tk2dTextMesh ApplyButton=BoxCollider",
-		["WS_RankingFriend"] = "tTopScore=tk2dTextMesh tTopScore_kr=EasyFontTextMesh",
+		["WS_RankingFriend"] = "tTopScore=tk2dTextMesh tTopScore_kr=EasyFontTextMesh Content=tk2dUILayoutContainer",
+		["WS_FriendScroll"] = "Content=tk2dUILayoutContainer",
 		["WS_SaleEventPopUp"] = "tTitle=tk2dTextMesh tPercent=tk2dTextMesh TimeText=tk2dTextMesh",
 		["WS_SorryPopUp"] = "tdes1=tk2dTextMesh tNum=tk2dTextMesh",
 		["WS_StageContinuePopUp"] = "tTitle=tk2dTextMesh tdes1=tk2dTextMesh tTitle_kr=EasyFontTextMesh tdes1_kr=EasyFontTextMesh",
@@ -81,8 +85,14 @@ public static class FieldParts
 	// Added by hand: prefab fields (assets, kept off) and tutorial parts that the scene keeps off until shown.
 	public static readonly Dictionary<string, string> Extra = new Dictionary<string, string>
 	{
-		["LB_StageManager"] = "-stagePrefab -levelBallPrefab -starPrefab starPrefab/Lit",
+		["GameManager"] = "_JewelText2=tk2dTextMesh",
+		["GameTutorialManage"] = "-tdes18_1 -tdes18_1_kr",
+		["InGameHeartShopPopup"] = "Switch/FreeLife/Label Switch/FreeLife/Icon Switch/FreeLife/Button=tk2dUIItem+tk2dSlicedSprite",
+		["LB_StageManager"] = "-stagePrefab -levelBallPrefab -starPrefab starPrefab/Lit=tk2dSprite:Star_On",
 		["WSLobby"] = "-_TutorialSkipButton -LobbyTuto0",
 		["WS_GameStartPopUp"] = "-Level5Tuto -Level8Tuto -Level13Tuto",
+		["WS_NoticeItem"] = "DescriptionScrollableArea/ScrollBar=tk2dUIScrollbar DescriptionScrollableArea/ScrollBar/Thumb",
+		["WS_JewelShopPopUp"] = "JewelUI1/Jewel JewelUI1/Button JewelUI2/Jewel JewelUI2/Button JewelUI3/Jewel JewelUI3/Button JewelUI4/Jewel JewelUI4/Button",
+		["WS_MetaBingoGameJewelShopPopUp"] = "JewelUI1/Jewel JewelUI1/Button JewelUI2/Jewel JewelUI2/Button JewelUI3/Jewel JewelUI3/Button JewelUI4/Jewel JewelUI4/Button",
 	};
 }

@@ -11,6 +11,7 @@ using DorteRia.Global.GlobalVariable;
 public static class Player
 {
 	public static bool Quit;
+	static int urlsShown;
 
 	// Fresh engine on dataFolder, the host's hooks, then the first scene (MainScene) with its first frames.
 	public static void Start(string dataFolder)
@@ -21,13 +22,18 @@ public static class Player
 		PathologicalGames.SpawnPool.PrefabProvider = Prefabs.ForPool;
 		Prefabs.Reset();
 		Quit = false;
+		urlsShown = 0;
+		// The device's native side reports its id at launch (UnitySendMessage to the bridge object).
+		iOSNativeManager.Instance.Native_GetDeviceUUID(SystemInfo.deviceUniqueIdentifier);
 		Application.LoadLevel("MainScene");
 		EngineLoop.Step();
+		EngineLoop.SendApplicationFocus(true);   // as Unity does when the app comes up
 		Settle();
 	}
 
 	// One typed command; returns what it prints. Commands:
-	//   call <Component> <method> [args]   invoke a handler on the live component (inactive ones too)
+	//   call <Component>[@object/path[#n]] <method> [args]   invoke a handler on the live component (inactive ones too),
+	//                                      or on the one on that object where several are live
 	//   tap <col> <row>, swipe <col1> <row1> <col2> <row2>   touches on the board cell (col, row), row 0 at the top
 	//   key <KeyCode>, wait <seconds>, show, offline, online, quit
 	public static string Run(string command)
@@ -54,12 +60,15 @@ public static class Player
 				case "show": return Show();
 				case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
 				case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
-				case "quit": Quit = true; return "";
+				case "quit": Quit = true; EngineLoop.SendApplicationQuit(); return "";   // as Unity does on exit
 				default: return "unknown command: " + a[0];
 			}
 		}
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) { return "bad command: " + command; }
 		Settle();
+		// What the device does outside the game: a browser opening an address, the app closing.
+		for (; urlsShown < Application.OpenedUrls.Count; urlsShown++) result += (result.Length > 0 ? "\n" : "") + "browser opens " + Application.OpenedUrls[urlsShown];
+		if (Application.QuitRequested) { Quit = true; EngineLoop.SendApplicationQuit(); result += (result.Length > 0 ? "\n" : "") + "application quits"; }
 		return result;
 	}
 
@@ -85,10 +94,11 @@ public static class Player
 
 	static string Call(string[] a)
 	{
-		if (a.Length < 3) return "usage: call <Component> <method> [args]";
-		var t = Scenes.FindType(a[1]);
-		if (t == null) return "no component type " + a[1];
-		var target = Scenes.Live(t);
+		if (a.Length < 3) return "usage: call <Component>[@object/path] <method> [args]";
+		var c = a[1].Split('@');
+		var t = Scenes.FindType(c[0]);
+		if (t == null) return "no component type " + c[0];
+		var target = c.Length > 1 ? Convert(c[1], t) as Component : Scenes.Live(t);
 		if (target == null) return "no live " + a[1];
 		var args = a.Skip(3).ToArray();
 		MethodInfo m = null;
@@ -118,7 +128,13 @@ public static class Player
 		{
 			var p = s.Split(new[] { '/' }, 2);
 			var go = EngineLoop.objects.FirstOrDefault(o => o.name == p[0] && !o.destroyed);
-			if (go != null && p.Length > 1) go = go.transform.Find(p[1])?.gameObject;
+			// "name#n" picks the n-th of children that share a name (copies of one prefab).
+			if (p.Length > 1)
+				foreach (var seg in p[1].Split('/'))
+				{
+					var q = seg.Split('#');
+					go = go?.transform.Cast<Transform>().Where(ch => ch.name == q[0]).Skip(q.Length > 1 ? int.Parse(q[1]) - 1 : 0).FirstOrDefault()?.gameObject;
+				}
 			if (go == null) return null;
 			return t == typeof(GameObject) ? (object)go : go.GetComponent(t);
 		}
@@ -161,6 +177,7 @@ public static class Player
 	static void ShowTree(GameObject go, string path, StringBuilder sb, HashSet<GameObject> board)
 	{
 		if (!go.activeInHierarchy || board.Contains(go)) return;
+		if (Scenes.OffScreen.TryGetValue(go, out float restX) && go.transform.localPosition.x == restX) return;
 		path = path.Length == 0 ? go.name : path + "/" + go.name;
 		var bits = new List<string>();
 		foreach (var c in go.components)

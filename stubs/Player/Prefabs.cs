@@ -9,8 +9,8 @@ public static class Prefabs
 	{
 		["StageComponent/Stage"] = "Background=SpriteRenderer BgFadeOut/Glow BackgroundExtend=SpriteRenderer BgFadeOutExtend Level",
 		["StageComponent/LevelBall"] = "Ball=tk2dSprite+tk2dUIItem+BoxCollider StageNumber=tk2dTextMesh Star -LevelBall_Crown",
-		["StageComponent/Unlock_NextStage"] = "Button=tk2dUIItem+BoxCollider Flag/Unlock Flag/Open Photo/Slot1/Img=SpriteRenderer Photo/Slot2/Img=SpriteRenderer Photo/Slot3/Img=SpriteRenderer",
-		["ProfileFramePool/UserPhoto"] = "=UserPhoto",
+		["StageComponent/Unlock_NextStage"] = "=tk2dUIItem+BoxCollider Flag/Unlock Flag/Open Photo/Slot1/Img=SpriteRenderer Photo/Slot2/Img=SpriteRenderer Photo/Slot3/Img=SpriteRenderer",
+		["ProfileFramePool/UserPhoto"] = "=UserPhoto Frame=tk2dSprite",
 		["ProfileFramePool/"] = "Amount=EasyFontTextMesh",
 	};
 
@@ -28,6 +28,8 @@ public static class Prefabs
 			if (!Specs.TryGetValue(key, out spec))
 				spec = pool == "ProfileFramePool" ? Specs[name.StartsWith("UserPhoto") ? "ProfileFramePool/UserPhoto" : "ProfileFramePool/"] : "";
 			cache[key] = go = Scenes.MakeObject(name, spec, true);
+			// Each frame prefab draws its own frame image around the photo.
+			if (name.StartsWith("UserPhoto")) go.transform.Find("Frame").GetComponent<tk2dSprite>().SetSprite(name);
 		}
 		return go.transform;
 	}

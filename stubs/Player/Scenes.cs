@@ -26,10 +26,21 @@ public static class Scenes
 			("Main Camera", "Camera tk2dCamera"),
 			("NetCheck", "c_chk_net"),
 			("LobbyUI", "LobbyTopUI"),
+			("LobbyUI/EventIconMetaBingo", "EventIconMetaBingo"),
+			("LobbyUI/DailySpinButton", "WS_DailySpinButton"),
 			("HeartManager", "HeartManager"),
 			("StarGauge", "WS_UIStarGauge"),
 			("GameStartPopup", "WS_GameStartPopUp"),
 			("BadgeBookPopUp", "WS_BadgeBookPopUp"),
+			// The book's two tabs: the badge list (a row per stage, three rows reused as it scrolls) and the frames.
+			("BadgeBookPopUp/Main/TabContentsList0", "WS_BadgeScroll"),
+			("BadgeBookPopUp/Main/TabContentsList0/Content/Badge1", "WS_BadgeSlot tk2dUILayout"),
+			("BadgeBookPopUp/Main/TabContentsList0/Content/Badge1/Bt_Share", "tk2dSprite tk2dUIItem"),
+			("BadgeBookPopUp/Main/TabContentsList0/Content/Badge2", "WS_BadgeSlot tk2dUILayout"),
+			("BadgeBookPopUp/Main/TabContentsList0/Content/Badge2/Bt_Share", "tk2dSprite tk2dUIItem"),
+			("BadgeBookPopUp/Main/TabContentsList0/Content/Badge3", "WS_BadgeSlot tk2dUILayout"),
+			("BadgeBookPopUp/Main/TabContentsList0/Content/Badge3/Bt_Share", "tk2dSprite tk2dUIItem"),
+			("BadgeBookPopUp/Main/TabContentsList1", "WS_ProfileFrameScroll"),
 			("UnlockNextPopUp", "WS_UnlockPopUp"),
 			("Popup_StageUnlock", "WS_OpenNewStageUnlock"),
 			("Depth_3", ""),
@@ -37,6 +48,7 @@ public static class Scenes
 			("Target_Jewel", ""),
 			("Target_Heart", ""),
 			("StageManager", "LB_StageManager"),
+			("RewardManager", "RewardManager"),
 			("WorldMap", "WSLobby"),
 		},
 		["GamePlay"] = new[]
@@ -70,6 +82,13 @@ public static class Scenes
 	{
 		["GameTutorialManage"] = "tuto*>tdes* _skipButton>tSkip tuto1_3>tContinue1 tuto2_2>tContinue2 tuto4_3>tContinue3 tuto5_2>tContinue4 "
 			+ "tuto6_2>tContinue5 tuto9_1>tContinue6 tuto11_2>tContinue7 tuto14_2>tContinue8 tuto14_3>tContinue9 tutoBoss_1>tContinue10 tutoBoss_3>tContinue11",
+		// The title's sign-in buttons carry their labels, so the screen shows which buttons are up.
+		["MainTitle"] = "g_LoginBtn>tPlay_1 g_PlayBtn>tPlay_2 g_GuestBtn>tGuest g_LogouyBtn>tLogout",
+		// A notice row shows its title image; its text and link open below it when tapped.
+		["WS_NoticeItem"] = "DescriptionContainer>DescriptionText DescriptionContainer>DescriptionText_kr DescriptionContainer>DescriptionScrollableArea "
+			+ "DescriptionContainer>DescriptionContents DescriptionContainer>OutLinkButton",
+		// The star gauge's three tooltips, each with its stars and coin reward.
+		["WS_UIStarGauge"] = "tooltip1>tStar1 tooltip1>tRewardCoin1 tooltip2>tStar2 tooltip2>tRewardCoin2 tooltip3>tStar3 tooltip3>tRewardCoin3",
 		// The end popup's continue, clear, result and no-moves panels, each with the parts named for it.
 		["GameEndPopup"] = "Switch_Continue>Align* Switch_Continue>Co_Object* Switch_Continue>_Continue* Switch_Continue>tContinue Switch_Continue>tBuy "
 			+ "Switch_Continue>LuckySpinContainer Switch_Clear>tGameSuccess Switch_Clear>tscore Switch_Clear>tpoint Switch_Clear>_clearPoint "
@@ -78,10 +97,52 @@ public static class Scenes
 			+ "NoShuffleSwitch>tShuffleFail* NoShuffleSwitch>noShufflePopup",
 	};
 
+	// Panels that slide: the object of Class.field rests off the screen at local x (its closed spot in the scene
+	// data), holding the listed parts; show leaves it out while it sits there.
+	static readonly Dictionary<string, (float x, string parts)> Slides = new Dictionary<string, (float, string)>
+	{
+		["WS_BadgeBookPopUp.Main"] = (-335f, "tTitle tTitle_kr TabContentsList"),
+	};
+	public static readonly Dictionary<GameObject, float> OffScreen = new Dictionary<GameObject, float>();
+
+	// Parts that sit deeper in their popup (Class.field -> path of the objects above it): the in-game heart
+	// shop's life labels, two levels under their shop row.
+	static readonly Dictionary<string, string> Places = new Dictionary<string, string>
+	{
+		["InGameHeartShopPopup.tLive0"] = "FreeLife/Label", ["InGameHeartShopPopup.tLive1"] = "Life1/Label",
+		["InGameHeartShopPopup.tLive2"] = "Life2/Label", ["InGameHeartShopPopup.tLive3"] = "Life3/Label",
+	};
+
+	// Object fields that point at another root object of the scene: Class.field -> root name.
+	static readonly Dictionary<string, string> Roots = new Dictionary<string, string> { ["Game.JewelUI"] = "JEWEL_UI" };
+
+	// Fields that point at a prefab asset (Instantiate gives the live copies): Class.field -> parts as Prefabs.
+	static readonly Dictionary<string, string> Assets = new Dictionary<string, string>
+	{
+		["WS_ProfileFrameScroll.SlotPrefab"] = "=WS_ProfileFrameSlot",
+		["WS_NoticePopUp.NoticeItemObject"] = "=WS_NoticeItem+BoxCollider",
+		["InGameNoticePopUp.NoticeItemObject"] = "=WS_NoticeItem+BoxCollider",
+		["WS_RankingFriend.Prefab_Friend_slot"] = "=WS_Friend_slot+tk2dUILayout",
+		["WS_FriendScroll.Prefab_Friend_slot"] = "=WS_InviteFriendSlot+tk2dUILayout",
+		["WS_MetaBingoGamePopUp.Ballons"] = "=BingoBallon",
+	};
+
+	// Library components' references within the owner ("field[/child].member=field[/child]"): a scroll area's
+	// content and scroll bar.
+	static readonly Dictionary<string, string> Links = new Dictionary<string, string>
+	{
+		["WS_BadgeScroll"] = "Panel_Scroll.contentContainer=Content Panel_Scroll.contentLayoutContainer=Content",
+		["WS_ProfileFrameScroll"] = "Panel_Scroll.contentContainer=Content Panel_Scroll.contentLayoutContainer=ContentsContainer",
+		["WS_RankingFriend"] = "Panel_Scroll.contentContainer=Content Panel_Scroll.contentLayoutContainer=Content",
+		["WS_FriendScroll"] = "Panel_Scroll.contentContainer=Content Panel_Scroll.contentLayoutContainer=Content",
+		["WS_NoticeItem"] = "DescriptionScrollableArea.scrollBar=DescriptionScrollableArea/ScrollBar DescriptionScrollableArea/ScrollBar.thumbTransform=DescriptionScrollableArea/ScrollBar/Thumb",
+	};
+
 	static Dictionary<string, Type> types;
 	static HashSet<Type> tableTypes;
 	static Dictionary<Type, Component> made;
 	static Queue<Component> toFill;
+	static int inPrefab;
 
 	public static Type FindType(string name)
 	{
@@ -108,6 +169,7 @@ public static class Scenes
 		FindType("");
 		made = new Dictionary<Type, Component>();
 		toFill = new Queue<Component>();
+		OffScreen.Clear();
 		var roots = new List<GameObject>();
 		if (!Table.TryGetValue(scene, out var entries)) { Console.Error.WriteLine("[player] no scene " + scene); return; }
 		foreach (var (path, names) in entries)
@@ -134,8 +196,23 @@ public static class Scenes
 			}
 		}
 		FillQueued();
+		Wire(scene);
 		foreach (var r in roots) r.SetActive(true);
 		Prefabs.FillPools(scene);
+	}
+
+	// Inspector links that filling can't know: the lobby map's scroll area moves the stage content and
+	// reports each scroll to LB_StageManager.OnMoveScroll.
+	static void Wire(string scene)
+	{
+		// The reward templates ("Reward<id>" with its amount) that the bingo popups copy.
+		if (made.TryGetValue(typeof(RewardManager), out var rm))
+			((RewardManager)rm).Rewards = Enumerable.Range(1, 8).Select(i => MakeObject("Reward" + i, "Amount=EasyFontTextMesh", true).transform).ToList();
+		if (scene != "LobbyScene" || !made.TryGetValue(typeof(LB_StageManager), out var c)) return;
+		var stages = (LB_StageManager)c;
+		stages.scrollableArea.contentContainer = stages.contentContainer;
+		stages.scrollableArea.SendMessageTarget = stages.gameObject;
+		stages.scrollableArea.SendMessageOnScrollMethodName = "OnMoveScroll";
 	}
 
 	// Builds a prefab-like object tree (kept out of the scene until Instantiate/Spawn) and fills it.
@@ -147,10 +224,12 @@ public static class Scenes
 		toFill = new Queue<Component>();
 		var go = new GameObject(name);
 		if (prefab) EngineLoop.MakePrefab(go); else go.SetActive(false);
+		inPrefab += prefab ? 1 : 0;
 		foreach (var e in Split(spec)) AddPart(go, e);
 		foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true)) if (IsProject(c.GetType())) toFill.Enqueue(c);
 		FillQueued();
 		made = saveMade; toFill = saveFill;
+		inPrefab -= prefab ? 1 : 0;
 		return go;
 	}
 
@@ -168,7 +247,8 @@ public static class Scenes
 		return go;
 	}
 
-	// One entry of a parts list: "path[=T1+T2]" under go; a leading "-" makes the last object start inactive.
+	// One entry of a parts list: "path[=T1+T2]" under go; a leading "-" makes the last object start inactive;
+	// "T:name" gives a sprite its sprite name, a label its fixed text ("_" for a space).
 	static void AddPart(GameObject go, string entry)
 	{
 		bool off = entry.StartsWith("-");
@@ -179,8 +259,10 @@ public static class Scenes
 		if (kv.Length > 1)
 			foreach (var n in kv[1].Split('+'))
 			{
-				var t = FindType(n);
+				var t = FindType(n.Split(':')[0]);
 				if (t != null && target.GetComponent(t) == null) target.AddComponent(t);
+				if (n.Contains(":") && target.GetComponent(t) is tk2dBaseSprite sp) sp.spriteName = n.Split(':')[1];
+				if (n.Contains(":") && target.GetComponent(t) is EasyFontTextMesh ef) ef.Text = n.Split(':')[1].Replace('_', ' ');
 			}
 		if (off) target.SetActive(false);
 	}
@@ -219,7 +301,8 @@ public static class Scenes
 				{
 					var arr = (Array)v ?? Array.CreateInstance(ft.GetElementType(), Sizes.TryGetValue(t.Name + "." + f.Name, out int n) ? n : 0);
 					for (int i = 0; i < arr.Length; i++)
-						if (arr.GetValue(i) as UnityEngine.Object == null) arr.SetValue(Make(c, under, f.Name, i.ToString(), ft.GetElementType(), parts), i);
+						if (arr.GetValue(i) as UnityEngine.Object == null)
+							arr.SetValue(Assets.TryGetValue(t.Name + "." + f.Name, out string asset) ? MakeObject(f.Name + i, asset, true) : Make(c, under, f.Name, i.ToString(), ft.GetElementType(), parts), i);
 					f.SetValue(c, arr);
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -232,10 +315,30 @@ public static class Scenes
 				}
 				else if (IsObjectType(ft) && v as UnityEngine.Object == null)
 				{
-					var o = Make(c, under, f.Name, "", ft, parts);
+					var o = Roots.TryGetValue(t.Name + "." + f.Name, out string root) ? EngineLoop.objects.FirstOrDefault(x => x.name == root && !x.destroyed)
+						: Assets.TryGetValue(t.Name + "." + f.Name, out string asset) ? MakeObject(f.Name, asset, true) : Make(c, under, f.Name, "", ft, parts);
 					if (o != null) f.SetValue(c, o);
 				}
 			}
+		if (Links.TryGetValue(c.GetType().Name, out string links))
+			foreach (var l in Split(links))
+			{
+				var kv = l.Split('=');
+				int dot = kv[0].LastIndexOf('.');
+				string member = kv[0].Substring(dot + 1);
+				var lib = LinkEnd(c, kv[0].Substring(0, dot)).GetComponents<Component>().First(x => x.GetType().GetField(member) != null);
+				var lf = lib.GetType().GetField(member);
+				var go = LinkEnd(c, kv[1]);
+				lf.SetValue(lib, lf.FieldType == typeof(GameObject) ? go : lf.FieldType == typeof(Transform) ? go.transform : (object)go.GetComponent(lf.FieldType));
+			}
+	}
+
+	static GameObject LinkEnd(Component c, string path)
+	{
+		var p = path.Split(new[] { '/' }, 2);
+		var v = c.GetType().GetField(p[0]).GetValue(c);
+		var go = v as GameObject ?? ((Component)v).gameObject;
+		return p.Length > 1 ? go.transform.Find(p[1]).gameObject : go;
 	}
 
 	static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
@@ -249,13 +352,23 @@ public static class Scenes
 			if (made.TryGetValue(ft, out var same)) return same;
 			var live = Live(ft);
 			if (live != null) return live;
-			if (tableTypes.Contains(ft) || ft.IsAbstract) return null;
+			// A prefab asset holds no other scene behaviour than the live ones (the code sets the rest).
+			if (tableTypes.Contains(ft) || ft.IsAbstract || inPrefab > 0) return null;
 		}
 		else if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject)) return null;
-		var go = new GameObject(field + index);
 		var holder = Holder(owner, field);
 		if (holder != null && holder.GetValue(owner) as GameObject == null) holder.SetValue(owner, Make(owner, under, holder.Name, "", typeof(GameObject), parts));
-		go.transform.SetParent(IsProject(ft) ? owner.transform : holder != null ? ((GameObject)holder.GetValue(owner)).transform : under, false);
+		// A project behaviour sits on the owner (inside its Switch for a popup); an object the scene table
+		// already built under that name is the one the field points at.
+		var parent = IsProject(ft) ? under : holder != null ? ((GameObject)holder.GetValue(owner)).transform : under;
+		if (Places.TryGetValue(owner.GetType().Name + "." + field, out string place)) foreach (var p in place.Split('/')) parent = Child(parent.gameObject, p).transform;
+		var go = parent.Find(field + index)?.gameObject ?? new GameObject(field + index);
+		go.transform.SetParent(parent, false);
+		if (Slides.TryGetValue(owner.GetType().Name + "." + field, out var slide))
+		{
+			go.transform.localPosition = new Vector3(slide.x, go.transform.localPosition.y, go.transform.localPosition.z);
+			OffScreen[go] = slide.x;
+		}
 		if (Nested(owner, field)) go.SetActive(false);
 		foreach (var p in parts)
 		{
@@ -281,6 +394,9 @@ public static class Scenes
 
 	static System.Reflection.FieldInfo Holder(Component owner, string field)
 	{
+		foreach (var kv in Slides)
+			if (kv.Key.StartsWith(owner.GetType().Name + ".") && Split(kv.Value.parts).Contains(field))
+				return owner.GetType().GetField(kv.Key.Split('.')[1]);
 		string f = field.EndsWith("_kr") ? field.Substring(0, field.Length - 3) : field;
 		foreach (var (holder, held) in NestPairs(owner))
 		{

@@ -18,7 +18,7 @@ public class PlayerTests
             c_gv.sUnique_id = "player-test-" + Guid.NewGuid().ToString("N");
             Player.Start(Path.Combine(Path.GetTempPath(), "playertest-" + Guid.NewGuid().ToString("N")));
             Assert.Equal("MainScene", EngineLoop.LoadedScene);
-            Assert.Contains("Title/tGuest", Player.Run("show"));
+            Assert.Contains("Title/g_GuestBtn/tGuest", Player.Run("show"));
 
             Assert.Equal("", Player.Run("call MainTitle touchBtnGeust"));
 
