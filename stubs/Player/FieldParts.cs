@@ -86,7 +86,6 @@ public static class FieldParts
 	public static readonly Dictionary<string, string> Extra = new Dictionary<string, string>
 	{
 		["GameManager"] = "_JewelText2=tk2dTextMesh",
-		["GameTutorialManage"] = "-tdes18_1 -tdes18_1_kr",
 		["InGameHeartShopPopup"] = "Switch/FreeLife/Label Switch/FreeLife/Icon Switch/FreeLife/Button=tk2dUIItem+tk2dSlicedSprite",
 		["LB_StageManager"] = "-stagePrefab -levelBallPrefab -starPrefab starPrefab/Lit=tk2dSprite:Star_On",
 		["WSLobby"] = "-_TutorialSkipButton -LobbyTuto0",

@@ -62,7 +62,7 @@ public class LobbyPanelJobsTests
             "call WS_NoticePopUp CheckButtonClicked", "wait 1", "show"), "(?=scene: )");
 
         Assert.Contains("popup: POPUP_NOTICE", screens[2]);
-        Assert.Contains("NoticeItemObject(Clone)/DescriptionContainer/DescriptionText: \"Welcome to Water Splash!\nNew levels arrive every week.\"", screens[3]);
+        Assert.Contains("NoticeItemObject(Clone)/DescriptionContainer/DescriptionText: \"Welcome!\nNew levels arrive every week.\"", screens[3]);
         Assert.Contains("popup: none", screens[4]);
 
         string again = game.Play("call MainTitle touchBtnGeust", "wait 2", "show");

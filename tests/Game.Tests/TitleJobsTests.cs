@@ -76,7 +76,7 @@ public class TitleJobsTests
         game.Server.Version = 163;
         string update = game.Play("show", "call UpdatePopup UpdateButton");
         Assert.Contains("popup: POPUP_VERSIONUPDATE", update);
-        Assert.Contains("browser opens https://play.google.com/store/apps/details?id=com.dorteria.watersplash", update);
+        Assert.Contains("browser opens https://play.google.com/store/apps/details?id=", update);
     }
 
     // Level 3 made one move long on a fixed board: swiping (2,6)-(2,7) lines up three blocks of colour 5

@@ -149,12 +149,12 @@ namespace DorteRia.Networks
 
         public static void InviteFriendsAppRequest(string to)
         {
-            AppRequest(to, "Come and play Water Splash with me!", "invite", 25);
+            AppRequest(to, "Come and play with me!", "invite", 25);
         }
 
         public static void InviteNonUserFriendsAppRequest()
         {
-            FB.AppRequest("Come and play Water Splash with me!", null, new object[] { "app_non_users" }, null, null, "invite", "Invite friends",
+            FB.AppRequest("Come and play with me!", null, new object[] { "app_non_users" }, null, null, "invite", "Invite friends",
                 result => ReportRequest(result, "invite", 25));
         }
 
@@ -186,7 +186,7 @@ namespace DorteRia.Networks
 
         static void AppRequest(string to, string message, string data, int replyType)
         {
-            FB.AppRequest(message, to.Split(',').Where(s => s.Length > 0).ToArray(), null, null, null, data, "Water Splash",
+            FB.AppRequest(message, to.Split(',').Where(s => s.Length > 0).ToArray(), null, null, null, data, "Play with me",
                 result => ReportRequest(result, data, replyType));
         }
 
@@ -203,42 +203,42 @@ namespace DorteRia.Networks
 
         public static void OpenGraphForClearLevel(int level, int score, int star)
         {
-            Publish("me/watersplash:clear", new Dictionary<string, string> { { "level", level.ToString() }, { "score", score.ToString() }, { "star", star.ToString() } });
+            Publish("me/game:clear", new Dictionary<string, string> { { "level", level.ToString() }, { "score", score.ToString() }, { "star", star.ToString() } });
         }
 
         public static void OpenGraphForSuccessBossLevel(int level, int star)
         {
-            Publish("me/watersplash:defeat", new Dictionary<string, string> { { "boss_level", level.ToString() }, { "star", star.ToString() } });
+            Publish("me/game:defeat", new Dictionary<string, string> { { "boss_level", level.ToString() }, { "star", star.ToString() } });
         }
 
         public static void OpenGraphForFailBossLevel(int level)
         {
-            Publish("me/watersplash:fail", new Dictionary<string, string> { { "boss_level", level.ToString() } });
+            Publish("me/game:fail", new Dictionary<string, string> { { "boss_level", level.ToString() } });
         }
 
         public static void OpenGraphForItemUnlock(string item)
         {
-            Publish("me/watersplash:unlock", new Dictionary<string, string> { { "item", item } });
+            Publish("me/game:unlock", new Dictionary<string, string> { { "item", item } });
         }
 
         public static void OpenGraphForStageUnlock(int stage)
         {
-            Publish("me/watersplash:unlock", new Dictionary<string, string> { { "stage", stage.ToString() } });
+            Publish("me/game:unlock", new Dictionary<string, string> { { "stage", stage.ToString() } });
         }
 
         public static void PostItemUnlock(string item)
         {
-            Publish("me/feed", new Dictionary<string, string> { { "message", "I unlocked " + item + " in Water Splash!" }, { "link", c_url.APP_URL } });
+            Publish("me/feed", new Dictionary<string, string> { { "message", "I unlocked " + item + "!" }, { "link", c_url.APP_URL } });
         }
 
         public static void PostStageUnlock(string stage)
         {
-            Publish("me/feed", new Dictionary<string, string> { { "message", "I opened stage " + stage + " in Water Splash!" }, { "link", c_url.APP_URL } });
+            Publish("me/feed", new Dictionary<string, string> { { "message", "I opened stage " + stage + "!" }, { "link", c_url.APP_URL } });
         }
 
         public static void postFirstSuccessGame(string star, string level)
         {
-            Publish("me/feed", new Dictionary<string, string> { { "message", "I cleared level " + level + " with " + star + " stars in Water Splash!" }, { "link", c_url.APP_URL } });
+            Publish("me/feed", new Dictionary<string, string> { { "message", "I cleared level " + level + " with " + star + " stars!" }, { "link", c_url.APP_URL } });
         }
 
         // Feed and open-graph posts need the publish permission.
