@@ -27,6 +27,8 @@ namespace UnityEngine
 
         public static void Reset(string dataFolder)
         {
+            // The last run's end, as Unity ends an app: OnDestroy on its live behaviours (they unhook static events).
+            foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyTree(go, go.activeSelf);
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); toDestroy.Clear(); delayed.Clear(); routines.Clear(); tickers.Clear();
             while (posts.TryDequeue(out _)) { }
