@@ -79,7 +79,7 @@ public class SocialJobsTests
     {
         using var game = new GameSession();
         var guest = Bingo(game, 1, 3);
-        guest.Board = guest.Board.Replace("5M", "5");   // the top line lacks one
+        guest.Board = guest.Board.Replace("5M", "99");   // the top line lacks one, a number no ball of 1-50 carries
         string screen = game.Play("call MainTitle touchBtnGeust", "wait 2", "key Escape", "wait 1", OpenBingo, "wait 2", "call WS_MetaBingoGameNextPopUp StartButtonClicked", "wait 1",
             "call WS_MetaBingoGamePopUp DrawButtonClicked", "wait 8", "show");
         // Three tickets draw three balls, shown in the result slots.
@@ -93,7 +93,7 @@ public class SocialJobsTests
         Assert.Equal(15, guest.Jewel);
         Assert.Contains("UserJewelNum: \"15\"", screen);
         Assert.Equal(3, guest.LastDraw.Count);
-        guest.Board = guest.Board.Replace(",5,", ",5M,");
+        guest.Board = guest.Board.Replace(",99,", ",99M,");
         guest.Ticket = 1;
         screen = game.Play("call MainTitle touchBtnGeust", "wait 2", "key Escape", "wait 1", OpenBingo, "wait 2", "call WS_MetaBingoGamePopUp DrawButtonClicked", "wait 8", "show",
             "call WS_MetaBingoGameClearPopUp CollectButtonClicked", "wait 2", "show", "call WS_MetaBingoGameNextPopUp StartButtonClicked", "wait 2", "show");
