@@ -55,14 +55,16 @@ namespace BestHTTP
 			}
 			try
 			{
-				// This machine's stand-ins only: other hosts fail as unreachable.
-				if (!Uri.IsLoopback) throw new HttpRequestException("host not reachable here: " + Uri.Host);
+				// This machine's stand-ins only: other hosts fail as unreachable, but the Graph API's
+				// pictures are answered by the Facebook sign-in stand-in.
+				bool picture = Uri.Host == "graph.facebook.com" && Uri.AbsolutePath.EndsWith("/picture");
+				if (!Uri.IsLoopback && !picture) throw new HttpRequestException("host not reachable here: " + Uri.Host);
 				if (Application.internetReachability == NetworkReachability.NotReachable) throw new HttpRequestException("the device's network is off");
-				HttpRequestMessage msg = new HttpRequestMessage(method, Uri) { Content = content };
-				using (HttpResponseMessage res = client.Send(msg))
-				{
-					Response = new HTTPResponse((int)res.StatusCode, res.ReasonPhrase, res.Content.ReadAsByteArrayAsync().Result);
-				}
+				if (picture)
+					Response = new HTTPResponse(200, "OK", Facebook.Unity.FB.Picture(Uri.AbsolutePath.Split('/')[1]));
+				else
+					using (HttpResponseMessage res = client.Send(new HttpRequestMessage(method, Uri) { Content = content }))
+						Response = new HTTPResponse((int)res.StatusCode, res.ReasonPhrase, res.Content.ReadAsByteArrayAsync().Result);
 				State = HTTPRequestStates.Finished;
 			}
 			catch (Exception e)

@@ -80,6 +80,10 @@ namespace Facebook.Unity
 
         public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
+        // The Graph API's /<uid>/picture: every user's picture is a blank 50x50 PNG placeholder here.
+        public static byte[] Picture(string uid) { return System.Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAADIAAAAyCAQAAAC0NkA6AAAAHElEQVR42u3BMQEAAADCoPVPbQ0PoAAAAACAPwMTugABG+B/VQAAAABJRU5ErkJggg=="); }
+
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
             AppEvents.Add(new AppEventRecord(logEvent, valueToSum, parameters ?? new Dictionary<string, object>()));

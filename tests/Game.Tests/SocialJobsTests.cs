@@ -22,6 +22,7 @@ public class SocialJobsTests
     {
         using var game = new GameSession();
         var (me, rosa) = Friends(game);
+        rosa.GameLevel = 4;
         string screen = game.Play("call MainTitle touchBtnLogin", "wait 2", "key Escape", "wait 1", "call LB_StageManager OnClickLevelBall LevelBall01/Ball", "show",
             "call WS_GameStartPopUp CloseButton", "wait 1", "call LB_StageManager OnClickLevelBall LevelBall02/Ball", "wait 1", "call WS_Friend_slot SendHeart", "show");
         Assert.Contains("_levelText: \"2\"", screen.Substring(screen.LastIndexOf("scene:")));
@@ -29,6 +30,8 @@ public class SocialJobsTests
         Assert.Contains("RankingText: \"2\"\n", screen.Replace("\r", ""));
         Assert.Contains("UserName: \"Rosa\"", screen);
         Assert.Contains("ScoreText: \"4,321\"", screen);
+        // On the map the friend's photo frame stands on her level; it is placed only once her photo has loaded.
+        Assert.Contains("Stage_01/Level/LevelBall04/UserPhoto", screen);
         Assert.Equal(new[] { "life_send " + rosa.Uid }, me.Requests);
         Assert.Equal("life_send", rosa.Messages.Single()["type"]);
     }
