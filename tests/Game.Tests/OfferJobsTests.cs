@@ -8,20 +8,6 @@ public class OfferJobsTests
 {
     const string Guest = "call MainTitle touchBtnGeust", Lobby = "wait 3";
 
-    // A registered guest at this level with the levels before it cleared and the day's wheel spun.
-    static GameSession At(int level)
-    {
-        var game = new GameSession();
-        game.Play();
-        var u = game.Server.Users.Single();
-        u.GameLevel = level;
-        u.Gates.AddRange(new[] { 1, 2 });
-        u.StarterBought = true;
-        u.SpinDay = DateTime.UtcNow.ToString("yyyy-MM-dd");
-        for (int k = 1; k < level; k++) { u.Best[k] = 100; u.Stars[k] = 1; }
-        return game;
-    }
-
     // Plays with the game's log on, so that the store's answers show at the end of the output.
     static string PlayLogged(GameSession game, params string[] commands)
     {
@@ -34,7 +20,7 @@ public class OfferJobsTests
     // the in-game heart shop.
     static GameSession OutOfLives(int jewels, out string[] toShop)
     {
-        var game = At(10);
+        var game = GameSession.At(10);
         game.Server.Users[0].Jewel = jewels;
         string file = Path.Combine(game.DataFolder, "playerprefs.txt");
         File.WriteAllLines(file, File.ReadAllLines(file).Where(line => !line.StartsWith("Life\t")).Append("Life\t1"));
@@ -78,7 +64,7 @@ public class OfferJobsTests
     [Fact]
     public void TheCohortOfferAndTheJewelSaleShowInTheLobbyAndTheirPurchasesStayUnpaid()
     {
-        using var game = At(20);
+        using var game = GameSession.At(20);
         game.Server.CohortOffer = game.Server.JewelSale = true;
         string output = PlayLogged(game, Guest, Lobby, "key escape", "wait 2", "show", "call WS_CohortPopUp buyCohortItem", "wait 1",
             "key escape", "wait 2", "show", "call WS_SaleEventPopUp OKButton", "wait 2", "call WS_JewelShopPopUp ShopButton1", "wait 1", "show");

@@ -5,21 +5,6 @@ using Xunit;
 // The stage jobs StageJobsTests leaves out: the bomb continue, and the booster unlocks of levels 8 and 13.
 public class StageGapJobsTests
 {
-    // A session whose guest is registered and stands at this level with the first gates open.
-    static GameSession At(int level)
-    {
-        var game = new GameSession();
-        game.Play();
-        var u = game.Server.Users.Single();
-        u.GameLevel = level;
-        u.Gates.AddRange(new[] { 1, 2 });
-        u.StarterBought = true;
-        u.SpinDay = DateTime.UtcNow.ToString("yyyy-MM-dd");
-        u.Items[6] = 0;
-        for (int k = 1; k < level; k++) { u.Best[k] = 100; u.Stars[k] = 1; }
-        return game;
-    }
-
     // Columns 0-2 and 3-5 are two strips where the swap (x+2,6)-(x+2,7) lines up the bottom row again after each
     // clear (colours 1-3 in turn, the second strip one ahead; balloons fall in, so nothing else clears);
     // columns 6-7 hold colours 1 and 4 and the bomb at (7,7).
@@ -34,7 +19,7 @@ public class StageGapJobsTests
     [Fact]
     public void TheBombGoingOffOffersItsContinueWhichSpendsJewelsAndGivesTheBombFiveMoreMoves()
     {
-        using var game = At(10);
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
         var l = game.Server.Levels[9];
         l["map_data"] = string.Join("/", Enumerable.Range(0, 8).Select(y => string.Join("^", Enumerable.Range(0, 8).Select(x => "N:B0" + Cell(x, y)))));
         l["drop_data"] = string.Join("/", Enumerable.Repeat("OB:100", 8));
@@ -62,7 +47,7 @@ public class StageGapJobsTests
     [Fact]
     public void ReachingLevelsEightAndThirteenShowsTheirBoostersUnlockInTheLobby()
     {
-        using var game = At(8);
+        using var game = GameSession.At(8, u => u.Items[6] = 0);
         string[] lobby = { "call MainTitle touchBtnGeust", "wait 3", "call WS_NoticePopUp Close", "wait 1", "show" };
         string at8 = game.Play(lobby);
         game.Server.Users[0].GameLevel = 13;

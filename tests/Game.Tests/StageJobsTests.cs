@@ -9,21 +9,6 @@ public class StageJobsTests
 {
     const string Guest = "call MainTitle touchBtnGeust", Lobby = "wait 3";
 
-    // A session whose guest is registered and stands at this level with the first gates open.
-    static GameSession At(int level, Action<GameServer.User> set = null)
-    {
-        var game = new GameSession();
-        game.Play();
-        var u = game.Server.Users.Single();
-        u.GameLevel = level;
-        u.Gates.AddRange(new[] { 1, 2 });
-        u.StarterBought = true;
-        u.SpinDay = DateTime.UtcNow.ToString("yyyy-MM-dd");
-        for (int k = 1; k < level; k++) { u.Best[k] = 100; u.Stars[k] = 1; }
-        set?.Invoke(u);
-        return game;
-    }
-
     // Level gid on a fixed board of four colours with no line: the cells in set get their colours.
     static void FixedBoard(GameServer.Server server, int gid, Dictionary<(int, int), int> set, int moves, int star1)
     {
@@ -58,7 +43,7 @@ public class StageJobsTests
     [Fact]
     public void StartPopupBuysBoostersForCoinsSendsShortOfCoinsToTheShopAndLoadsTheLevel()
     {
-        using var game = At(10, u => { u.Coin = 4000; u.Items[6] = 0; });
+        using var game = GameSession.At(10, u => { u.Coin = 4000; u.Items[6] = 0; });
         string[] screens = game.Play(Open(10, "show", "call WS_GameStartPopUp ClickBoostItem2", "call WS_GameStartPopUp ClickBoostItem1", "wait 1", "show",
             "call WS_CoinShopPopUp ClosePopUp", "wait 1", "call WS_GameStartPopUp LevelStart", "show", "wait 3", "show")).Split("scene: ");
 
@@ -74,7 +59,7 @@ public class StageJobsTests
     [Fact]
     public void SwipesAndTapsSwapClearAndCountDownThenTheHintShowsAndANoMoveBoardIsShuffled()
     {
-        using var game = At(3);
+        using var game = GameSession.At(3);
         game.Server.Levels[0]["star_point_1"] = "100000";     // lucky falls must not end the level early
         string[] screens = game.Play(Open(1, new[] { "call WS_GameStartPopUp LevelStart", "show", "wait 3", "swipe 1 5 2 5", "wait 4", "show",
             "tap 2 3", "tap 2 2", "wait 4", "show", "wait 1" }.Concat(Looks(10)).ToArray())).Split("scene: ");
@@ -96,7 +81,7 @@ public class StageJobsTests
     [Fact]
     public void BottomBoostersWorkOnTheBoardAndAnEmptyOneIsBoughtForJewels()
     {
-        using var game = At(10, u => u.Items[5] = 0);
+        using var game = GameSession.At(10, u => u.Items[5] = 0);
         FixedBoard(game.Server, 9, OneLine, 20, 100000);
         string[] screens = game.Play(Open(9, "call WS_GameStartPopUp LevelStart", "wait 3",
             "call BottomUI ItemButtonDart", "wait 1", "show", "call InGameItemPopUp BuyItem", "wait 2", "call BottomUI ItemButtonDart", "wait 1", "tap 0 0", "wait 2",
@@ -117,7 +102,7 @@ public class StageJobsTests
     [Fact]
     public void MeetingTheMissionCountsTheScorePaysStarsUnlocksTheNextLevelAndOpensItInTheLobby()
     {
-        using var game = At(10, u => u.Items[6] = 0);
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
         FixedBoard(game.Server, 10, OneLine, 1, 60);
         string[] screens = game.Play(Open(10, new[] { "call WS_GameStartPopUp LevelStart", "wait 3", "swipe 2 6 2 7" }.Concat(Looks(16))
             .Concat(new[] { "wait 5", "show", "call GameEndPopup NextLevelButton", "wait 4", "show" }).ToArray())).Split("scene: ");
@@ -135,7 +120,7 @@ public class StageJobsTests
     [Fact]
     public void OutOfMovesOffersSpinAndFiveMovesForJewelsAndGivingUpEndsInTheFailPopupWithRetry()
     {
-        using var game = At(36);
+        using var game = GameSession.At(36);
         FixedBoard(game.Server, 36, OneLine, 1, 100000);
         string[] screens = game.Play(Open(36, "call WS_GameStartPopUp LevelStart", "wait 3", "swipe 2 6 2 7", "wait 3", "show",
             "call GameEndPopup ClickSpinButton", "wait 1", "show", "call InGameSpinPopup Close", "wait 1", "call GameEndPopup Buy5MovesItem", "wait 2", "show")).Split("scene: ");
@@ -160,7 +145,7 @@ public class StageJobsTests
     [Fact]
     public void QuitFromTheBottomBarEndsTheGameAsAFailAndGoesBackToTheLobby()
     {
-        using var game = At(10, u => u.Items[6] = 0);
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
         string[] screens = game.Play(Open(10, "call WS_GameStartPopUp LevelStart", "wait 3", "call BottomUI ClickQuitButton", "wait 1", "show",
             "call GameQuitPopup QuitButton", "wait 3", "show", "call GameEndPopup ClosePopup", "wait 3", "show")).Split("scene: ");
 
@@ -173,7 +158,7 @@ public class StageJobsTests
     [Fact]
     public void OneTryLevelShowsItsStartNoticeAndItsClearPopup()
     {
-        using var game = At(10, u => u.Items[6] = 0);
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
         game.Server.OneTryEvent = true;
         FixedBoard(game.Server, 10, OneLine, 1, 60);
         string[] screens = game.Play(Open(10, new[] { "call WS_GameStartPopUp LevelStart", "wait 1", "show", "call OneTryStartPopup ClosePopUp", "wait 1", "show",

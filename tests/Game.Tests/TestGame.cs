@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
@@ -40,6 +41,21 @@ public sealed class GameSession : IDisposable
         string output = player.StandardOutput.ReadToEnd();
         if (!player.WaitForExit(120000)) player.Kill();
         return output + error.Result;
+    }
+
+    // A session whose guest is registered and stands at this level with the first gates open.
+    public static GameSession At(int level, Action<GameServer.User> set = null)
+    {
+        var game = new GameSession();
+        game.Play();
+        var u = game.Server.Users.Single();
+        u.GameLevel = level;
+        u.Gates.AddRange(new[] { 1, 2 });
+        u.StarterBought = true;
+        u.SpinDay = DateTime.UtcNow.ToString("yyyy-MM-dd");
+        for (int k = 1; k < level; k++) { u.Best[k] = 100; u.Stars[k] = 1; }
+        set?.Invoke(u);
+        return game;
     }
 
     public void Dispose()
