@@ -28,6 +28,7 @@ public static class Scenes
 			("LobbyUI", "LobbyTopUI"),
 			("LobbyUI/EventIconMetaBingo", "EventIconMetaBingo"),
 			("LobbyUI/DailySpinButton", "WS_DailySpinButton"),
+			("LobbyUI/FacebookInvite", "FacebookInvite"),
 			("HeartManager", "HeartManager"),
 			("StarGauge", "WS_UIStarGauge"),
 			("GameStartPopup", "WS_GameStartPopUp"),

@@ -55,6 +55,22 @@ public class SocialJobsTests
         Assert.Contains("popup: none", screen.Substring(screen.LastIndexOf("scene:")));
     }
 
+    // The lobby's invite button: hidden from a guest; signed in, it shows and invites the friends who don't play yet.
+    [Fact]
+    public void TheLobbyInviteButtonShowsWhenSignedInAndInvitesOrSaysOffline()
+    {
+        using var game = GameSession.At(3);
+        const string button = "LobbyUI/FacebookInvite/FacebookInviteButton/Label: \"Invite friends\"";
+        string guest = game.Play("call MainTitle touchBtnGeust", "wait 2", "show");
+        Assert.Contains("scene: LobbyScene", guest);
+        Assert.DoesNotContain(button, guest);
+        string screen = game.Play("call MainTitle touchBtnLogin", "wait 2", "key Escape", "show", "call FacebookInvite FacebookInviteButtonClicked", "wait 1",
+            "offline", "call FacebookInvite FacebookInviteButtonClicked", "wait 1", "show");
+        Assert.Contains(button, screen);
+        Assert.Equal(new[] { "invite 2000000001", "invite 2000000002", "invite 2000000003", "invite 2000000004" }, game.Server.Users.Single().Requests);
+        Assert.Contains("popup: POPUP_NOINTERNET", screen.Substring(screen.LastIndexOf("scene:")));
+    }
+
     [Fact]
     public void TheMessageCenterListsTheMessagesOfTheLoginReply()
     {
