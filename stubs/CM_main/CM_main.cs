@@ -1,5 +1,5 @@
 // Stand-in for the CM_main cross-promotion banner client: no banner server; a banner (name and target
-// address) is on offer only when a test's own call sets one, and Initialize takes it up.
+// address) is on offer only when a test's own call or the player's GAME_BANNER setting sets one, and Initialize takes it up.
 using UnityEngine;
 
 public class CM_main : MonoBehaviour

@@ -1,5 +1,5 @@
 // Stand-in for the ironSource SDK (global IronSource* classes): no rewarded ad is available unless a
-// test sets IronSource.RewardedVideoAvailable; a shown ad raises its events on later frames.
+// test or the player's GAME_AD_READY setting sets IronSource.RewardedVideoAvailable; a shown ad raises its events on later frames.
 using System;
 using UnityEngine;
 
