@@ -280,7 +280,7 @@ public class MainTitle : MonoBehaviour
 	{
 		yield return new WaitUntil(() => {
 			bool isFbInit = true;
-			return !(c_facebook.IsInitialized() == isFbInit);
+			return c_facebook.IsInitialized() == isFbInit;
 		});
 		JoinNF();
 	}

@@ -20,6 +20,7 @@ public static class Scenes
 			("Main Camera", "Camera tk2dCamera"),
 			("NetCheck", "c_chk_net"),
 			("Title", "MainTitle"),
+			("ConnetLostPopup", "ConnetLostPopup"),   // shown by c_network when a title request fails
 		},
 		["LobbyScene"] = new[]
 		{

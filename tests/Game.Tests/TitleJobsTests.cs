@@ -6,7 +6,8 @@ using DorteRia.Networks;
 using UnityEngine;
 using Xunit;
 
-// The title's jobs (issue 10): sign-in, terms, exit and update, offline play and its sync.
+// The title's jobs (issues 10 and 17): sign-in, terms, exit and update, offline play and its sync, the
+// connection-lost popup, the GDPR dialog.
 [Collection("GameServer")]
 public class TitleJobsTests
 {
@@ -122,6 +123,25 @@ public class TitleJobsTests
         Assert.Empty(Directory.GetFiles(persistent, "1016*"));
         Assert.Equal(4, user.GameLevel);
         Assert.True(user.Best[3] > 0);
+    }
+
+    [Fact]
+    public void OfflinePlayAfterLeavingTheLobbyByTheBackKeyLoadsTheLevelFromTheLocalMap()
+    {
+        using var game = GameSession.At(3);
+        string play = game.Play("call MainTitle touchBtnGeust", "wait 2", "offline", "key escape", "key escape", "call MainTitle touchBtnGeust",
+            "wait 2", "call LB_StageManager OnClickLevelBall LevelBall03/Ball", "wait 2", "call WS_GameStartPopUp LevelStart", "wait 3", "show");
+        Assert.DoesNotContain("KeyNotFoundException", play);
+        Assert.Matches("scene: GamePlay.*\nboard .*\n  B0", play);
+    }
+
+    [Fact]
+    public void AFailedTitleRequestShowsTheConnectionLostPopupWhoseRetrySendsItAgain()
+    {
+        using var game = new GameSession();
+        string play = game.Play("offline", "call MainTitle touchBtnGeust", "show", "online", "call ConnetLostPopup RefreshButton", "wait 3", "show");
+        Assert.Contains("ConnetLostPopup/Switch/tdes1: \"The connection was lost.\"", play);
+        Assert.Contains("scene: GamePlay", play);
     }
 
     // A game start whose request fails while the device is online: the no-internet popup offers

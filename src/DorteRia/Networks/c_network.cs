@@ -388,8 +388,9 @@ namespace DorteRia.Networks
 							Loading.instance._Loading.SetActive(false);	
 					}
 
-					// With no usable local data, any failure ends in the no-internet popup, shown
-					// only in the lobby or in game.
+					// With no usable local data, any failure ends in the no-internet popup in the
+					// lobby or in game, and in the connection-lost popup on the title, whose Retry
+					// sends the request again.
 					if(needDisconnectPopup)
 					{
 						if(c_gv.APP_COUNTY == "Kr")
@@ -401,6 +402,10 @@ namespace DorteRia.Networks
 						{
 							POPUP_DEFINE.POPUP_MANAGER.Add (POPUP_DEFINE.POPUP_NOINTERNET);
 						}					
+						else if(FindObjectOfType<ConnetLostPopup>() != null)
+						{
+							FindObjectOfType<ConnetLostPopup>().ShowPopUp();
+						}
 
 					}
 					else
@@ -459,10 +464,12 @@ namespace DorteRia.Networks
 			case (int)NETWORK_COMMAND.NEWUSER_MAIN:
 			case (int)NETWORK_COMMAND.USER_MAIN:
 				// The offline login flag is set only when the local data loads, so a missing save
-				// forces an online attempt.
+				// forces an online attempt. The lobby then loads the level list from the local map
+				// file, as on its first visit.
 				if(c_xml.loadLocalDataForNetOffline())
 				{
 					c_gv.isOfflineLogin = true;
+					c_gv.isFirstLobby = true;
 				}
 				else
 				{
