@@ -5,6 +5,7 @@ cd "$(dirname "$0")"
 PORT=${PORT:-5080}
 export GAME_DATA_DIR=${GAME_DATA_DIR:-$PWD/data}
 export GAME_SERVER_URL=${GAME_SERVER_URL:-http://127.0.0.1:$PORT/}
+export GDPR_SERVER_URL=${GDPR_SERVER_URL:-http://127.0.0.1:$PORT/common/gdpr_info}
 mkdir -p "$GAME_DATA_DIR"
 dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >&2
 dotnet build Game.csproj -nologo -v q >&2

@@ -37,6 +37,7 @@ public static class FieldParts
 		["NoInternetPopup"] = "TitleText=tk2dTextMesh DescriptionText=tk2dTextMesh TitleText_kr=EasyFontTextMesh DescriptionText_kr=EasyFontTextMesh",
 		["OneTryClearPopup"] = "CurrentLevelText=EasyFontTextMesh",
 		["OneTryStartPopup"] = "CurrentLevelText=EasyFontTextMesh",
+		["PopupDorteriaGDPR"] = "ObjButtonOKEnabled/Label=Text:OK ObjButtonOKDisabled/Label=Text:OK",
 		["WS_BadgeBookPopUp"] = "tTitle=tk2dTextMesh tTitle_kr=EasyFontTextMesh TabList/on TabList/off",
 		["WS_BadgeScroll"] = "Content=tk2dUILayoutContainerSizer",
 		["WS_BadgeSlot"] = "stageText=tk2dTextMesh stageText_kr=EasyFontTextMesh stageImg=tk2dSprite starText=tk2dTextMesh",

@@ -33,7 +33,8 @@ public static class Player
 
 	// One typed command; returns what it prints. Commands:
 	//   call <Component>[@object/path[#n]] <method> [args]   invoke a handler on the live component (inactive ones too),
-	//                                      or on the one on that object where several are live
+	//                                      or on the one on that object where several are live; trailing default
+	//                                      arguments may be left out
 	//   tap <col> <row>, swipe <col1> <row1> <col2> <row2>   touches on the board cell (col, row), row 0 at the top
 	//   key <KeyCode>, wait <seconds>, show, offline, online, quit
 	public static string Run(string command)
@@ -104,11 +105,12 @@ public static class Player
 		MethodInfo m = null;
 		for (var bt = t; bt != null && m == null; bt = bt.BaseType)
 			m = bt.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(x => x.Name == a[2] && x.GetParameters().Length == args.Length);
+				.Where(x => x.Name == a[2] && x.GetParameters().Length >= args.Length && x.GetParameters().Skip(args.Length).All(p => p.IsOptional))
+				.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 		if (m == null) return "no method " + a[1] + "." + a[2] + " with " + args.Length + " args";
 		var ps = m.GetParameters();
-		var values = new object[args.Length];
-		for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+		var values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;   // left out: the default
 		try
 		{
 			object r = m.Invoke(target, values);

@@ -21,6 +21,7 @@ public static class Scenes
 			("NetCheck", "c_chk_net"),
 			("Title", "MainTitle"),
 			("ConnetLostPopup", "ConnetLostPopup"),   // shown by c_network when a title request fails
+			("GDPR", "PopupDorteriaGDPR"),
 		},
 		["LobbyScene"] = new[]
 		{
@@ -85,6 +86,8 @@ public static class Scenes
 			+ "tuto6_2>tContinue5 tuto9_1>tContinue6 tuto11_2>tContinue7 tuto14_2>tContinue8 tuto14_3>tContinue9 tutoBoss_1>tContinue10 tutoBoss_3>tContinue11",
 		// The title's sign-in buttons carry their labels, so the screen shows which buttons are up.
 		["MainTitle"] = "g_LoginBtn>tPlay_1 g_PlayBtn>tPlay_2 g_GuestBtn>tGuest g_LogouyBtn>tLogout",
+		// The GDPR dialog's texts, accept toggle and two OK buttons sit in its view.
+		["PopupDorteriaGDPR"] = "ObjView>TextDesc1 ObjView>TextDesc2 ObjView>TextOutLinkPP ObjView>ToggleAccept ObjView>ObjButtonOKEnabled ObjView>ObjButtonOKDisabled",
 		// A notice row shows its title image; its text and link open below it when tapped.
 		["WS_NoticeItem"] = "DescriptionContainer>DescriptionText DescriptionContainer>DescriptionText_kr DescriptionContainer>DescriptionScrollableArea "
 			+ "DescriptionContainer>DescriptionContents DescriptionContainer>OutLinkButton",
@@ -264,6 +267,7 @@ public static class Scenes
 				if (t != null && target.GetComponent(t) == null) target.AddComponent(t);
 				if (n.Contains(":") && target.GetComponent(t) is tk2dBaseSprite sp) sp.spriteName = n.Split(':')[1];
 				if (n.Contains(":") && target.GetComponent(t) is EasyFontTextMesh ef) ef.Text = n.Split(':')[1].Replace('_', ' ');
+				if (n.Contains(":") && target.GetComponent(t) is UnityEngine.UI.Text ut) ut.text = n.Split(':')[1].Replace('_', ' ');
 			}
 		if (off) target.SetActive(false);
 	}

@@ -34,6 +34,7 @@ public sealed class GameSession : IDisposable
         };
         start.Environment["GAME_DATA_DIR"] = DataFolder;
         start.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + port + "/";
+        start.Environment["GDPR_SERVER_URL"] = "http://127.0.0.1:" + port + "/common/gdpr_info";
         using var player = Process.Start(start);
         var error = player.StandardError.ReadToEndAsync();
         foreach (string command in commands) player.StandardInput.WriteLine(command);

@@ -144,6 +144,21 @@ public class TitleJobsTests
         Assert.Contains("scene: GamePlay", play);
     }
 
+    // The consent server (the stand-in's GDPR_SHOW, "all" by default) asks for the dialog; the location lookup
+    // fails here, which counts as EU. OK stores the consent, so a later check shows nothing.
+    [Fact]
+    public void TheGdprDialogShowsTheServersTextsAndItsOkStoresTheConsent()
+    {
+        using var game = new GameSession();
+        string[] screens = game.Play("call PopupDorteriaGDPR CheckGDPR true GooglePlay 162", "show", "call PopupDorteriaGDPR OnPressAccept", "show",
+            "call PopupDorteriaGDPR OnPressOK", "show").Split("scene: ");
+        Assert.Contains("GDPR/ObjView/TextDesc1: \"We keep your game", screens[2]);
+        Assert.Contains("GDPR/ObjView/ObjButtonOKDisabled", screens[2]);
+        Assert.Contains("GDPR/ObjView/ObjButtonOKEnabled", screens[3]);
+        Assert.DoesNotContain("GDPR/", screens[4]);
+        Assert.DoesNotContain("GDPR/", game.Play("call PopupDorteriaGDPR CheckGDPR true GooglePlay 162", "show"));
+    }
+
     // A game start whose request fails while the device is online: the no-internet popup offers
     // Reconnect, which goes back to the title. In-process, to take the server down mid-session.
     [Fact]

@@ -171,7 +171,8 @@ namespace Dorteria.GDPR
                     form.AddField("appVersion", appVersion);
                 }
 
-                WWW wwwGameServer = new WWW("https://common.example/common/gdpr_info", form);
+                // The setting GDPR_SERVER_URL, when set, replaces the consent server's address.
+                WWW wwwGameServer = new WWW(System.Environment.GetEnvironmentVariable("GDPR_SERVER_URL") ?? "https://common.example/common/gdpr_info", form);
                 yield return wwwGameServer;
 
                 // An empty server reply also closes without storing consent.
