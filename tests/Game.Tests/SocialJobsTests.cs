@@ -131,6 +131,33 @@ public class SocialJobsTests
         Assert.Empty(guest.Orders);
     }
 
+    [Fact]
+    public void ARedrawAfterAThreeBallDrawChargesWhatItsButtonShows()
+    {
+        using var game = new GameSession();
+        var guest = Bingo(game, 1, 3);
+        guest.Board = guest.Board.Replace("5M", "99");
+        string screen = game.Play("call MainTitle touchBtnGeust", "wait 2", "key Escape", "wait 1", OpenBingo, "wait 2", "call WS_MetaBingoGameNextPopUp StartButtonClicked", "wait 1",
+            "call WS_MetaBingoGamePopUp DrawButtonClicked", "wait 8", "show", "call WS_MetaBingoGamePopUp RedrawButtonClicked", "wait 8", "show");
+        Assert.Contains("RedrawJewelNum: \"X15\"", screen);
+        Assert.Equal(15, guest.Jewel);
+        Assert.Contains("UserJewelNum: \"15\"", screen.Substring(screen.LastIndexOf("scene:")));
+    }
+
+    [Fact]
+    public void GivingUpAfterTimeOverStartsTheNextMission()
+    {
+        using var game = new GameSession();
+        var guest = Bingo(game, 1, 0);
+        guest.BingoEnd = System.DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+        string screen = game.Play("call MainTitle touchBtnGeust", "wait 2", "key Escape", "wait 1", OpenBingo, "wait 2", "call WS_MetaBingoGameTimeOverPopUp GiveUpButtonClicked",
+            "wait 2", "show", "call WS_MetaBingoGameNextPopUp StartButtonClicked", "wait 2", "show");
+        Assert.Contains("_WS_MetaBingoGameNextPopUp/Switch/MissionNameText: \"Diagonal\"", screen);
+        Assert.Equal(2, guest.Mission);
+        Assert.Equal(0, guest.BingoState);
+        Assert.DoesNotContain("TimeOverText", screen.Substring(screen.LastIndexOf("scene:")));
+    }
+
     // The banner on offer is the test's own call into the ad stand-in, so the player runs in this process.
     [Fact]
     public void TheCrossPromotionPopupShowsTheOfferedBannerAndItsTapOpensTheTarget()
