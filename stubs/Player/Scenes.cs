@@ -124,6 +124,7 @@ public static class Scenes
 		["InGameNoticePopUp.NoticeItemObject"] = "=WS_NoticeItem+BoxCollider",
 		["WS_RankingFriend.Prefab_Friend_slot"] = "=WS_Friend_slot+tk2dUILayout",
 		["WS_FriendScroll.Prefab_Friend_slot"] = "=WS_InviteFriendSlot+tk2dUILayout",
+		["WS_MessageScroll.Prefab_Message_slot"] = "=WS_Message_slot+tk2dTextMesh",
 		["WS_MetaBingoGamePopUp.Ballons"] = "=BingoBallon",
 	};
 

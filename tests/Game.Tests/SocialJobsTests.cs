@@ -66,6 +66,40 @@ public class SocialJobsTests
         Assert.Contains("_WS_MessageScroll/Content/Prefab_Message_slot(Clone): \"Rosa - life_request\"", screen);
     }
 
+    [Fact]
+    public void AFriendsLifeAcceptedInTheMessageCenterReachesTheHearts()
+    {
+        using var game = new GameSession();
+        var (me, rosa) = Friends(game);
+        me.Messages.Add(new System.Collections.Generic.Dictionary<string, string> { { "uid", rosa.Uid }, { "fb_name", "Rosa" }, { "type", "life_send" } });
+        string screen = game.Play("call MainTitle touchBtnLogin", "wait 2", "call LobbyTopUI ClickMessageButton", "wait 1", "call WS_Message_slot Click", "wait 2", "show");
+        Assert.Contains("HeartManager/Label_HeartCount: \"6\"", screen);
+        Assert.DoesNotContain("Prefab_Message_slot(Clone)", screen);
+        Assert.Empty(me.Messages);
+    }
+
+    // Me asked friends for a key to the gate out of zone 3 and two have sent one; Rosa sends the third from her
+    // message center, and Me's next start offers the gate, which opens.
+    [Fact]
+    public void AKeyRequestAnsweredByThreeFriendsOpensTheGate()
+    {
+        using var game = new GameSession();
+        var (me, rosa) = Friends(game);
+        me.GameLevel = 41; me.Gates.AddRange(new[] { 1, 2 }); me.StarterBought = true; me.SpinDay = System.DateTime.UtcNow.ToString("yyyy-MM-dd");
+        for (int k = 1; k <= 40; k++) { me.Best[k] = 100; me.Stars[k] = 1; }
+        me.KeySenders[3] = new System.Collections.Generic.List<string> { game.Server.NewUser("fb-ken").Uid, game.Server.NewUser("fb-lia").Uid };
+        rosa.Messages.Add(new System.Collections.Generic.Dictionary<string, string> { { "uid", me.Uid }, { "fb_name", "Player" }, { "type", "key_request" }, { "tid", "3" } });
+        (me.Token, rosa.Token) = (null, me.Token);
+        game.Play("call MainTitle touchBtnLogin", "wait 2", "call LobbyTopUI ClickMessageButton", "wait 1", "call WS_Message_slot Click", "wait 2");
+        (me.Token, rosa.Token) = (rosa.Token, null);
+        string screen = game.Play("call MainTitle touchBtnLogin", "wait 2", "key Escape", "wait 1", "key Escape", "wait 1", "show",
+            "call WS_OpenNewStageUnlock OpenNewStage", "wait 2", "show");
+        Assert.Empty(rosa.Messages);
+        Assert.Contains("popup: POPUP_OPENNEWSTAGE", screen.Split("scene:")[^2]);
+        Assert.Contains("popup: POPUP_NEWSTAGEUNLOCK", screen.Split("scene:")[^1]);
+        Assert.Equal(new[] { 1, 2, 3 }, me.Gates);
+    }
+
     // A guest at level 3 with a bingo mission under way whose top line lacks nothing but a ball drawn.
     static GameServer.User Bingo(GameSession game, int mission, int tickets)
     {

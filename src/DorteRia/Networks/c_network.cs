@@ -1074,6 +1074,7 @@ namespace DorteRia.Networks
 			case 24 :
 			case 26 :
 			case 27 :
+				if(postType == 27) c_xml.RefreshMessage(ResultData);
 				if(onCompleteMessageEvent != null) onCompleteMessageEvent();
 				break;
 			case 49 :

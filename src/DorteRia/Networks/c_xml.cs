@@ -3811,6 +3811,16 @@ namespace DorteRia.Networks
 			LoadXMLTBOXInfoList (xmlDocument);
 		}
 		
+		// The message center's list again (MC_RELOAD, reply 27).
+		public static void RefreshMessage(string strXMLData)
+		{
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.XmlResolver = null;
+			xmlDocument.LoadXml (strXMLData);
+			
+			loadXMLMessageList (xmlDocument);
+		}
+		
 		public static int GetKeySenderCount(int tid)
 		{
 			int count = 0;
