@@ -310,12 +310,13 @@ public class LB_StageManager : MonoBehaviour
         uiStarGauge.setStageQuest(_viewedStageNum);
 
         // Level balls are drawn again once photos are loaded. They were first built in SetStage,
-        // before the photos existed.
+        // before the photos existed, on every stage of the window.
         yield return new WaitWhile(()=>_isLoadingPhotos);
 
-        for (int i = 0; i < stageList[_currentStageIndex].levelBalls.Count; i++)
+        foreach (Stage stage in stageList)
+        for (int i = 0; i < stage.levelBalls.Count; i++)
         {
-            RefreshLevelBall(stageList[_currentStageIndex], i);
+            RefreshLevelBall(stage, i);
         }
         
         SetCurrentLevel();
@@ -1148,6 +1149,8 @@ public class LB_StageManager : MonoBehaviour
             {
                 PoolManager.Pools["ProfileFramePool"].
                     Despawn(_myPhotoTransform, PoolManager.Pools["ProfileFramePool"].transform);
+                // The pool may hand this copy to a friend's photo next.
+                _myPhotoTransform = null;
             }
 
             if (_levelBallAnimation != null)
@@ -1322,7 +1325,8 @@ public class LB_StageManager : MonoBehaviour
             scrollableArea.enabled = false;
         }
 
-        // A target already in the window only needs the content moved.
+        // A target already in the window only needs the content moved. From the window's end
+        // the first step leaves its middle stage viewed, so a second step reaches the target.
         for (int i = 0; i < stageList.Count; i++)
         {
             if (stageList[i].currentStageNumber.Equals(targetStageNum))
@@ -1330,6 +1334,7 @@ public class LB_StageManager : MonoBehaviour
                 contentContainer.transform.localPosition =
                     new Vector3(0, -stageList[i].stageTransform.localPosition.y, 0);
                 MovingStage(targetStageNum);
+                if (_viewedStageNum != targetStageNum) MovingStage(targetStageNum);
                 scrollableArea.enabled = true;
                 return;
             }
@@ -1398,8 +1403,8 @@ public class LB_StageManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Callback used by LoadFriendPhotoSprite, which waits for _tempSprite to become non-null. A
-    /// null image or a changed game state leaves it null.
+    /// Callback used by LoadFriendPhotoSprite, whose load takes _tempSprite at once and waits for it
+    /// to be non-null. A null image or a changed game state leaves it null.
     /// </summary>
     private void SetFriendPhoto(Texture2D img2D)
     {
@@ -1437,15 +1442,16 @@ public class LB_StageManager : MonoBehaviour
                         continue;
                     }
                     
-                    WS_BufferManager.instance.GetImage(GlobalVariable.c_gv.friendsModel[i].uid, SetFriendPhoto);
+                    // Each load keeps its own sprite from the shared _tempSprite, as several loads run at once.
+                    Sprite sprite = null;
+                    WS_BufferManager.instance.GetImage(GlobalVariable.c_gv.friendsModel[i].uid, img => { SetFriendPhoto(img); sprite = _tempSprite; });
 
-                    // Waits for this friend's image before the next request, because
-                    // SetFriendPhoto writes the shared _tempSprite.
-                    yield return new WaitUntil(() => _tempSprite != null);
+                    // Waits for this friend's image before the next request.
+                    yield return new WaitUntil(() => sprite != null);
 
                     if (!_spriteDictionary.ContainsKey(GlobalVariable.c_gv.friendsModel[i].game_level))
                     {
-                        _spriteDictionary.Add(GlobalVariable.c_gv.friendsModel[i].game_level, _tempSprite);
+                        _spriteDictionary.Add(GlobalVariable.c_gv.friendsModel[i].game_level, sprite);
                     }
                 }
             }

@@ -102,4 +102,23 @@ public class LobbyMapJobsTests
         s = Screens(game.Play(Guest, "wait 2", "key escape", "wait 1", "key escape", "wait 1", "call LB_StageManager OnClickUnlockButton Stage_04/Unlock_NextStage", "wait 1", "show"));
         Assert.StartsWith("LobbyScene  popup: POPUP_STAGECONTINUE", s[1]);
     }
+
+    // Issue 19: a signed-in player's friends each show on their level's stage, also once the map has been
+    // scrolled to its end and Home brought the view (and the star gauge) back to the player's stage.
+    [Fact]
+    public void SignedInFriendsPhotosShowOnTheirLevelsStages()
+    {
+        using var game = new GameSession();
+        var me = game.Server.NewUser("fb-me");
+        me.Token = "local-token-1000000001"; me.GameLevel = 14; me.Gates.Add(1);
+        foreach (int level in new[] { 6, 12, 30 }) { var friend = game.Server.NewUser("fb-" + level); friend.GameLevel = level; me.Friends.Add(friend.Uid); }
+
+        var s = Screens(game.Play("call MainTitle touchBtnLogin", "wait 2", "show", Scroll + "0.3746", Scroll + "0", "call LB_StageManager HomeButton", "show"));
+        foreach (string photo in new[] { "Stage_01/Level/LevelBall06/UserPhoto", "Stage_02/Level/LevelBall12/UserPhoto", "Stage_03/Level/LevelBall30/UserPhoto" })
+        {
+            Assert.Contains(photo, s[1]);
+            Assert.Contains(photo, s[2]);
+        }
+        Assert.Contains("StarGauge/badgeImg: [2]", s[2]);
+    }
 }
