@@ -202,12 +202,22 @@ public static class Scenes
 	}
 
 	// Inspector links that filling can't know: the lobby map's scroll area moves the stage content and
-	// reports each scroll to LB_StageManager.OnMoveScroll.
+	// reports each scroll to LB_StageManager.OnMoveScroll; the badge book's list reports to WS_BadgeScroll.
 	static void Wire(string scene)
 	{
 		// The reward templates ("Reward<id>" with its amount) that the bingo popups copy.
 		if (made.TryGetValue(typeof(RewardManager), out var rm))
 			((RewardManager)rm).Rewards = Enumerable.Range(1, 8).Select(i => MakeObject("Reward" + i, "Amount=EasyFontTextMesh", true).transform).ToList();
+		// The badge book's list likewise reports each scroll to WS_BadgeScroll.OnScroll; its area shows two of
+		// its 132-unit rows (a row is the sizer's spacing + 1, as OnScroll moves them).
+		if (made.TryGetValue(typeof(WS_BadgeScroll), out var bs))
+		{
+			var badges = (WS_BadgeScroll)bs;
+			badges.Panel_Scroll.SendMessageTarget = badges.gameObject;
+			badges.Panel_Scroll.SendMessageOnScrollMethodName = "OnScroll";
+			badges.Panel_Scroll.VisibleAreaLength = 264f;
+			badges.Content.GetComponent<tk2dUILayoutContainerSizer>().spacing = 131f;
+		}
 		if (scene != "LobbyScene" || !made.TryGetValue(typeof(LB_StageManager), out var c)) return;
 		var stages = (LB_StageManager)c;
 		stages.scrollableArea.contentContainer = stages.contentContainer;
