@@ -9,7 +9,7 @@ using DorteRia.Networks;
 /// Gate popup ("UnlockNextPopUp") of the zone after the player's stage: shows the keys friends
 /// sent for it and the stars it needs. Enough stars unlock it through the server (reply 22 queues
 /// this popup again with the box unlocked); three keys or an unlocked box lead on to the
-/// open-new-stage popup; friends can be asked for keys.
+/// open-new-stage popup; friends can be asked for keys, or a key bought with jewels.
 /// </summary>
 public class WS_UnlockPopUp : MonoBehaviour
 {
@@ -25,11 +25,14 @@ public class WS_UnlockPopUp : MonoBehaviour
 	public GameObject buttonStar;
 	public GameObject buttonAsk;
 	public GameObject buttonOpen;
+	public GameObject buttonBuy;
 
 	private bool isTween = false;
 	private int _zone;
 	private int _keyCount;
 	private int _starRequirement;
+	// Jewels for one key; the server's exchange charges the same.
+	private const int KeyPrice = 9;
 
 	// zone is levelZone - 1; its box is tBoxInfoObj[zone - 1].
 	public void ShowPopup(int zone)
@@ -72,6 +75,7 @@ public class WS_UnlockPopUp : MonoBehaviour
 		buttonOpen.SetActive(open);
 		buttonStar.SetActive(!open && stars >= _starRequirement);
 		buttonAsk.SetActive(!open && stars < _starRequirement);
+		buttonBuy.SetActive(!open);
 	}
 
 	public void TweenComp()
@@ -168,5 +172,63 @@ public class WS_UnlockPopUp : MonoBehaviour
 		{
 			c_facebook.loginToFacebook();
 		}
+	}
+
+	// One key for jewels, as an exchange with the key as target; a bought key counts as a non-friend
+	// sender ("-1"). Too few jewels: this popup reopens after the jewel shop.
+	public void BuyKeyButton()
+	{
+		if (isTween || GlobalVariable.c_gv.isNetworking || !buttonBuy.activeSelf)
+			return;
+
+		if (GlobalVariable.c_gv.bEff_on)
+			AudioController.Play(SoundCommon.ONBUTTONCLICK);
+
+		if (GlobalVariable.c_gv.myInfo.jewel >= KeyPrice)
+		{
+			var tPost = new Dictionary<string, string>();
+			tPost.Add("target_item", "key");
+			tPost.Add("target_id", _zone.ToString());
+			tPost.Add("gid", "0");
+			tPost.Add("device", "android");
+			tPost.Add("userversion", "162");
+			if (GlobalVariable.c_gv.bLogin)
+			{
+				tPost.Add("access_token", c_facebook.s_userAccessToken);
+				c_network.setPost(c_url.EXCHANGE, tPost, (int)NETWORK_COMMAND.EXCHANGE_BUY_KEY);
+			}
+			else
+			{
+				tPost.Add("unique_id", GlobalVariable.c_gv.sUnique_id);
+				tPost.Add("ccid", GlobalVariable.c_gv.sCid);
+				if (GlobalVariable.c_gv.isFBLogin)
+				{
+					tPost.Add("uid", GlobalVariable.c_gv.sGuest_uid);
+					c_network.setPost(c_url.EXCHANGE, tPost, (int)NETWORK_COMMAND.EXCHANGE_BUY_KEY);
+				}
+				else
+				{
+					c_network.setPost(c_url.EXCHANGE_NF, tPost, (int)NETWORK_COMMAND.EXCHANGE_BUY_KEY);
+				}
+			}
+			c_network.onCompleteKeyEvent += BuyKeyDelegate;
+		}
+		else
+		{
+			Close();
+			POPUP_DEFINE.POPUP_MANAGER.Add(POPUP_DEFINE.POPUP_UNLOCK);
+			POPUP_DEFINE.POPUP_MANAGER.Add(POPUP_DEFINE.POPUP_JEWLESHOP);
+			GlobalVariable.c_gv.Jewel_path = GlobalVariable.c_gv.Jewel_path_key;
+		}
+	}
+
+	// The key reply shows the jewels left on the top bar; the box gets the bought key and the popup its count.
+	private void BuyKeyDelegate()
+	{
+		c_network.onCompleteKeyEvent -= BuyKeyDelegate;
+		GlobalVariable.c_gv.myInfo.jewel -= KeyPrice;
+		var senders = c_xml.keySenderInfoObj[_zone - 1];
+		senders[senders.Count] = new Dictionary<string, string> { { "uid", "-1" } };
+		initTBox_re();
 	}
 }

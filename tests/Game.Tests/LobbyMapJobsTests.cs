@@ -121,4 +121,22 @@ public class LobbyMapJobsTests
         }
         Assert.Contains("StarGauge/badgeImg: [2]", s[2]);
     }
+
+    // Issue 19: short of stars, a gate's key is bought with jewels; the server keeps it for the next start,
+    // and with too few jewels the button opens the jewel shop.
+    [Fact]
+    public void AGatesKeyIsBoughtWithJewelsAndTooFewJewelsOpenTheJewelShop()
+    {
+        using var game = GameSession.At(41);
+        var user = game.Server.Users[0];
+        var s = Screens(game.Play(Guest, "wait 2", "key escape", "wait 1", "call WS_UnlockPopUp BuyKeyButton", "wait 1", "show"));
+        Assert.StartsWith("LobbyScene  popup: POPUP_UNLOCK", s[1]);
+        Assert.Contains("UnlockNextPopUp/Switch/tKeyCount: \"1/3\"", s[1]);
+        Assert.Equal(21, user.Jewel);
+
+        user.Jewel = 5;
+        s = Screens(game.Play(Guest, "wait 2", "key escape", "wait 1", "show", "call WS_UnlockPopUp BuyKeyButton", "wait 2", "show"));
+        Assert.Contains("UnlockNextPopUp/Switch/tKeyCount: \"1/3\"", s[1]);
+        Assert.StartsWith("LobbyScene  popup: POPUP_JEWLESHOP", s[2]);
+    }
 }
