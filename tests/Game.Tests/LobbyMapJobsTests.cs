@@ -139,4 +139,16 @@ public class LobbyMapJobsTests
         Assert.Contains("UnlockNextPopUp/Switch/tKeyCount: \"1/3\"", s[1]);
         Assert.StartsWith("LobbyScene  popup: POPUP_JEWLESHOP", s[2]);
     }
+
+    // Issue 19: a signed-in player at level 16 who hasn't bought the starter pack is offered it among the
+    // lobby's own popups, as a guest is.
+    [Fact]
+    public void ASignedInPlayerIsOfferedTheStarterPackInTheLobby()
+    {
+        using var game = new GameSession();
+        var me = game.Server.NewUser("fb-me");
+        me.Token = "local-token-1000000001"; me.GameLevel = 16; me.Gates.Add(1);
+        string output = game.Play("call MainTitle touchBtnLogin", "wait 2", "key escape", "wait 1", "show", "key escape", "wait 1", "show", "key escape", "wait 1", "show");
+        Assert.Contains("popup: POPUP_STARTERPACK", output);
+    }
 }
