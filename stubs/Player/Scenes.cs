@@ -27,6 +27,7 @@ public static class Scenes
 			("NetCheck", "c_chk_net"),
 			("LobbyUI", "LobbyTopUI"),
 			("LobbyUI/EventIconMetaBingo", "EventIconMetaBingo"),
+			("LobbyUI/EventIconHoliday", "EventIconHoliday"),
 			("LobbyUI/DailySpinButton", "WS_DailySpinButton"),
 			("HeartManager", "HeartManager"),
 			("StarGauge", "WS_UIStarGauge"),
