@@ -102,4 +102,53 @@ public class LobbyMapJobsTests
         s = Screens(game.Play(Guest, "wait 2", "key escape", "wait 1", "key escape", "wait 1", "call LB_StageManager OnClickUnlockButton Stage_04/Unlock_NextStage", "wait 1", "show"));
         Assert.StartsWith("LobbyScene  popup: POPUP_STAGECONTINUE", s[1]);
     }
+
+    // Issue 19: a signed-in player's friends each show on their level's stage, also once the map has been
+    // scrolled to its end and Home brought the view (and the star gauge) back to the player's stage.
+    [Fact]
+    public void SignedInFriendsPhotosShowOnTheirLevelsStages()
+    {
+        using var game = new GameSession();
+        var me = game.Server.NewUser("fb-me");
+        me.Token = "local-token-1000000001"; me.GameLevel = 14; me.Gates.Add(1);
+        foreach (int level in new[] { 6, 12, 30 }) { var friend = game.Server.NewUser("fb-" + level); friend.GameLevel = level; me.Friends.Add(friend.Uid); }
+
+        var s = Screens(game.Play("call MainTitle touchBtnLogin", "wait 2", "show", Scroll + "0.3746", Scroll + "0", "call LB_StageManager HomeButton", "show"));
+        foreach (string photo in new[] { "Stage_01/Level/LevelBall06/UserPhoto", "Stage_02/Level/LevelBall12/UserPhoto", "Stage_03/Level/LevelBall30/UserPhoto" })
+        {
+            Assert.Contains(photo, s[1]);
+            Assert.Contains(photo, s[2]);
+        }
+        Assert.Contains("StarGauge/badgeImg: [2]", s[2]);
+    }
+
+    // Issue 19: short of stars, a gate's key is bought with jewels; the server keeps it for the next start,
+    // and with too few jewels the button opens the jewel shop.
+    [Fact]
+    public void AGatesKeyIsBoughtWithJewelsAndTooFewJewelsOpenTheJewelShop()
+    {
+        using var game = GameSession.At(41);
+        var user = game.Server.Users[0];
+        var s = Screens(game.Play(Guest, "wait 2", "key escape", "wait 1", "call WS_UnlockPopUp BuyKeyButton", "wait 1", "show"));
+        Assert.StartsWith("LobbyScene  popup: POPUP_UNLOCK", s[1]);
+        Assert.Contains("UnlockNextPopUp/Switch/tKeyCount: \"1/3\"", s[1]);
+        Assert.Equal(21, user.Jewel);
+
+        user.Jewel = 5;
+        s = Screens(game.Play(Guest, "wait 2", "key escape", "wait 1", "show", "call WS_UnlockPopUp BuyKeyButton", "wait 2", "show"));
+        Assert.Contains("UnlockNextPopUp/Switch/tKeyCount: \"1/3\"", s[1]);
+        Assert.StartsWith("LobbyScene  popup: POPUP_JEWLESHOP", s[2]);
+    }
+
+    // Issue 19: a signed-in player at level 16 who hasn't bought the starter pack is offered it among the
+    // lobby's own popups, as a guest is.
+    [Fact]
+    public void ASignedInPlayerIsOfferedTheStarterPackInTheLobby()
+    {
+        using var game = new GameSession();
+        var me = game.Server.NewUser("fb-me");
+        me.Token = "local-token-1000000001"; me.GameLevel = 16; me.Gates.Add(1);
+        string output = game.Play("call MainTitle touchBtnLogin", "wait 2", "key escape", "wait 1", "show", "key escape", "wait 1", "show", "key escape", "wait 1", "show");
+        Assert.Contains("popup: POPUP_STARTERPACK", output);
+    }
 }
