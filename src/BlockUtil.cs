@@ -183,13 +183,13 @@ public class BlockUtil
 			else
 				targets.AddRange(_magicblockUtil.getColorBlocks(other.getColor()));
 			wildSetColor(wildA ? a : b, other.getColor());
-			blockremove(targets, BlockDefine.BLOCK_REMOVE_TYPE_NONE, true);
+			blockremove(targets, BlockDefine.BLOCK_REMOVE_TYPE_COMBINE, true);
 			return;
 		}
 		if (a.getMagicBlock() != BlockDefine.MAGICBLOCK_TYPE_NONE && b.getMagicBlock() != BlockDefine.MAGICBLOCK_TYPE_NONE)
 		{
 			_gameManager.moveUse();
-			blockremove(new List<BlockData> { a, b }, BlockDefine.BLOCK_REMOVE_TYPE_NONE, true);
+			blockremove(new List<BlockData> { a, b }, BlockDefine.BLOCK_REMOVE_TYPE_COMBINE, true);
 			return;
 		}
 		if (isStreak(__x1, __y1) || isStreak(__x2, __y2))
@@ -295,6 +295,10 @@ public class BlockUtil
 				continue;
 			int magic = block.getMagicBlock();
 			removeOne(block);
+			// A line scores its own blocks (allBlockCheck); blast targets and the blocks of boosters,
+			// special swaps and the finale score here, one block score each.
+			if (i >= __list.Count || __removeType != BlockDefine.BLOCK_REMOVE_TYPE_NONE)
+				_gameManager.addScore(GameDefine.SCORE_BLOCK, false);
 			if (magic != BlockDefine.MAGICBLOCK_TYPE_NONE)
 				targets.AddRange(_magicblockUtil.getEffectTargets(block._posX, block._posY, magic, block.getColor()));
 		}

@@ -280,11 +280,12 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A block left the board: tile layer, splash, collect colour and boss damage.
+	/// A block left the board: tile layer, splash (shown in the top bar), collect colour and boss damage.
 	/// </summary>
 	public void blockRemoved(BlockData __block)
 	{
 		_tileUtil.blockRemoved(__block._posX, __block._posY);
+		topUIMissionDisplay();
 		if (__block._isMatchAble)
 		{
 			_topUI.CollectMissionCheck(__block._colorType, __block._posX, __block._posY, false, string.Empty, false, string.Empty);

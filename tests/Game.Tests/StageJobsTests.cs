@@ -92,11 +92,51 @@ public class StageJobsTests
         Assert.Contains("ItemPrice: \"19\"", screens[2]);
         Assert.Contains("  B04  B03  B01", screens[3]);      // the shovel swapped (0,5) and (1,5)
         Assert.Contains("  B04  B03  B02  wild B04", screens[3]);
-        Assert.Contains("_scoreText: \"0\"", screens[3]);
+        Assert.Contains("_scoreText: \"20\"", screens[3]);     // the dart's block scored
         Assert.DoesNotContain("_scoreText: \"0\"", screens[4]);   // the hammer cleared the board
         var u = game.Server.Users[0];
         Assert.Equal(30 - 19, u.Jewel);
         Assert.Equal(new[] { 2, 2, 2, 0 }, new[] { u.Items[5], u.Items[6], u.Items[7], u.Items[19] });
+    }
+
+    [Fact]
+    public void ASpecialBlocksBlastScoresEachBlockItTakes()
+    {
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
+        FixedBoard(game.Server, 9, new Dictionary<(int, int), int>(OneLine) { [(3, 7)] = 5, [(1, 6)] = 5, [(3, 5)] = 5 }, 20, 100000);
+        game.Server.Levels[8]["drop_data"] = "B03:100/B04:100/B01:100/B02:100/B03:100/B04:100/B01:100/B02:100";   // new blocks make no line
+        string[] screens = game.Play(Open(9, "call WS_GameStartPopUp LevelStart", "wait 3", "swipe 2 6 2 7", "wait 4", "show", "swipe 3 6 3 7", "wait 4", "show")).Split("scene: ");
+
+        Assert.Contains("_scoreText: \"200\"", screens[2]);     // a line of four and its special block at (2,7)
+        Assert.Contains("_scoreText: \"360\"", screens[3]);     // a line of three with it, and the row's five other blocks it blasted
+    }
+
+    [Fact]
+    public void UsedBoostersLeaveTheBarAndTheNextLevelWithTheServersCount()
+    {
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
+        FixedBoard(game.Server, 9, OneLine, 20, 100000);
+        string[] screens = game.Play(Open(9, "call WS_GameStartPopUp LevelStart", "wait 3", "call BottomUI ItemButtonDart", "wait 1", "tap 0 0", "wait 2", "show",
+            "call BottomUI ClickQuitButton", "wait 1", "call GameQuitPopup QuitButton", "wait 3", "call GameEndPopup ClosePopup", "wait 3",
+            "call LB_StageManager OnClickLevelBall LevelBall09/Ball", "wait 2", "call WS_GameStartPopUp LevelStart", "wait 3", "show")).Split("scene: ");
+
+        Assert.Equal(2, game.Server.Users[0].Items[5]);
+        Assert.Contains("DartCnt: \"2\"", screens[2]);
+        Assert.Contains("DartCnt: \"2\"", screens[3]);
+    }
+
+    [Fact]
+    public void ClearedTileLayersCountDownTheMissionOnTheTopBar()
+    {
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
+        FixedBoard(game.Server, 10, OneLine, 5, 60);
+        var l = game.Server.Levels[9];
+        l["mission"] = "2";
+        l["map_data"] = l["map_data"].Substring(0, l["map_data"].LastIndexOf('/')) + "/N1:B05^N1:B05^N1:B04^N1:B03^N1:B02^N1:B01^N1:B04^N1:B03";
+        string[] screens = game.Play(Open(10, "call WS_GameStartPopUp LevelStart", "wait 3", "show", "swipe 2 6 2 7", "wait 4", "show")).Split("scene: ");
+
+        Assert.Contains("_missionText: \"8\"", screens[2]);
+        Assert.Contains("_missionText: \"5\"", screens[3]);     // the line took three layers
     }
 
     [Fact]
@@ -192,6 +232,17 @@ public class StageJobsTests
         game.Server.Users[0].GameLevel = 5;
         screens = game.Play(Guest, Lobby, "call WS_NoticePopUp Close", "wait 1", "show").Split("scene: ");
         Assert.Contains("popup: POPUP_BOOSTITEMUNLOCK", screens[2]);     // the booster of level 5 is unlocked
+    }
+
+    [Fact]
+    public void TutorialSwapsOnTheStockBoardMakeTheirLinesAndLeadOn()
+    {
+        using var game = GameSession.At(2);
+        string[] screens = game.Play(Guest, Lobby, "call WSLobby skipTutorial", "wait 1", "call WS_NoticePopUp Close", "wait 1",
+            "call LB_StageManager OnClickLevelBall LevelBall02/Ball", "wait 2", "call WS_GameStartPopUp LevelStart", "wait 3", "swipe 2 3 3 3", "wait 4", "show").Split("scene: ");
+
+        Assert.Contains("tuto2_2/tdes2_2", screens[2]);     // the pointed swap made its line and led on
+        Assert.Contains("_moveText: \"11\"", screens[2]);
     }
 
 }

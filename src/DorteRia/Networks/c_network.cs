@@ -1029,6 +1029,10 @@ namespace DorteRia.Networks
 			case 39 :
 				c_xml.useItem(ResultData);
 				break;
+			case 15 :
+				c_xml.useItem(ResultData);
+				GameObject.Find("UI_Bottom").GetComponent<BottomUI>().RefillItem();
+				break;
 			case 46 :
 				c_xml.useItem(ResultData);
 				int[] itemBuyInfo = c_xml.getExchangeXML(ResultData);
