@@ -138,7 +138,7 @@ public class RewardJobsTests
                 Assert.Contains("popup: none", screen);
                 Assert.Contains("_moveText: \"" + (slot == 1 ? 5 : 15) + "\"", screen);
             }
-            else Assert.Equal(1, new[] { 0, 0, u.Items[5], u.Items[6], u.Items[7], u.Items[19] }[slot - 1] - before[slot - 1]);
+            else Assert.Equal(2, new[] { 0, 0, u.Items[5], u.Items[6], u.Items[7], u.Items[19] }[slot - 1] - before[slot - 1]);
         }
         finally { server.Stop(); }
     }

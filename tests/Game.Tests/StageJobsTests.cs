@@ -90,6 +90,7 @@ public class StageJobsTests
 
         Assert.Contains("popup: POPUP_INGAMEITEM", screens[2]);
         Assert.Contains("ItemPrice: \"19\"", screens[2]);
+        Assert.Contains("ItemTitle: \"Dart\"", screens[2]);
         Assert.Contains("  B04  B03  B01", screens[3]);      // the shovel swapped (0,5) and (1,5)
         Assert.Contains("  B04  B03  B02  wild B04", screens[3]);
         Assert.Contains("_scoreText: \"20\"", screens[3]);     // the dart's block scored
