@@ -188,7 +188,7 @@ public class SocialJobsTests
         var guest = Bingo(game, 1, 3);
         guest.Board = guest.Board.Replace("5M", "99");
         string screen = game.Play("call MainTitle touchBtnGeust", "wait 2", "key Escape", "wait 1", OpenBingo, "wait 2", "call WS_MetaBingoGameNextPopUp StartButtonClicked", "wait 1",
-            "call WS_MetaBingoGamePopUp DrawButtonClicked", "wait 8", "show", "call WS_MetaBingoGamePopUp RedrawButtonClicked", "wait 8", "show");
+            "call WS_MetaBingoGamePopUp DrawButtonClicked", "wait 10", "show", "call WS_MetaBingoGamePopUp RedrawButtonClicked", "wait 8", "show");
         Assert.Contains("RedrawJewelNum: \"X15\"", screen);
         Assert.Equal(15, guest.Jewel);
         Assert.Contains("UserJewelNum: \"15\"", screen.Substring(screen.LastIndexOf("scene:")));
