@@ -94,6 +94,21 @@ public class SocialJobsTests
         Assert.Empty(me.Messages);
     }
 
+    // An accept tapped offline fails; the invite button's reply that comes later is not its own, so no heart.
+    [Fact]
+    public void AFailedAcceptInTheMessageCenterAddsNoHeart()
+    {
+        using var game = new GameSession();
+        var (me, rosa) = Friends(game);
+        me.Messages.Add(new System.Collections.Generic.Dictionary<string, string> { { "uid", rosa.Uid }, { "fb_name", "Rosa" }, { "type", "life_send" } });
+        string screen = game.Play("call MainTitle touchBtnLogin", "wait 2", "call LobbyTopUI ClickMessageButton", "wait 1", "offline", "call WS_Message_slot Click", "wait 2",
+            "online", "call FacebookInvite FacebookInviteButtonClicked", "wait 2", "show");
+        Assert.Contains("invite 2000000001", me.Requests);
+        Assert.Contains("HeartManager/Label_HeartCount: \"5\"", screen);
+        Assert.Contains("Prefab_Message_slot(Clone): \"Rosa - life_send\"", screen);
+        Assert.Single(me.Messages);
+    }
+
     // Me asked friends for a key to the gate out of zone 3 and two have sent one; Rosa sends the third from her
     // message center, and Me's next start offers the gate, which opens.
     [Fact]

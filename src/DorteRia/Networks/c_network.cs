@@ -1086,6 +1086,7 @@ namespace DorteRia.Networks
 			case 26 :
 			case 27 :
 				if(postType == 27) c_xml.RefreshMessage(ResultData);
+				else c_xml.LoadMessageResult(ResultData);
 				if(onCompleteMessageEvent != null) onCompleteMessageEvent();
 				break;
 			case 49 :

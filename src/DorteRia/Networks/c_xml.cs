@@ -48,6 +48,7 @@ namespace DorteRia.Networks
         public static Dictionary<int, Dictionary<string, string>> DailyJewelSpinInfoObj = null;
         public static Dictionary<int, Dictionary<string, string>> RetrySpinInfoObj = null;
         public static List<Dictionary<string, string>> MCObj = null;
+        public static bool MCSuccess = false;
         public static c_local LocalSaveObj = new c_local ();
         public static bool needNetowrk = false;
         private static int localTBoxInfoIndex = 0;
@@ -3819,6 +3820,16 @@ namespace DorteRia.Networks
 			xmlDocument.LoadXml (strXMLData);
 			
 			loadXMLMessageList (xmlDocument);
+		}
+		
+		// A gift accepted or an ask answered (reply 24 or 26): whether its result is "success".
+		public static void LoadMessageResult(string strXMLData)
+		{
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.XmlResolver = null;
+			xmlDocument.LoadXml (strXMLData);
+			
+			MCSuccess = xmlDocument.DocumentElement.GetAttribute("result") == "success";
 		}
 		
 		public static int GetKeySenderCount(int tid)
