@@ -411,6 +411,11 @@ public class WSLobby : MonoBehaviour
 			{
 				Loading.instance._Loading.SetActive(true);
 			}
+			// An offline sign-in has the level list only in the local map file.
+			if (GlobalVariable.c_gv.isOfflineLogin)
+			{
+				c_xml.LoadLocalMapAll();
+			}
 			goGame(1);
 			return;
 		}

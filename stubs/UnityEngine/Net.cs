@@ -15,7 +15,7 @@ namespace UnityEngine
     }
 
     // The request runs to completion in the constructor. Only this machine is reached: other hosts
-    // answer with an error, as on a device with no route to them.
+    // answer with an error, as on a device with no route to them, and so does any host while the network is off.
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -35,6 +35,7 @@ namespace UnityEngine
                 var uri = url.StartsWith("file://") ? null : new Uri(url);
                 if (uri == null) bytes = File.ReadAllBytes("/" + url.Substring(7).TrimStart('/'));
                 else if (!uri.IsLoopback) error = "Cannot resolve destination host";
+                else if (Application.internetReachability == NetworkReachability.NotReachable) error = "Cannot connect to destination host";
                 else
                 {
                     var resp = form == null ? client.GetAsync(uri).Result : client.PostAsync(uri, new FormUrlEncodedContent(form.fields)).Result;
