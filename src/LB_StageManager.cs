@@ -63,10 +63,10 @@ public class LB_StageManager : MonoBehaviour
     /// </summary>
     private float StageScaleX = 1.0f;
     /// <summary>
-    /// Set while LoadFriendPhotoSprite runs. Start waits on it before drawing level balls, so
-    /// friend photos are present on the first draw.
+    /// The number of LoadFriendPhotoSprite loads running. Start waits until none is left before
+    /// drawing level balls, so friend photos are present on the first draw.
     /// </summary>
-    private bool _isLoadingPhotos = false;
+    private int _photoLoaders = 0;
 
     private Transform _myPhotoTransform;
 
@@ -311,7 +311,7 @@ public class LB_StageManager : MonoBehaviour
 
         // Level balls are drawn again once photos are loaded. They were first built in SetStage,
         // before the photos existed, on every stage of the window.
-        yield return new WaitWhile(()=>_isLoadingPhotos);
+        yield return new WaitWhile(()=>_photoLoaders > 0);
 
         foreach (Stage stage in stageList)
         for (int i = 0; i < stage.levelBalls.Count; i++)
@@ -1428,8 +1428,7 @@ public class LB_StageManager : MonoBehaviour
     {
         if(GlobalVariable.c_gv.bLogin)
         {
-            // A single flag is shared by every running load, and any load that finishes clears it.
-            _isLoadingPhotos = true;
+            _photoLoaders++;
 
             for (int i = 0; i < GlobalVariable.c_gv.friendsModel.Length; i++)
             {
@@ -1456,7 +1455,7 @@ public class LB_StageManager : MonoBehaviour
                 }
             }
 
-            _isLoadingPhotos = false;
+            _photoLoaders--;
         }
     }
 

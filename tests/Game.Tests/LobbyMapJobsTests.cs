@@ -122,6 +122,20 @@ public class LobbyMapJobsTests
         Assert.Contains("StarGauge/badgeImg: [2]", s[2]);
     }
 
+    // Issue 26: with several photo loads running at once, both friends on the stage in view show on the first draw.
+    [Fact]
+    public void TwoFriendsOnTheStageInViewBothShow()
+    {
+        using var game = new GameSession();
+        var me = game.Server.NewUser("fb-me");
+        me.Token = "local-token-1000000001"; me.GameLevel = 14; me.Gates.Add(1);
+        foreach (int level in new[] { 6, 12, 18, 30 }) { var friend = game.Server.NewUser("fb-" + level); friend.GameLevel = level; me.Friends.Add(friend.Uid); }
+
+        string s = Screens(game.Play("call MainTitle touchBtnLogin", "wait 2", "show"))[1];
+        Assert.Contains("Stage_02/Level/LevelBall12/UserPhoto", s);
+        Assert.Contains("Stage_02/Level/LevelBall18/UserPhoto", s);
+    }
+
     // Issue 19: short of stars, a gate's key is bought with jewels; the server keeps it for the next start,
     // and with too few jewels the button opens the jewel shop.
     [Fact]
