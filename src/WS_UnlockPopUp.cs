@@ -211,6 +211,7 @@ public class WS_UnlockPopUp : MonoBehaviour
 					c_network.setPost(c_url.EXCHANGE_NF, tPost, (int)NETWORK_COMMAND.EXCHANGE_BUY_KEY);
 				}
 			}
+			c_network.onCompleteKeyEvent -= BuyKeyDelegate;
 			c_network.onCompleteKeyEvent += BuyKeyDelegate;
 		}
 		else
