@@ -412,7 +412,7 @@ public class WSLobby : MonoBehaviour
 				Loading.instance._Loading.SetActive(true);
 			}
 			// An offline sign-in has the level list only in the local map file.
-			if (GlobalVariable.c_gv.isOfflineLogin)
+			if (GlobalVariable.c_gv.isOfflineLogin && c_xml.gameInfoObj == null)
 			{
 				c_xml.LoadLocalMapAll();
 			}

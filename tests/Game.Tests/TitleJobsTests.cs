@@ -135,6 +135,17 @@ public class TitleJobsTests
         Assert.Matches("scene: GamePlay.*\nboard .*\n  B0", play);
     }
 
+    // Issue 26: a guest still at level 1 who starts offline lands in level 1 on its board, from the local map file.
+    [Fact]
+    public void ALevel1GuestsOfflineStartHasABoard()
+    {
+        using var game = new GameSession();
+        game.Play("call MainTitle touchBtnGeust", "wait 3", "key escape", "call GameQuitPopup QuitButton", "call GameEndPopup ClosePopup", "wait 5");
+        string play = game.Play("offline", "call MainTitle touchBtnGeust", "wait 3", "show");
+        Assert.DoesNotContain("NullReferenceException", play);
+        Assert.Matches("scene: GamePlay.*\nboard .*\n  B0", play);
+    }
+
     [Fact]
     public void AFailedTitleRequestShowsTheConnectionLostPopupWhoseRetrySendsItAgain()
     {
