@@ -86,6 +86,9 @@ public static class Scenes
 	{
 		["GameTutorialManage"] = "tuto*>tdes* _skipButton>tSkip tuto1_3>tContinue1 tuto2_2>tContinue2 tuto4_3>tContinue3 tuto5_2>tContinue4 "
 			+ "tuto6_2>tContinue5 tuto9_1>tContinue6 tuto11_2>tContinue7 tuto14_2>tContinue8 tuto14_3>tContinue9 tutoBoss_1>tContinue10 tutoBoss_3>tContinue11 tuto9_1>tdes18_1",
+		// The bottom bar's booster counts sit on their count objects; the booster overlays carry their labels (the shovel's per step).
+		["BottomUI"] = "DartCntObj>DartCnt SapCntObj>SapCnt WildCntObj>WildCnt DuckCntObj>DuckCnt",
+		["Game"] = "InGameDartObj>tDart InGameSapObj>SapStep1 InGameSapObj>SapStep2 SapStep1>tshover SapStep2>tshover1 InGameWildObj>tcolor",
 		// The title's sign-in buttons carry their labels, so the screen shows which buttons are up.
 		["MainTitle"] = "g_LoginBtn>tPlay_1 g_PlayBtn>tPlay_2 g_GuestBtn>tGuest g_LogouyBtn>tLogout",
 		// The GDPR dialog's texts, accept toggle and two OK buttons sit in its view.

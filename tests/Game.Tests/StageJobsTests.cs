@@ -101,6 +101,22 @@ public class StageJobsTests
     }
 
     [Fact]
+    public void AfterTheDuckHammerASwapIsTakenAndUsesAMove()
+    {
+        using var game = GameSession.At(10, u => u.Items[6] = 0);
+        FixedBoard(game.Server, 9, new Dictionary<(int, int), int>(), 20, 100000);
+        // Two rows whose columns each drop one colour, so the hammer's refill is the same board: (2,1)-(3,1) lines up three B01.
+        const string row = "N:B01^N:B01^N:B02^N:B01^N:B03^N:B04^N:B03^N:B04";
+        game.Server.Levels[8]["map_data"] = row + "/" + row + string.Concat(Enumerable.Repeat("/X^X^X^X^X^X^X^X", 6));
+        game.Server.Levels[8]["drop_data"] = "B01:100/B01:100/B02:100/B01:100/B03:100/B04:100/B03:100/B04:100";
+        string[] screens = game.Play(Open(9, "call WS_GameStartPopUp LevelStart", "wait 3", "call BottomUI ItemButtonDuckHammer", "wait 3",
+            "swipe 2 1 3 1", "wait 4", "show")).Split("scene: ");
+
+        Assert.Contains("_moveText: \"19\"", screens[2]);
+        Assert.Equal(0, game.Server.Users[0].Items[19]);
+    }
+
+    [Fact]
     public void ASpecialBlocksBlastScoresEachBlockItTakes()
     {
         using var game = GameSession.At(10, u => u.Items[6] = 0);
