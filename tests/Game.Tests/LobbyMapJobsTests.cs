@@ -105,35 +105,22 @@ public class LobbyMapJobsTests
 
     // Issue 19: a signed-in player's friends each show on their level's stage, also once the map has been
     // scrolled to its end and Home brought the view (and the star gauge) back to the player's stage.
+    // Issue 26: several photo loads run at once, and both friends on the stage in view (12 and 18) show on the first draw.
     [Fact]
     public void SignedInFriendsPhotosShowOnTheirLevelsStages()
     {
         using var game = new GameSession();
         var me = game.Server.NewUser("fb-me");
         me.Token = "local-token-1000000001"; me.GameLevel = 14; me.Gates.Add(1);
-        foreach (int level in new[] { 6, 12, 30 }) { var friend = game.Server.NewUser("fb-" + level); friend.GameLevel = level; me.Friends.Add(friend.Uid); }
+        foreach (int level in new[] { 6, 12, 18, 30 }) { var friend = game.Server.NewUser("fb-" + level); friend.GameLevel = level; me.Friends.Add(friend.Uid); }
 
         var s = Screens(game.Play("call MainTitle touchBtnLogin", "wait 2", "show", Scroll + "0.3746", Scroll + "0", "call LB_StageManager HomeButton", "show"));
-        foreach (string photo in new[] { "Stage_01/Level/LevelBall06/UserPhoto", "Stage_02/Level/LevelBall12/UserPhoto", "Stage_03/Level/LevelBall30/UserPhoto" })
+        foreach (string photo in new[] { "Stage_01/Level/LevelBall06/UserPhoto", "Stage_02/Level/LevelBall12/UserPhoto", "Stage_02/Level/LevelBall18/UserPhoto", "Stage_03/Level/LevelBall30/UserPhoto" })
         {
             Assert.Contains(photo, s[1]);
             Assert.Contains(photo, s[2]);
         }
         Assert.Contains("StarGauge/badgeImg: [2]", s[2]);
-    }
-
-    // Issue 26: with several photo loads running at once, both friends on the stage in view show on the first draw.
-    [Fact]
-    public void TwoFriendsOnTheStageInViewBothShow()
-    {
-        using var game = new GameSession();
-        var me = game.Server.NewUser("fb-me");
-        me.Token = "local-token-1000000001"; me.GameLevel = 14; me.Gates.Add(1);
-        foreach (int level in new[] { 6, 12, 18, 30 }) { var friend = game.Server.NewUser("fb-" + level); friend.GameLevel = level; me.Friends.Add(friend.Uid); }
-
-        string s = Screens(game.Play("call MainTitle touchBtnLogin", "wait 2", "show"))[1];
-        Assert.Contains("Stage_02/Level/LevelBall12/UserPhoto", s);
-        Assert.Contains("Stage_02/Level/LevelBall18/UserPhoto", s);
     }
 
     // Issue 19: short of stars, a gate's key is bought with jewels; the server keeps it for the next start,
