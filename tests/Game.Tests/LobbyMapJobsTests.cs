@@ -103,6 +103,24 @@ public class LobbyMapJobsTests
         Assert.StartsWith("LobbyScene  popup: POPUP_STAGECONTINUE", s[1]);
     }
 
+    // Issue 30: the lobby offers the gate out of zone 1 at level 11 with no condition; Open opens it on the
+    // server too, also with few stars, so the next start doesn't offer it again.
+    [Fact]
+    public void AtLevel11TheGateOpensFromTheLobbysPopupWithFewStarsAndStaysOpen()
+    {
+        using var game = LobbyPlayer(11);
+        var user = game.Server.Users[0];
+        for (int level = 1; level <= 10; level++) { user.Stars[level] = 1; user.Best[level] = 700; }
+
+        var s = Screens(game.Play(Guest, "wait 2", "show", "call WS_OpenNewStageUnlock OpenNewStage", "wait 2", "show"));
+        Assert.Contains("POPUP_OPENNEWSTAGE", s[1]);
+        Assert.Contains("\"A new stage is open.\"", s[2]);
+        Assert.Equal(new[] { 1 }, user.Gates);
+
+        string output = game.Play(Guest, "wait 2", "show", "key escape", "wait 1", "show", "key escape", "wait 1", "show");
+        Assert.DoesNotContain("POPUP_OPENNEWSTAGE", output);
+    }
+
     // Issue 19: a signed-in player's friends each show on their level's stage, also once the map has been
     // scrolled to its end and Home brought the view (and the star gauge) back to the player's stage.
     // Issue 26: several photo loads run at once, and both friends on the stage in view (12 and 18) show on the first draw.
