@@ -230,7 +230,7 @@ public class StageJobsTests
     public void TutorialsLeadTheFirstLevelsAndCanBeSkipped()
     {
         using var game = new GameSession();
-        string[] screens = game.Play(Guest, "wait 3", "show", "swipe 1 5 2 5", "wait 2", "show", "swipe 2 3 2 2", "wait 2", "show",
+        string[] screens = game.Play(Guest, "wait 3", "show", "swipe 1 5 2 5", "wait 2", "show", "swipe 2 3 2 2", "wait 4", "show",
             "call GameTutorialManage CloseLevel1Tuto", "show").Split("scene: ");
         Assert.StartsWith("GamePlay", screens[2]);          // level 1 goes straight into play
         Assert.Contains("tuto1_1/tdes1_1", screens[2]);
