@@ -94,6 +94,7 @@ public class AdNetworkManager : MonoBehaviour
     {
         // Clears any reward left over from an earlier ad before a new one is shown.
         IsReadyToGetRewards = false;
+        IsAdClosed = false;
         if (IsAdLoaded())
         {
             IronSource.Agent.showRewardedVideo();
@@ -110,10 +111,11 @@ public class AdNetworkManager : MonoBehaviour
 
     private System.Action rewardCallBack = null;
     private System.Action failedCallBack = null;
+    private bool IsAdClosed = false;
 
     /// <summary>
-    /// The rewarded and closed events can come in either order; the reward only goes out when the
-    /// ad closes, so a close without a reward event counts as a failure.
+    /// The rewarded and closed events can come in either order; the reward goes out at the close, or
+    /// at a rewarded event that comes after the close. A close without an earlier reward event counts as a failure.
     /// </summary>
     private void HandleResult(AdNetworkState result)
     {
@@ -121,10 +123,21 @@ public class AdNetworkManager : MonoBehaviour
         {
             case AdNetworkState.Rewarded:
                 Debug.Log("The ad was successfully shown.");
-                IsReadyToGetRewards = true;
+                if (IsAdClosed)
+                {
+                    if (rewardCallBack != null)
+                    {
+                        rewardCallBack();
+                    }
+                }
+                else
+                {
+                    IsReadyToGetRewards = true;
+                }
                 break;
             case AdNetworkState.Closed:
                 Debug.Log("The ad was closed.");
+                IsAdClosed = true;
                 if (IsReadyToGetRewards)
                 {
                     if (rewardCallBack != null)
@@ -139,8 +152,8 @@ public class AdNetworkManager : MonoBehaviour
                         failedCallBack();
                     }
                 }
-                // Reset after close, so a rewarded event that comes later than the close is kept
-                // and applied to the next close.
+                // Reset after close; a rewarded event that comes later than the close
+                // pays the reward on its own.
                 IsReadyToGetRewards = false;
                 break;
             // A failed show does not clear the stored callbacks.
