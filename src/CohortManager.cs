@@ -81,6 +81,12 @@ public class CohortManager : MonoBehaviour
 				if (GlobalVariable.c_gv.IngameDailySpinLeftTime > 0)
 				{
 					GlobalVariable.c_gv.IngameDailySpinLeftTime -= resumedTime - pausedTime;
+
+					if (GlobalVariable.c_gv.IngameDailySpinLeftTime <= 0)
+					{
+						GlobalVariable.c_gv.IngameDailySpinLeftTime = 0;
+						GlobalVariable.c_gv.IngameDailySpin = 1;
+					}
 				}
 
                 //5분 이상 인터넷 끊겼으면 패킷을 보내서 서버에서 받아옴
