@@ -50,12 +50,13 @@ public class CollectMission
     this.key = new string[length];
     this.GoalCount = new string[length];
 
-    // Sized to match the keys, but never filled here.
+    // Sized to match the keys; every entry starts at zero in the loop below.
     this.currentCount = new string[length];
 
     for ( int i = 0; i < length; i ++ )
     {
       string[] curData = splitedData[i].Split(':');
+      this.currentCount[i] = "0";
 
 
       // Checks only the first entry. An empty string splits into one empty entry, so its key and
@@ -72,7 +73,7 @@ public class CollectMission
 
   public bool isMission()
   {
-    return ( this.key.Length > 0);
+    return ( this.key != null && this.key.Length > 0);
   }
 
   public bool isMissionClear()
@@ -143,7 +144,10 @@ public class CollectMission
       }
 
     }
-    value = value.Substring( 0, value.Length - 1 );
+    if( value.Length > 0 )
+    {
+      value = value.Substring( 0, value.Length - 1 );
+    }
 
     return value;
   }
