@@ -581,7 +581,7 @@ namespace DorteRia.Data {
                     this.localPacketBinaryWriter.Write((byte)nresult);
                     this.localPacketBinaryWriter.Write(packet.score);
                     this.localPacketBinaryWriter.Write(packet.remainmoves);
-                    this.localPacketBinaryWriter.Write(packet.result_reason);
+                    this.localPacketBinaryWriter.Write((ushort)packet.result_reason);
                     this.localPacketBinaryWriter.Write(packet.star_point);
                 } else if(o is localPacketOpenGate) {
                     localPacketOpenGate packet = o as localPacketOpenGate;
@@ -670,7 +670,7 @@ namespace DorteRia.Data {
                                 packet.result = (Convert.ToInt32(reader.ReadByte()) == 0 ? "success" : "fail");
                                 packet.score = reader.ReadUInt32();
                                 packet.remainmoves = reader.ReadUInt16();
-                                packet.result_reason = reader.ReadInt32();
+                                packet.result_reason = (int)reader.ReadUInt16();
                                 packet.star_point = reader.ReadUInt16();
 
                                 localPacketList.Add(packet);
