@@ -134,7 +134,7 @@ namespace Dorteria.GDPR
             WWW www = new WWW("https://pro.ip-api.com/json/?fields=49155&key=YOUR_IP_API_KEY");
             yield return www;
 
-            // A failed or unfinished location lookup counts as EU, so the server is still asked
+            // A failed, unfinished or unreadable location lookup counts as EU, so the server is still asked
             // whether to show the popup.
             if (!www.isDone || !string.IsNullOrEmpty(www.error))
             {
@@ -143,7 +143,16 @@ namespace Dorteria.GDPR
             }
             else
             {
-                LocationData data = JsonUtility.FromJson<LocationData>(www.text);
+                LocationData data = null;
+                try
+                {
+                    data = JsonUtility.FromJson<LocationData>(www.text);
+                }
+                catch (Exception e)
+                {
+                    countyEU = true;
+                    Debug.Log(e.Message);
+                }
                 if (data != null)
                 {
                     countryCode = data.countryCode;
@@ -175,18 +184,28 @@ namespace Dorteria.GDPR
                 WWW wwwGameServer = new WWW(System.Environment.GetEnvironmentVariable("GDPR_SERVER_URL") ?? "https://common.example/common/gdpr_info", form);
                 yield return wwwGameServer;
 
-                // An empty server reply also closes without storing consent.
-                if (wwwGameServer != null && !string.IsNullOrEmpty(wwwGameServer.text))
+                // An empty, failed or unreadable server reply also closes without storing consent.
+                if (wwwGameServer != null && string.IsNullOrEmpty(wwwGameServer.error) && !string.IsNullOrEmpty(wwwGameServer.text))
                 {
-                    GDPRStatus data = JsonUtility.FromJson<GDPRStatus>(wwwGameServer.text);
+                    GDPRStatus data = null;
+                    bool parsed = true;
+                    try
+                    {
+                        data = JsonUtility.FromJson<GDPRStatus>(wwwGameServer.text);
+                    }
+                    catch (Exception e)
+                    {
+                        parsed = false;
+                        Debug.Log(e.Message);
+                    }
                     // A status of 2, or a body that parses to nothing, always shows the popup; 1
                     // shows it only to first users. Any other status closes the window without
                     // storing consent, so the check runs again on the next call.
-                    if (data == null || data.status == 2)
+                    if (parsed && (data == null || data.status == 2))
                     {
                         showPopup = true;
                     }
-                    else if (data.status == 1)
+                    else if (parsed && data.status == 1)
                     {
                         if (firstUser)
                             showPopup = true;
