@@ -227,7 +227,6 @@ public class WS_UnlockPopUp : MonoBehaviour
 	private void BuyKeyDelegate()
 	{
 		c_network.onCompleteKeyEvent -= BuyKeyDelegate;
-		GlobalVariable.c_gv.myInfo.jewel -= KeyPrice;
 		var senders = c_xml.keySenderInfoObj[_zone - 1];
 		senders[senders.Count] = new Dictionary<string, string> { { "uid", "-1" } };
 		initTBox_re();

@@ -157,8 +157,8 @@ namespace DorteRia.Networks
 
 			c_util.N_LOG("url=" + url);
 			c_util.N_LOG("setPost");
-			// The single static request is replaced on every call, so OnRequestFinished and Update
-			// always act on the latest one.
+			// The single static request is replaced on every call, so Update always sends the latest
+			// one.
 			request = null;
 			request = new HTTPRequest( new Uri(url),  OnRequestFinished);
 
@@ -183,9 +183,10 @@ namespace DorteRia.Networks
 			bZip = _bZip;
 			bNetwork = true;	   
 
-			// post_type is read back when the reply arrives. Because it is static, it always
-			// refers to the most recently built request.
+			// The type and zip mode also travel with the request, as a later setPost replaces both
+			// while this one may still await its reply.
 			post_type = type;
+			request.Tag = new object[] { type, _bZip };
 
 		}
 
@@ -197,6 +198,8 @@ namespace DorteRia.Networks
 		static void OnRequestFinished (HTTPRequest _request, HTTPResponse response)
 		{
 			int iError = 0;
+			post_type = (int)((object[])_request.Tag)[0];
+			bZip = (bool)((object[])_request.Tag)[1];
 			switch (_request.State) {
 				// The request finished without any problem.
 			case HTTPRequestStates.Finished:
@@ -789,6 +792,8 @@ namespace DorteRia.Networks
 			case (int)NETWORK_COMMAND.EXCHANGE_BUY_KEY :
 				c_gv.isBuyKey = true;
 				int[] spInfo = c_xml.getExchangeXML(ResultData);		
+				c_gv.myInfo.jewel = spInfo[0];
+				c_gv.myInfo.coin = spInfo[1];
 				if(c_gv.iGameState == STATE.LOBBY)
 				{
 					GameObject.Find("LobbyUI").GetComponent<LobbyTopUI>().SetCoinText(spInfo[1]);
