@@ -3096,7 +3096,7 @@ namespace DorteRia.Networks
 			gameInfoObj = new Dictionary<int, Dictionary<string, string>>();
 
 			{
-                if (xmlList_c != null)
+                if (xmlList_c != null && xmlList_c.Count > 0)
                 {
                     XmlNodeList x1 = xmlList_c[0].ChildNodes;
 			
