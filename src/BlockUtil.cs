@@ -257,7 +257,6 @@ public class BlockUtil
 	public void allblockremove()
 	{
 		blockremove(_magicblockUtil.getAllBlocks(), BlockDefine.BLOCK_REMOVE_TYPE_ITEM, true);
-		GameDefine.INGAME_ITEM_USE = 0;
 	}
 
 	public void removeObstacleByDart(BlockData __block)

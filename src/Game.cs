@@ -566,6 +566,7 @@ public class Game : MonoBehaviour
 					}
 
 					_gameManager.hammerUseForApp ++;
+					GameDefine.INGAME_ITEM_USE = 0;
 					
 					
 					_gameManager._blockUtil.SetCursor(0,0,false);
