@@ -525,6 +525,7 @@ public class GameEndPopup : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(0.6f);
 		if(!isClickClearPopup) {
+			isClickClearPopup = true;
 			closeClearPopup1();
 		}
 	}
