@@ -35,6 +35,7 @@ public class GameQuitPopup : MonoBehaviour
     public GameObject buttonCancel;
 
     private bool IsMetaBingoLevel; 
+    private Vector3 cancelBaseScale = Vector3.zero;
 
     void initText()
     {
@@ -167,7 +168,13 @@ public class GameQuitPopup : MonoBehaviour
     {
         // Int.MaxValue loops with Yoyo make the cancel button pulse between its current scale and
         // 1.07 times that scale for as long as the popup stays up.
-        HOTween.To(buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", buttonCancel.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+        HOTween.Kill(buttonCancel.transform);
+        if (cancelBaseScale == Vector3.zero)
+        {
+            cancelBaseScale = buttonCancel.transform.localScale;
+        }
+        buttonCancel.transform.localScale = cancelBaseScale;
+        HOTween.To(buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", cancelBaseScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }
 
@@ -269,6 +276,10 @@ public class GameQuitPopup : MonoBehaviour
     public void QuitButton()
     {
         // Starting the close animation first hides the panel while the fail result is being sent.
+        if (isTween)
+        {
+            return;
+        }
         CloseButton1();
         // Both fail counters rise on every quit, even if the server request later fails.
         DorteRia.Global.GlobalVariable.c_gv.totalPlayFail++;
