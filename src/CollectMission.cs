@@ -59,9 +59,8 @@ public class CollectMission
       this.currentCount[i] = "0";
 
 
-      // Checks only the first entry. An empty string splits into one empty entry, so its key and
-      // goal stay null.
-      if( splitedData[0] != String.Empty )
+      // An empty entry, such as all of an empty string, leaves its key and goal null.
+      if( splitedData[i] != String.Empty )
       {
         this.key[i] = curData[0];
         // An entry with no ':' throws here.

@@ -971,7 +971,7 @@ public class GameEndPopup : MonoBehaviour {
 				
 				for(int i=0; i<_tmpCount; i++) {
 					string[] _tmpData = _tmpCollectData[i].Split(':');
-					if(_tmpCollectData[0] != string.Empty) {
+					if(_tmpCollectData[i] != string.Empty) {
 						_tmpColorType[i] = _tmpData[0];
 						_updateCnt[i] = _tmpData[1];
 					}
@@ -1587,7 +1587,7 @@ public class GameEndPopup : MonoBehaviour {
 			
 			for(int i=0; i<_tmpCount; i++) {
 				string[] _tmpData = _tmpCollectData[i].Split(':');
-				if(_tmpCollectData[0] != string.Empty) {
+				if(_tmpCollectData[i] != string.Empty) {
 					_tmpColorType[i] = _tmpData[0];
 					_updateCnt[i] = _tmpData[1];
 				}

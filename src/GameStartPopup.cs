@@ -268,7 +268,7 @@ public class GameStartPopup : MonoBehaviour {
 
             for (int i = 0; i < length; i++) {
                 string[] split_1 = split[i].Split(':');
-                if (split[0] != string.Empty) {
+                if (split[i] != string.Empty) {
                     key[i] = split_1[0];
                     GoalCount[i] = split_1[1];
                 }
@@ -478,6 +478,7 @@ public class GameStartPopup : MonoBehaviour {
         }
 
         if (!isClick_WaitAndClose) {
+            isClick_WaitAndClose = true;
             ClosePopupTween();
         }
     }
