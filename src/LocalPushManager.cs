@@ -222,5 +222,6 @@ public class LocalPushManager : MonoBehaviour
 	{
 		Area730.Notifications.AndroidNotifications.cancelAll();
 		Area730.Notifications.AndroidNotifications.clearAll();
+		if (DateTime.Now < DateTime.Today.AddHours(18)) PlayerPrefs.DeleteKey("HolidayEvent6PM");
 	}
 }
