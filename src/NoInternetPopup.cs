@@ -94,6 +94,8 @@ public class NoInternetPopup : MonoBehaviour
     {
         // Only ButtonOK gets the endless pulse. It still runs when that button is hidden in
         // reconnect mode.
+        HOTween.Rewind(ButtonOK.transform);
+        HOTween.Kill(ButtonOK.transform);
         HOTween.To(ButtonOK.transform, 0.7f, new TweenParms().Prop("localScale", ButtonOK.transform.localScale * 1.07f)
                     .Ease(EaseType.EaseOutSine).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;

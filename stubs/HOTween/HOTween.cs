@@ -61,7 +61,7 @@ namespace Holoville.HOTween
         internal object target;
         internal float duration, elapsed;
         internal TweenParms p;
-        internal bool started, killed;
+        internal bool started, killed, paused;
         internal PropertyInfo[] infos;
         internal Vector3[] from, to;
 
@@ -85,6 +85,14 @@ namespace Holoville.HOTween
             if (p.loopType == LoopType.Yoyo && loop % 2 == 1) f = 1f - f;
             Apply(Ease(p.ease, f));
             return done;
+        }
+
+        // Puts the target back to the tween's start values and pauses the tween.
+        internal void Rewind()
+        {
+            if (started) Apply(0f);
+            elapsed = 0f;
+            paused = true;
         }
 
         void Begin()
@@ -162,6 +170,14 @@ namespace Holoville.HOTween
             return tw;
         }
 
+        public static int Rewind(object p_target)
+        {
+            int n = 0;
+            foreach (Tweener tw in tweens)
+                if (ReferenceEquals(tw.target, p_target)) { tw.Rewind(); n++; }
+            return n;
+        }
+
         public static int Kill(object p_target) { return Kill(tw => ReferenceEquals(tw.target, p_target)); }
 
         public static int Kill(string p_id) { return Kill(tw => tw.p.id == p_id); }
@@ -178,7 +194,7 @@ namespace Holoville.HOTween
         {
             foreach (Tweener tw in tweens.ToArray())
             {
-                if (tw.killed) continue;
+                if (tw.killed || tw.paused) continue;
                 bool done;
                 try { done = tw.Step(Time.deltaTime); }
                 catch (Exception e) { Debug.LogException(e); done = true; }
