@@ -184,6 +184,10 @@ public class WS_BadgeBookPopUp : MonoBehaviour
             }
             else
             {
+                if((SelectedTabIndex == 1) && (ProfileFrameManager.instance.ChangeTabState != null))
+                {
+                    ProfileFrameManager.instance.ChangeTabState(false);
+                }
                 SelectedTabIndex = NewIndex;
                 ShowSelectedTabContents();
             }
