@@ -52,6 +52,8 @@ public class WS_BlackFridaySalePopUp : MonoBehaviour
 
     private bool isTween;
 
+    private Vector3 BuyNowBaseScale = Vector3.zero;
+
     private string TimerFormat1 = "EXPIRES IN ";
     private string TimerFormat2 = "{0} days ";
 
@@ -75,7 +77,7 @@ public class WS_BlackFridaySalePopUp : MonoBehaviour
             ProductOriJewel = int.Parse(c_xml.SaleEventProductObj["ori_jewel"]);
             ProductMobileID = c_xml.SaleEventProductObj["mobile_id"];
             ProductPrice = int.Parse(c_xml.SaleEventProductObj["price"]);
-            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"]);
+            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"], System.Globalization.CultureInfo.InvariantCulture);
 
             // Bonus percent is rounded to the nearest 10: 130 vs 100 gives 0.3*10=3, 3*10=30%; 125
             // vs 100 gives round(2.5)=2 (Mathf.Round rounds halves to even), so 20%. An ori_jewel
@@ -215,10 +217,14 @@ public class WS_BlackFridaySalePopUp : MonoBehaviour
 
     public void TweenComp()
     {
-        // The Buy button pulses forever from the scale it has now. Each completed show starts
-        // another loop, scaling from the current, already enlarged value.
+        // The Buy button pulses forever from its original scale. Each completed show replaces
+        // the previous loop and restarts it from that original value.
+        if (BuyNowBaseScale == Vector3.zero)
+            BuyNowBaseScale = BuyNowButton.transform.localScale;
+        HOTween.Kill(BuyNowButton.transform);
+        BuyNowButton.transform.localScale = BuyNowBaseScale;
         HOTween.To(BuyNowButton.transform, 0.7f,
-            new TweenParms().Prop("localScale", BuyNowButton.transform.localScale * 1.07f)
+            new TweenParms().Prop("localScale", BuyNowBaseScale * 1.07f)
                 .Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;

@@ -77,7 +77,7 @@ public class WS_CyberMondaySalePopUp : MonoBehaviour {
 			ProductOriJewel = int.Parse(c_xml.SaleEventProductObj["ori_jewel"]);
 			ProductMobileID = c_xml.SaleEventProductObj["mobile_id"];
 			ProductPrice = int.Parse(c_xml.SaleEventProductObj["price"]);
-			ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"]);			
+			ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"], System.Globalization.CultureInfo.InvariantCulture);			
 			// The bonus is rounded to whole tens of percent: jewel 130 over ori_jewel 100 gives
 			// 0.3, then 3 tens, then 30%; 125 over 100 gives 2.5, which Mathf.Round makes 2, so
 			// 20%. An ori_jewel of 0 divides by zero.

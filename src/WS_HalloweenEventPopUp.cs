@@ -59,7 +59,7 @@ public class WS_HalloweenEventPopUp : MonoBehaviour
             ProductOriJewel =int.Parse(c_xml.SaleEventProductObj["ori_jewel"]);
             ProductMobileID = c_xml.SaleEventProductObj["mobile_id"];
             ProductPrice = int.Parse(c_xml.SaleEventProductObj["price"]);
-            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"]);
+            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

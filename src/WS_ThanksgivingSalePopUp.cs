@@ -68,7 +68,7 @@ public class WS_ThanksgivingSalePopUp : MonoBehaviour
             ProductOriJewel = int.Parse(c_xml.SaleEventProductObj["ori_jewel"]);
             ProductMobileID = c_xml.SaleEventProductObj["mobile_id"];
             ProductPrice = int.Parse(c_xml.SaleEventProductObj["price"]);
-            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"]);
+            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"], System.Globalization.CultureInfo.InvariantCulture);
 
             // The bonus is rounded to the nearest 10%. For example, 120 jewels on an original of
             // 100 gives 0.2, then 2, then 20%. An ori_jewel of 0 makes the float division give
