@@ -269,6 +269,8 @@ public class WS_BoostItemUnlockPopUp : MonoBehaviour
 
         POPUP_DEFINE.POPUP_STATE = 0;
         isTween = false;
+        HOTween.Rewind(buttonShare.transform);
+        HOTween.Kill(buttonShare.transform);
         Switch.SetActive(false);
     }
 
