@@ -16,6 +16,8 @@ public class WS_CandyCollectingPopUp : MonoBehaviour
     public WSLobby _WSLobby;
 
     bool isTween = false;
+    bool okayScaleSaved = false;
+    Vector3 okayScale;
 
     public GameObject tTitle;
     public GameObject tdes1;
@@ -62,7 +64,10 @@ public class WS_CandyCollectingPopUp : MonoBehaviour
     {
         // The OK button pulses indefinitely once the slide-in completes, and further input is
         // accepted.
-        HOTween.To(buttonOkay.transform, 0.7f, new TweenParms().Prop("localScale", buttonOkay.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+        HOTween.Kill(buttonOkay.transform);
+        if (!okayScaleSaved) { okayScale = buttonOkay.transform.localScale; okayScaleSaved = true; }
+        buttonOkay.transform.localScale = okayScale;
+        HOTween.To(buttonOkay.transform, 0.7f, new TweenParms().Prop("localScale", okayScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;
     }
