@@ -86,6 +86,7 @@ public class WS_FriendScroll : MonoBehaviour {
 
         _falseUids.Clear();
         ViewFriends = 0;
+        StopCoroutine("CheckListPoint");
         StopCoroutine("SetFriendList");
         StartCoroutine("SetFriendList");
     }
@@ -205,7 +206,7 @@ public class WS_FriendScroll : MonoBehaviour {
                         Loading.instance._Loading_k.SetActive(true);
                     else
                         Loading.instance._Loading.SetActive(true);
-                    StartCoroutine(SetFriendList());
+                    StartCoroutine("SetFriendList");
                 }
             }
             yield return new WaitForSeconds (0.1f);
