@@ -33,6 +33,9 @@ public class WS_GameOutPopUp : MonoBehaviour {
 
 	bool isTween = false;
 
+	Vector3 cancelBaseScale;
+	bool cancelBaseScaleSaved = false;
+
 
 
 	public void ShowPopup()
@@ -70,9 +73,16 @@ public class WS_GameOutPopUp : MonoBehaviour {
 	public void TweenComp()
 	{
 		// Yoyo loop with int.MaxValue loops pulses the cancel button for as long as the popup is
-		// up. It scales from the current localScale, so each completed open multiplies the target
-		// by another 1.07.
-		HOTween.To( buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", buttonCancel.transform.localScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+		// up. The previous pulse is killed and the scale restored to the first-seen base, so
+		// every open pulses to the same 1.07 target.
+		HOTween.Kill( buttonCancel.transform);
+		if ( !cancelBaseScaleSaved)
+		{
+			cancelBaseScale = buttonCancel.transform.localScale;
+			cancelBaseScaleSaved = true;
+		}
+		buttonCancel.transform.localScale = cancelBaseScale;
+		HOTween.To( buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", cancelBaseScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
 		isTween = false;
 	}
