@@ -939,9 +939,10 @@ public class WS_GameStartPopUp : MonoBehaviour
             }
         }
 
-        // This loops with no end (int.MaxValue yoyo) and is never killed here. Each open scales
-        // from the frame's current localScale, so reopening while it is pulsing starts from a
-        // scale that may already be enlarged.
+        // This loops with no end (int.MaxValue yoyo). The pulse left from an earlier open is
+        // rewound to its starting scale and killed first, so each open starts from the same scale.
+        HOTween.Rewind(tStartButtonFrame.transform);
+        HOTween.Kill(tStartButtonFrame.transform);
         HOTween.To(tStartButtonFrame.transform, 0.7f, new TweenParms().Prop("localScale",
                 tStartButtonFrame.transform.localScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
