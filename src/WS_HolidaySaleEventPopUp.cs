@@ -88,7 +88,7 @@ public class WS_HolidaySaleEventPopUp : MonoBehaviour
 
             ProductPrice = int.Parse(c_xml.SaleEventProductObj["price"]);
 
-            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"]);
+            ProductDollar = float.Parse(c_xml.SaleEventProductObj["dollar"], System.Globalization.CultureInfo.InvariantCulture);
 
             // Bonus percent rounded to the nearest 10. Example: ori_jewel 100, jewel 145 gives
             // 0.45, times 10 is 4.5, Mathf.Round gives 4 (banker's rounding), times 10 is 40%. An
