@@ -217,6 +217,8 @@ public class WS_InviteFriendPopUp : MonoBehaviour
     public void TweenComp()
     {
         // Endless yoyo pulse from the current scale of the send button.
+        HOTween.Rewind(buttonSend.transform);
+        HOTween.Kill(buttonSend.transform);
         HOTween.To(buttonSend.transform, 0.7f, new TweenParms().Prop("localScale", buttonSend.transform.localScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }
