@@ -167,8 +167,9 @@ public class WS_MetaBingoGameNextPopUp : MonoBehaviour
 
     private void RemoveRewards()
     {
-        foreach (Transform child in RewardContainer.transform)
+        for (int i = RewardContainer.transform.childCount - 1; i >= 0; i--)
         {
+            Transform child = RewardContainer.transform.GetChild(i);
             if (child.transform.name.StartsWith("UserPhoto"))
             {
                 // Position and scale are reset before despawn because SetRewards changes both, and

@@ -895,8 +895,9 @@ public class WS_MetaBingoGamePopUp : MonoBehaviour
 
     void RemoveRewards()
     {
-        foreach (Transform n in RewardContainer.transform)
+        for (int i = RewardContainer.transform.childCount - 1; i >= 0; i--)
         {
+            Transform n = RewardContainer.transform.GetChild(i);
             // Profile frames came from the pool, so they are reset and returned to it instead of
             // destroyed.
             if (n.transform.name.StartsWith("UserPhoto"))
