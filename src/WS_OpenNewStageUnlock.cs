@@ -301,8 +301,9 @@ public class WS_OpenNewStageUnlock : MonoBehaviour
             return;
         }
 
-        // Subscribed before posting; CompleteOpen removes it, so a failed request leaves the
-        // handler attached and a repeat tap adds it again.
+        // Subscribed before posting; CompleteOpen removes it, and any earlier subscription is
+        // dropped first so a repeat tap keeps a single handler.
+        DorteRia.Networks.c_network.onCompleteOpenGateEvent -= CompleteOpen;
         DorteRia.Networks.c_network.onCompleteOpenGateEvent += CompleteOpen;
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
