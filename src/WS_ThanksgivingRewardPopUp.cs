@@ -367,8 +367,9 @@ public class WS_ThanksgivingRewardPopUp : MonoBehaviour
     #region Requests
     private void RequestThanksgivingReward()
     {
-        // The handler is subscribed on each request and removed in the callback. Pressing collect
-        // twice before the reply adds it twice, but the callback removes only one copy.
+        // The handler is subscribed on each request and removed in the callback. Any earlier copy
+        // is removed first, so pressing collect twice before the reply still leaves only one.
+        c_network.onCompleteThanksgivingReward -= new c_network.AppRequestOK(onCompleteThanksgivingReward);
         c_network.onCompleteThanksgivingReward += new c_network.AppRequestOK(onCompleteThanksgivingReward);
         Dictionary<string, string> appcall_Check = new Dictionary<string, string>();
         if (GlobalVariable.c_gv.bLogin)
