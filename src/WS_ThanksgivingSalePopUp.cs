@@ -45,6 +45,7 @@ public class WS_ThanksgivingSalePopUp : MonoBehaviour
     bool IsThisPopUpOpened = false;
 
     bool isTween = false;
+    Vector3? BuyNowButtonScale;
 
 	string TimerFormat1 = "EXPIRES IN ";
 	string TimerFormat2 = "{0} days ";
@@ -173,7 +174,10 @@ public class WS_ThanksgivingSalePopUp : MonoBehaviour
     public void TweenComp()
     {
 		// Tween BuyNowButton
-		HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButton.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+		if (BuyNowButtonScale == null) BuyNowButtonScale = BuyNowButton.transform.localScale;
+		HOTween.Kill(BuyNowButton.transform);
+		BuyNowButton.transform.localScale = BuyNowButtonScale.Value;
+		HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButtonScale.Value * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }
 
