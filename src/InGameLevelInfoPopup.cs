@@ -730,6 +730,8 @@ public class InGameLevelInfoPopup : MonoBehaviour {
 	
 	public void TweenComp () {
 		// The start button pulses to 1.07x of its current scale in an endless yoyo loop.
+		HOTween.Rewind(buttonStart.transform);
+		HOTween.Kill(buttonStart.transform);
 		HOTween.To(buttonStart.transform, 0.7f, new TweenParms().Prop("localScale",
                                                               buttonStart.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 		

@@ -55,6 +55,8 @@ public class UpdatePopup : MonoBehaviour
 
     public void TweenComp()
     {
+        HOTween.Rewind(buttonUpdate.transform);
+        HOTween.Kill(buttonUpdate.transform);
         HOTween.To(buttonUpdate.transform, 0.7f, new TweenParms().Prop("localScale", buttonUpdate.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         
         isTween = false;

@@ -156,8 +156,10 @@ public class WS_HalloweenEventPopUp : MonoBehaviour
 
     public void TweenComp()
     {
-        // The Yoyo loop never ends by itself; it scales from the current scale, so each reopen
-        // grows the base by another 7%.
+        // The Yoyo loop never ends by itself; the one left from an earlier open is rewound to its
+        // starting scale and killed first, so each reopen pulses from the same base.
+        HOTween.Rewind(BuyNowButton.transform);
+        HOTween.Kill(BuyNowButton.transform);
         HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButton.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }

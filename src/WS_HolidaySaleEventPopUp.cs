@@ -279,8 +279,10 @@ public class WS_HolidaySaleEventPopUp : MonoBehaviour
 
     public void TweenComp()
     {
-        // Pulses the buy button with effectively endless yoyo loops. Each call scales from the
-        // current localScale, so the target depends on the scale at that moment.
+        // Pulses the buy button with effectively endless yoyo loops. The pulse left from an earlier
+        // call is rewound and killed first, so each call scales from the same localScale.
+        HOTween.Rewind(BuyNowButton.transform);
+        HOTween.Kill(BuyNowButton.transform);
         HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButton.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;

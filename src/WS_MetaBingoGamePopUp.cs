@@ -293,7 +293,9 @@ public class WS_MetaBingoGamePopUp : MonoBehaviour
 
     void CloseTweenComplete()
     {
+        Holoville.HOTween.HOTween.Rewind(DrawButton.transform);
         Holoville.HOTween.HOTween.Kill("DrawButton");
+        Holoville.HOTween.HOTween.Rewind(RedrawButton.transform);
         Holoville.HOTween.HOTween.Kill("RedrawButton");
 
         StopCoroutine(StartMissionTimer());

@@ -136,8 +136,10 @@ public class WS_NewStageUnlock : MonoBehaviour
 		
 	public void TweenComp()
 	{
-		// Pulse the Facebook button by 7% forever in yoyo; the target is the current scale times
-		// 1.07, so a repeat call compounds it.
+		// Pulse the Facebook button by 7% forever in yoyo; an earlier pulse is rewound and killed
+		// first, so a repeat call starts from the same scale.
+		HOTween.Rewind(buttonFacebook.transform);
+		HOTween.Kill(buttonFacebook.transform);
 		HOTween.To(buttonFacebook.transform,0.7f,new TweenParms()
 		           .Prop("localScale",buttonFacebook.transform.localScale * 1.07f)
 		           .Ease(EaseType.EaseInBack)

@@ -108,6 +108,8 @@ public class WS_NoInternetPopUp : MonoBehaviour
 	private void TweenComp()
 	{
 		// Pulses ButtonOK even when only Reconnect is visible.
+		HOTween.Rewind(ButtonOK.transform);
+		HOTween.Kill(ButtonOK.transform);
 		HOTween.To(ButtonOK.transform,0.7f,new TweenParms()
 		           .Prop("localScale",ButtonOK.transform.localScale * 1.07f)
 		           .Ease(EaseType.EaseInBack)

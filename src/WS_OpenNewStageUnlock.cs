@@ -122,6 +122,8 @@ public class WS_OpenNewStageUnlock : MonoBehaviour
     public void TweenComp()
     {
         // Starts an endless 7 percent yoyo pulse on the open button once the popup is in place.
+        HOTween.Rewind(buttonOpen.transform);
+        HOTween.Kill(buttonOpen.transform);
         HOTween.To(buttonOpen.transform, 0.7f, new TweenParms().Prop("localScale", buttonOpen.transform.localScale *1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }

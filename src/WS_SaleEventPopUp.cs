@@ -74,6 +74,8 @@ public class WS_SaleEventPopUp : MonoBehaviour {
 
 	public void TweenComp(){
 
+		HOTween.Rewind(buttonOkay.transform);
+		HOTween.Kill(buttonOkay.transform);
 		HOTween.To( buttonOkay.transform, 0.7f, new TweenParms().Prop("localScale", buttonOkay.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo) );
 	
 		isTween 		= false;

@@ -68,6 +68,8 @@ public class WS_SorryPopUp : MonoBehaviour {
 
 
 	public void TweenComp(){
+		HOTween.Rewind(buttonRefresh.transform);
+		HOTween.Kill(buttonRefresh.transform);
 		HOTween.To( buttonRefresh.transform, 0.7f, new TweenParms().Prop("localScale", buttonRefresh.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo) );
 		isTween 		= false;
 	}

@@ -45,6 +45,8 @@ public class WS_StarterPackPopUp : MonoBehaviour {
 
 	public void TweenComp(){
 		
+		HOTween.Rewind(buttonBuy.transform);
+		HOTween.Kill(buttonBuy.transform);
 		HOTween.To( buttonBuy.transform, 0.7f, new TweenParms().Prop("localScale", buttonBuy.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo) );
 		
 		isTween 		= false;
