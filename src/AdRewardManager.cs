@@ -411,8 +411,9 @@ public class AdRewardManager : MonoBehaviour
 	private void RewardAdSuccess()
 	{
 		Debug.Log("Ad Success");
-		// This subscribes on each success and unsubscribes in CompleteAdReward; if the server
-		// never replies, the handler stays and a later success adds it again.
+		// This subscribes on each success and unsubscribes in CompleteAdReward; a handler left
+		// from a request that got no reply is removed first, so a later success adds only one.
+		DorteRia.Networks.c_network.onCompleteAdReward -= CompleteAdReward;
 		DorteRia.Networks.c_network.onCompleteAdReward += CompleteAdReward;
 		RequestAdReward();
 	}

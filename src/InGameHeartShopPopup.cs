@@ -362,6 +362,7 @@ public class InGameHeartShopPopup : MonoBehaviour {
 			
 			// The handler subscribes after the post and unsubscribes itself when it runs, so one
 			// completed purchase grants lives only once.
+			c_network.onCompleteBuyItemEvent -= add5Heart;
 			c_network.onCompleteBuyItemEvent += add5Heart;
 		}
 		else {
@@ -421,6 +422,7 @@ public class InGameHeartShopPopup : MonoBehaviour {
 			}
 			
 			// This handler removes itself on completion, the same way add5Heart does.
+			c_network.onCompleteBuyItemEvent -= add10Heart;
 			c_network.onCompleteBuyItemEvent += add10Heart;
 		}
 		else {
@@ -477,6 +479,7 @@ public class InGameHeartShopPopup : MonoBehaviour {
 				}
 			}
 			
+			c_network.onCompleteBuyItemEvent -= add20Heart;
 			c_network.onCompleteBuyItemEvent += add20Heart;
 		}
 		else {

@@ -438,6 +438,7 @@ public class InGameSpinPopup : MonoBehaviour {
 
 		// The handler is attached after the post is queued and removes itself on its first call,
 		// so repeated spins do not stack handlers.
+		c_network.onCompleteIngameSpin -= CompleteLuckyFreeSpin;
 		c_network.onCompleteIngameSpin += CompleteLuckyFreeSpin;
 	}
 
@@ -602,6 +603,7 @@ public class InGameSpinPopup : MonoBehaviour {
 			}
 		}
 
+		c_network.onCompleteIngameSpin -= CompleteLuckyJewelSpin;
 		c_network.onCompleteIngameSpin += CompleteLuckyJewelSpin;
 	}
 

@@ -108,6 +108,7 @@ public class ProfileFrameManager : MonoBehaviour
         RequestFrameID = FrameID;
         // The handler unsubscribes itself on completion, so each request adds exactly one
         // subscription.
+        DorteRia.Networks.c_network.onCompleteSetProfileFrame -= OnCompleteSetProfileFrame;
         DorteRia.Networks.c_network.onCompleteSetProfileFrame += OnCompleteSetProfileFrame;
         var paramemter = new Dictionary<string, string>();
         if (DorteRia.Global.GlobalVariable.c_gv.bLogin)

@@ -458,6 +458,7 @@ public class WS_DailySpinPopUp : MonoBehaviour
 
 		// Subscribed after posting. The handler unsubscribes itself on the first response, so each
 		// request is handled exactly once.
+		c_network.onCompleteDailySpin -= CompleteDailyFreeSpin;
 		c_network.onCompleteDailySpin += CompleteDailyFreeSpin;
 	}
 
@@ -635,6 +636,7 @@ public class WS_DailySpinPopUp : MonoBehaviour
 				c_network.setPost( c_url.DAILY_SPIN_NF, param, 6, false );
 		}
 
+		c_network.onCompleteDailySpin -= CompleteDailyJewelSpin;
 		c_network.onCompleteDailySpin += CompleteDailyJewelSpin;
 	}
 

@@ -256,6 +256,7 @@ public class WS_MoreLifePopUp : MonoBehaviour
 			}
 			// Subscribed after setPost; BuyDelegate unsubscribes itself so one purchase adds lives
 			// once.
+			c_network.onCompleteMoreLifeEvent -= BuyDelegate;
 			c_network.onCompleteMoreLifeEvent += BuyDelegate;
 		}
 		else
