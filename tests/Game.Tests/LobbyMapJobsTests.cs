@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 11 (map part): the world map, stage select, the lobby's automatic popups and the zone gates, each
+// The world map, stage select, the lobby's automatic popups and the zone gates, each
 // from the title through the player.
 public class LobbyMapJobsTests
 {
@@ -103,7 +103,7 @@ public class LobbyMapJobsTests
         Assert.StartsWith("LobbyScene  popup: POPUP_STAGECONTINUE", s[1]);
     }
 
-    // Issue 30: the lobby offers the gate out of zone 1 at level 11 with no condition; Open opens it on the
+    // The lobby offers the gate out of zone 1 at level 11 with no condition; Open opens it on the
     // server too, also with few stars, so the next start doesn't offer it again.
     [Fact]
     public void AtLevel11TheGateOpensFromTheLobbysPopupWithFewStarsAndStaysOpen()
@@ -121,9 +121,9 @@ public class LobbyMapJobsTests
         Assert.DoesNotContain("POPUP_OPENNEWSTAGE", output);
     }
 
-    // Issue 19: a signed-in player's friends each show on their level's stage, also once the map has been
+    // A signed-in player's friends each show on their level's stage, also once the map has been
     // scrolled to its end and Home brought the view (and the star gauge) back to the player's stage.
-    // Issue 26: several photo loads run at once, and both friends on the stage in view (12 and 18) show on the first draw.
+    // Several photo loads run at once, and both friends on the stage in view (12 and 18) show on the first draw.
     [Fact]
     public void SignedInFriendsPhotosShowOnTheirLevelsStages()
     {
@@ -141,7 +141,7 @@ public class LobbyMapJobsTests
         Assert.Contains("StarGauge/badgeImg: [2]", s[2]);
     }
 
-    // Issue 19: short of stars, a gate's key is bought with jewels; the server keeps it for the next start,
+    // Short of stars, a gate's key is bought with jewels; the server keeps it for the next start,
     // and with too few jewels the button opens the jewel shop.
     [Fact]
     public void AGatesKeyIsBoughtWithJewelsAndTooFewJewelsOpenTheJewelShop()
@@ -159,7 +159,7 @@ public class LobbyMapJobsTests
         Assert.StartsWith("LobbyScene  popup: POPUP_JEWLESHOP", s[2]);
     }
 
-    // Issue 19: a signed-in player at level 16 who hasn't bought the starter pack is offered it among the
+    // A signed-in player at level 16 who hasn't bought the starter pack is offered it among the
     // lobby's own popups, as a guest is.
     [Fact]
     public void ASignedInPlayerIsOfferedTheStarterPackInTheLobby()

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 13: the in-game heart and jewel shops and the time-limited offers, each from the title through the player.
+// The in-game heart and jewel shops and the time-limited offers, each from the title through the player.
 public class OfferJobsTests
 {
     const string Guest = "call MainTitle touchBtnGeust", Lobby = "wait 3";

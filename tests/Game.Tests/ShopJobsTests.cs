@@ -5,7 +5,7 @@ using DorteRia.Global.GlobalVariable;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: hearts, the coin shop, the jewel shop and the offers, each from the title through the player.
+// Hearts, the coin shop, the jewel shop and the offers, each from the title through the player.
 public class ShopJobsTests
 {
     const string Guest = "call MainTitle touchBtnGeust", Lobby = "wait 5";

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The social jobs (issue 14) through the player: friends, requests, messages, meta bingo, cross-promotion.
+// The social jobs through the player: friends, requests, messages, meta bingo, cross-promotion.
 public class SocialJobsTests
 {
     // The Facebook player (the sign-in stand-in's test user) with a friend who plays here.

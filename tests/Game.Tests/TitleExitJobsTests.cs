@@ -5,7 +5,7 @@ using DorteRia.Global.GlobalVariable;
 using UnityEngine;
 using Xunit;
 
-// The title's back key when an ad is ready (issue 10, job 3): in-process, as the ad is ready by the test's own call.
+// The title's back key when an ad is ready: in-process, as the ad is ready by the test's own call.
 [Collection("GameServer")]
 public class TitleExitJobsTests
 {

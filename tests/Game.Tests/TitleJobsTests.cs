@@ -6,7 +6,7 @@ using DorteRia.Networks;
 using UnityEngine;
 using Xunit;
 
-// The title's jobs (issues 10 and 17): sign-in, terms, exit and update, offline play and its sync, the
+// The title's jobs: sign-in, terms, exit and update, offline play and its sync, the
 // connection-lost popup, the GDPR dialog.
 [Collection("GameServer")]
 public class TitleJobsTests
@@ -135,7 +135,7 @@ public class TitleJobsTests
         Assert.Matches("scene: GamePlay.*\nboard .*\n  B0", play);
     }
 
-    // Issue 26: a guest still at level 1 who starts offline lands in level 1 on its board, from the local map file.
+    // A guest still at level 1 who starts offline lands in level 1 on its board, from the local map file.
     [Fact]
     public void ALevel1GuestsOfflineStartHasABoard()
     {
