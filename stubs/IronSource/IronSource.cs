@@ -1,11 +1,12 @@
 // Stand-in for the ironSource SDK (global IronSource* classes): no rewarded ad is available unless a
-// test or the player's GAME_AD_READY setting sets IronSource.RewardedVideoAvailable; a shown ad raises its events on later frames.
+// test or the player's GAME_AD_READY setting sets IronSource.RewardedVideoAvailable; a shown ad raises its events on later frames,
+// the reward before the close unless a test's own call sets IronSource.RewardedAfterClose.
 using System;
 using UnityEngine;
 
 public class IronSource
 {
-	public static bool RewardedVideoAvailable;
+	public static bool RewardedVideoAvailable, RewardedAfterClose;
 	public static string UserId;
 
 	static readonly IronSource agent = new IronSource();
@@ -24,9 +25,11 @@ public class IronSource
 			EngineLoop.Post(() => IronSourceEvents.RaiseShowFailed(new IronSourceError(509, "Show Fail - No ads to show")));
 			return;
 		}
-		Raise(0, IronSourceEvents.RaiseOpened, IronSourceEvents.RaiseStarted,
-			() => IronSourceEvents.RaiseRewarded(new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1)),
-			IronSourceEvents.RaiseEnded, IronSourceEvents.RaiseClosed);
+		Action rewarded = () => IronSourceEvents.RaiseRewarded(new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1));
+		if (RewardedAfterClose)
+			Raise(0, IronSourceEvents.RaiseOpened, IronSourceEvents.RaiseStarted, IronSourceEvents.RaiseEnded, IronSourceEvents.RaiseClosed, rewarded);
+		else
+			Raise(0, IronSourceEvents.RaiseOpened, IronSourceEvents.RaiseStarted, rewarded, IronSourceEvents.RaiseEnded, IronSourceEvents.RaiseClosed);
 	}
 
 	// One event a frame.

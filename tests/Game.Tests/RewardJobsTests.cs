@@ -34,7 +34,7 @@ public class RewardJobsTests
     static GameServer.User Guest(GameServer.Server server, int level)
     {
         SystemInfo.deviceUniqueIdentifier = "reward-" + Guid.NewGuid().ToString("N");
-        IronSource.RewardedVideoAvailable = false;
+        IronSource.RewardedVideoAvailable = IronSource.RewardedAfterClose = false;
         AndroidNotifications.Scheduled.Clear();
         // What an earlier in-process test left behind: a request under way, a popup open.
         c_gv.isNetworking = c_gv.bConnect = c_gv.firstAppLaunch = false;
@@ -146,7 +146,8 @@ public class RewardJobsTests
     // Rewarded ads: with no ad ready the daily wheel offers no ad spin and the lobby no bonus-coin popup;
     // once one is ready (a test's own call), the third win in a row at level 30+ brings the bonus-coin
     // popup, whose watched ad pays rule 6 (300 coins) through AD_REWARD; with that on its cool-down, the
-    // next lobby visit of a player of 7+ days brings the pretty-please popup, paying rule 8 (5 jewels).
+    // next lobby visit of a player of 7+ days brings the pretty-please popup, paying rule 8 (5 jewels) also
+    // when the ad reports its reward after its close.
     [Fact]
     public void WatchedAdsPayTheBonusCoinAndPrettyPleaseRewardsOnlyWhenAnAdIsReady()
     {
@@ -177,6 +178,7 @@ public class RewardJobsTests
             Assert.Contains("CoinCount: \"" + u.Coin.ToString("N0") + "\"", Run("show"));
             Assert.Contains("popup: POPUP_PRETTYPLEASE", Win());
             int jewels = u.Jewel;
+            IronSource.RewardedAfterClose = true;
 
             Run("call WS_PrettyPleasePopUp ShowAdButtonClicked", "wait 2");
 
