@@ -28,7 +28,7 @@ public class WS_MessageScroll : MonoBehaviour
 		int count = c_xml.MCObj == null ? 0 : c_xml.MCObj.Count;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject row = Instantiate(Prefab_Message_slot) as GameObject;
+			GameObject row = Instantiate(Prefab_Message_slot);
 			row.transform.parent = Content.transform;
 			// z of -1 puts the row in front of the scroll panel background.
 			row.transform.localPosition = new Vector3(0f, -i * RowHeight, -1f);

@@ -42,7 +42,7 @@ public static class s_util {
     // none); a lifeTime above zero destroys it after that many seconds.
     public static GameObject setUnity2DAnimation(string name, float lifeTime = -1f) {
         GameObject prefab = Resources.Load(name, typeof(GameObject)) as GameObject;
-        GameObject obj = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject(name);
+        GameObject obj = prefab != null ? Object.Instantiate(prefab) : new GameObject(name);
         obj.name = name;
         if (lifeTime > 0f) Object.Destroy(obj, lifeTime);
         return obj;

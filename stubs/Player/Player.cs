@@ -138,7 +138,7 @@ public static class Player
 					go = go?.transform.Cast<Transform>().Where(ch => ch.name == q[0]).Skip(q.Length > 1 ? int.Parse(q[1]) - 1 : 0).FirstOrDefault()?.gameObject;
 				}
 			if (go == null) return null;
-			return t == typeof(GameObject) ? (object)go : go.GetComponent(t);
+			return t == typeof(GameObject) ? go : go.GetComponent(t);
 		}
 		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}

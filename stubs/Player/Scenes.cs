@@ -317,7 +317,7 @@ public static class Scenes
 				var ft = f.FieldType;
 				object v = f.GetValue(c);
 				if (ft == typeof(string)) { if (v == null) f.SetValue(c, ""); continue; }
-				if (ft.IsArray && v is Array a0 && a0.Length == 0 && Sizes.TryGetValue(t.Name + "." + f.Name, out int n0)) v = null;
+				if (ft.IsArray && v is Array { Length: 0 } && Sizes.ContainsKey(t.Name + "." + f.Name)) v = null;
 				if (ft.IsArray && IsObjectType(ft.GetElementType()))
 				{
 					var arr = (Array)v ?? Array.CreateInstance(ft.GetElementType(), Sizes.TryGetValue(t.Name + "." + f.Name, out int n) ? n : 0);
@@ -350,7 +350,7 @@ public static class Scenes
 				var lib = LinkEnd(c, kv[0].Substring(0, dot)).GetComponents<Component>().First(x => x.GetType().GetField(member) != null);
 				var lf = lib.GetType().GetField(member);
 				var go = LinkEnd(c, kv[1]);
-				lf.SetValue(lib, lf.FieldType == typeof(GameObject) ? go : lf.FieldType == typeof(Transform) ? go.transform : (object)go.GetComponent(lf.FieldType));
+				lf.SetValue(lib, lf.FieldType == typeof(GameObject) ? go : lf.FieldType == typeof(Transform) ? go.transform : go.GetComponent(lf.FieldType));
 			}
 	}
 

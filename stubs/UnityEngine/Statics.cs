@@ -90,7 +90,7 @@ namespace UnityEngine
         {
             lock (queued)
             {
-                current = queued.Count > 0 ? queued.Dequeue() : (Touch?)null;
+                current = queued.Count > 0 ? queued.Dequeue() : null;
                 keys.Clear(); keys.AddRange(queuedKeys); queuedKeys.Clear();
             }
             if (current != null) mouse = current.Value.position;
