@@ -86,8 +86,7 @@ public class LobbyPanelJobsTests
         Assert.Contains("LobbyUI/EffectObj: [Bt_option2_off]", again);
     }
 
-    // "Don't show today" lapses at midnight, and ticking it again the next day holds for that day (the
-    // stale flag used to turn the tick off).
+    // "Don't show today" lapses at midnight, and ticking it again the next day holds for that day.
     [Fact]
     public void DontShowTodayTickedOnALaterDayHoldsForThatDay()
     {

@@ -35,17 +35,17 @@ public class ShopJobsTests
     {
         using var game = LobbyPlayer(10);
         game.Server.Users[0].StarterBought = true;
-        string lobby = game.Play(Guest, Lobby, "call WS_NoticePopUp Close", "wait 1", "call LB_StageManager OnClickLevelBall LevelBall10/Ball", "wait 2",
+        string screen = game.Play(Guest, Lobby, "call WS_NoticePopUp Close", "wait 1", "call LB_StageManager OnClickLevelBall LevelBall10/Ball", "wait 2",
             "call WS_GameStartPopUp LevelStart", "wait 3", "show");
-        Assert.StartsWith("GamePlay", lobby.Split("scene: ").Last());
-        lobby = game.Play(Guest, Lobby, "show");
-        Assert.Contains("HeartManager/Label_HeartCount: \"4\"", lobby);
-        Assert.Matches("HeartManager/Label_HeartTime: \"(20:00|19:[0-5][0-9])\"", lobby);
+        Assert.StartsWith("GamePlay", screen.Split("scene: ").Last());
+        screen = game.Play(Guest, Lobby, "show");
+        Assert.Contains("HeartManager/Label_HeartCount: \"4\"", screen);
+        Assert.Matches("HeartManager/Label_HeartTime: \"(20:00|19:[0-5][0-9])\"", screen);
 
         MoveBack(game, "LastHeartTime", 1200);
-        lobby = game.Play(Guest, Lobby, "show");
-        Assert.Contains("HeartManager/Label_HeartCount: \"5\"", lobby);
-        Assert.Contains("HeartManager/Label_HeartTime: \"Full\"", lobby);
+        screen = game.Play(Guest, Lobby, "show");
+        Assert.Contains("HeartManager/Label_HeartCount: \"5\"", screen);
+        Assert.Contains("HeartManager/Label_HeartTime: \"Full\"", screen);
     }
 
     [Fact]

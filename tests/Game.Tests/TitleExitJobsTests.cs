@@ -42,10 +42,10 @@ public class TitleExitJobsTests
             Assert.Contains("scene: MainScene", Run("key escape", "wait 2", "show"));
             IronSource.RewardedVideoAvailable = true;
 
-            string wait = Run("key escape", "wait 1", "call WS_GameOutPopUp OutButton", "wait 1", "show");
+            string screen = Run("key escape", "wait 1", "call WS_GameOutPopUp OutButton", "wait 1", "show");
 
-            Assert.Contains("popup: POPUP_WAITDONTLEAVE", wait);
-            Assert.DoesNotContain("application quits", wait);
+            Assert.Contains("popup: POPUP_WAITDONTLEAVE", screen);
+            Assert.DoesNotContain("application quits", screen);
             Run("call WaitDontLeavePopUp ShowAdButtonClicked", "wait 2");
             Assert.Equal(1, u.AdUsed[9]);
             Assert.Equal(1, DorteRia.Data.c_data.isUnlimited());
