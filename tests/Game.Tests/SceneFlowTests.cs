@@ -22,9 +22,9 @@ public class SceneFlowTests
         c_dontdestroy keep = new GameObject("DontDestroy").AddComponent<c_dontdestroy>();
         new GameObject("Title");
 
-        c_scenemanager.instance.MoveToScene("LobbyScene", 2);
+        c_scenemanager.instance.MoveToScene("LobbyScene", STATE.LOBBY);
 
-        Assert.Equal(2, c_gv.iGameState);
+        Assert.Equal(STATE.LOBBY, c_gv.iGameState);
         Assert.NotNull(GameObject.Find("Title"));
         EngineLoop.Step();
         Assert.Equal(new[] { "LobbyScene" }, loaded);

@@ -72,7 +72,7 @@ namespace DorteRia.Networks
 
             // A guest who signs in from the lobby or a level goes back to the title, whose Update
             // then loads the Facebook account from the server.
-            if (c_gv.iGameState == 2 || c_gv.iGameState == 3)
+            if (c_gv.iGameState == STATE.LOBBY || c_gv.iGameState == STATE.INGAME)
             {
                 c_gv.bMoveToMain = false;
                 c_scenemanager.instance.MoveToScene("MainScene", 1);
