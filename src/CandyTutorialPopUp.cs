@@ -13,8 +13,6 @@ public class CandyTutorialPopUp : MonoBehaviour {
 
     private bool isTween = false;
 
-    private Vector3? refreshScale = null;
-
     private void Start()
     {
       
@@ -65,12 +63,10 @@ public class CandyTutorialPopUp : MonoBehaviour {
 	{
 		// Pulses the refresh button with an effectively endless yoyo loop; only after this does
 		// the popup accept a close.
-		if (refreshScale == null)
-			refreshScale = buttonRefresh.transform.localScale;
+		HOTween.Rewind(buttonRefresh.transform);
 		HOTween.Kill(buttonRefresh.transform);
-		buttonRefresh.transform.localScale = refreshScale.Value;
 		HOTween.To(buttonRefresh.transform, 0.7f, new TweenParms()
-					    .Prop("localScale", refreshScale.Value * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+					    .Prop("localScale", buttonRefresh.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 		
         isTween = false;
     }

@@ -13,10 +13,6 @@ public class CohortPopUp : MonoBehaviour
 
     private bool isTween = false;
 
-    //버튼 원래 크기
-    private Vector3 buttonBaseScale;
-    private bool buttonScaleSaved = false;
-
     //크리스탈 UI
     public Jewel_UI _Jewel_UI;
 
@@ -130,16 +126,10 @@ public class CohortPopUp : MonoBehaviour
 
     public void TweenComp()
     {
+        HOTween.Rewind(buttonBuy.transform);
         HOTween.Kill(buttonBuy.transform);
-        if (!buttonScaleSaved)
-        {
-            buttonBaseScale = buttonBuy.transform.localScale;
-            buttonScaleSaved = true;
-        }
-        buttonBuy.transform.localScale = buttonBaseScale;
-
         HOTween.To(buttonBuy.transform, 0.7f, new TweenParms()
-                        .Prop("localScale", buttonBaseScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+                        .Prop("localScale", buttonBuy.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;
     }

@@ -35,7 +35,6 @@ public class GameQuitPopup : MonoBehaviour
     public GameObject buttonCancel;
 
     private bool IsMetaBingoLevel; 
-    private Vector3 cancelBaseScale = Vector3.zero;
 
     void initText()
     {
@@ -168,13 +167,9 @@ public class GameQuitPopup : MonoBehaviour
     {
         // Int.MaxValue loops with Yoyo make the cancel button pulse between its current scale and
         // 1.07 times that scale for as long as the popup stays up.
+        HOTween.Rewind(buttonCancel.transform);
         HOTween.Kill(buttonCancel.transform);
-        if (cancelBaseScale == Vector3.zero)
-        {
-            cancelBaseScale = buttonCancel.transform.localScale;
-        }
-        buttonCancel.transform.localScale = cancelBaseScale;
-        HOTween.To(buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", cancelBaseScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+        HOTween.To(buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", buttonCancel.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }
 

@@ -58,10 +58,6 @@ public class InGameItemPopUp : MonoBehaviour {
 	//for delay title assign after approving.
 	private bool			isBuy;
 
-	//buy button scale before the pulse starts.
-	private Vector3			buyBaseScale;
-	private bool			hasBuyBaseScale;
-
 	// Use this for initialization
 	void Start () {
 	
@@ -281,13 +277,9 @@ public class InGameItemPopUp : MonoBehaviour {
 	{
 		// Yoyo with int.MaxValue loops makes the buy button pulse for as long as the pop-up lives.
 		// Each reopen replaces the previous pulse and starts again from the button's first scale.
+		HOTween.Rewind(buttonBuy.transform);
 		HOTween.Kill(buttonBuy.transform);
-		if (!hasBuyBaseScale) {
-			buyBaseScale = buttonBuy.transform.localScale;
-			hasBuyBaseScale = true;
-		}
-		buttonBuy.transform.localScale = buyBaseScale;
-		HOTween.To( buttonBuy.transform , 0.7f , new TweenParms().Prop( "localScale",buyBaseScale*1.07f).Ease(EaseType.EaseInBack ).Loops(int.MaxValue,LoopType.Yoyo ) );
+		HOTween.To( buttonBuy.transform , 0.7f , new TweenParms().Prop( "localScale",buttonBuy.transform.localScale*1.07f).Ease(EaseType.EaseInBack ).Loops(int.MaxValue,LoopType.Yoyo ) );
 		isTween = false;
 		
 	}

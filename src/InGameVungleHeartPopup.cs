@@ -19,7 +19,6 @@ public class InGameVungleHeartPopup : UnityEngine.MonoBehaviour {
     public UnityEngine.GameObject tLife_kr;
     public UnityEngine.GameObject tPass_kr;
     public UnityEngine.GameObject buttonOkay;
-    private UnityEngine.Vector3? buttonOkayScale;
 
     void InitText() {
         if (GlobalVariable.c_gv.APP_COUNTY == "Kr") {
@@ -68,13 +67,11 @@ public class InGameVungleHeartPopup : UnityEngine.MonoBehaviour {
     }
 
     public void TweenComp() {
-        // The pulse target is 1.07 times the button's original scale, and the loop is endless yoyo.
-        // Any earlier pulse is stopped and the original scale restored first.
+        // The pulse target is 1.07 times the current scale, and the loop is endless yoyo. Any
+        // earlier pulse is rewound to its starting scale and killed first, so the target stays.
+        Holoville.HOTween.HOTween.Rewind(buttonOkay.transform);
         Holoville.HOTween.HOTween.Kill(buttonOkay.transform);
-        if (buttonOkayScale == null)
-            buttonOkayScale = buttonOkay.transform.localScale;
-        buttonOkay.transform.localScale = buttonOkayScale.Value;
-        Holoville.HOTween.HOTween.To(buttonOkay.transform, 0.7f, new Holoville.HOTween.TweenParms().Prop("localScale", buttonOkayScale.Value * 1.07f).Ease(Holoville.HOTween.EaseType.EaseOutSine).Loops(int.MaxValue, Holoville.HOTween.LoopType.Yoyo));
+        Holoville.HOTween.HOTween.To(buttonOkay.transform, 0.7f, new Holoville.HOTween.TweenParms().Prop("localScale", buttonOkay.transform.localScale * 1.07f).Ease(Holoville.HOTween.EaseType.EaseOutSine).Loops(int.MaxValue, Holoville.HOTween.LoopType.Yoyo));
         isTween = false;
     }
 
@@ -97,9 +94,8 @@ public class InGameVungleHeartPopup : UnityEngine.MonoBehaviour {
         }
         POPUP_DEFINE.POPUP_STATE = 0;
         isTween = false;
+        Holoville.HOTween.HOTween.Rewind(buttonOkay.transform);
         Holoville.HOTween.HOTween.Kill(buttonOkay.transform);
-        if (buttonOkayScale != null)
-            buttonOkay.transform.localScale = buttonOkayScale.Value;
         Switch.SetActive(false);
     }
 }

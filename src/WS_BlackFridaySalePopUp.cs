@@ -52,8 +52,6 @@ public class WS_BlackFridaySalePopUp : MonoBehaviour
 
     private bool isTween;
 
-    private Vector3 BuyNowBaseScale = Vector3.zero;
-
     private string TimerFormat1 = "EXPIRES IN ";
     private string TimerFormat2 = "{0} days ";
 
@@ -219,12 +217,10 @@ public class WS_BlackFridaySalePopUp : MonoBehaviour
     {
         // The Buy button pulses forever from its original scale. Each completed show replaces
         // the previous loop and restarts it from that original value.
-        if (BuyNowBaseScale == Vector3.zero)
-            BuyNowBaseScale = BuyNowButton.transform.localScale;
+        HOTween.Rewind(BuyNowButton.transform);
         HOTween.Kill(BuyNowButton.transform);
-        BuyNowButton.transform.localScale = BuyNowBaseScale;
         HOTween.To(BuyNowButton.transform, 0.7f,
-            new TweenParms().Prop("localScale", BuyNowBaseScale * 1.07f)
+            new TweenParms().Prop("localScale", BuyNowButton.transform.localScale * 1.07f)
                 .Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;

@@ -16,8 +16,6 @@ public class WS_CandyCollectingPopUp : MonoBehaviour
     public WSLobby _WSLobby;
 
     bool isTween = false;
-    bool okayScaleSaved = false;
-    Vector3 okayScale;
 
     public GameObject tTitle;
     public GameObject tdes1;
@@ -64,10 +62,9 @@ public class WS_CandyCollectingPopUp : MonoBehaviour
     {
         // The OK button pulses indefinitely once the slide-in completes, and further input is
         // accepted.
+        HOTween.Rewind(buttonOkay.transform);
         HOTween.Kill(buttonOkay.transform);
-        if (!okayScaleSaved) { okayScale = buttonOkay.transform.localScale; okayScaleSaved = true; }
-        buttonOkay.transform.localScale = okayScale;
-        HOTween.To(buttonOkay.transform, 0.7f, new TweenParms().Prop("localScale", okayScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+        HOTween.To(buttonOkay.transform, 0.7f, new TweenParms().Prop("localScale", buttonOkay.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;
     }

@@ -27,8 +27,6 @@ public class WS_CohortPopUp : MonoBehaviour
     public GameObject jewelPriceText;
 
     public GameObject buttonBuy;
-    bool buttonScaleSaved = false;
-    Vector3 buttonBaseScale;
 
     int cohortLid;
     /// <summary>
@@ -77,10 +75,9 @@ public class WS_CohortPopUp : MonoBehaviour
 
     public void TweenComp()
     {
+        HOTween.Rewind(buttonBuy.transform);
         HOTween.Kill(buttonBuy.transform);
-        if (!buttonScaleSaved) { buttonBaseScale = buttonBuy.transform.localScale; buttonScaleSaved = true; }
-        buttonBuy.transform.localScale = buttonBaseScale;
-        HOTween.To(buttonBuy.transform, 0.7f, new TweenParms().Prop("localScale", buttonBaseScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+        HOTween.To(buttonBuy.transform, 0.7f, new TweenParms().Prop("localScale", buttonBuy.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
         isTween = false;
     }

@@ -196,19 +196,12 @@ public class WS_CyberMondaySalePopUp : MonoBehaviour {
 				
 	}
 	
-	private Vector3 buyNowBaseScale;
-	private bool hasBuyNowBaseScale = false;
-	
 	public void TweenComp()
 	{												
 		// The Buy Now pulse loops without end, to 107% of the button's resting scale and back.
+		HOTween.Rewind(BuyNowButton.transform);
 		HOTween.Kill(BuyNowButton.transform);
-		if(!hasBuyNowBaseScale){
-			buyNowBaseScale = BuyNowButton.transform.localScale;
-			hasBuyNowBaseScale = true;
-		}
-		BuyNowButton.transform.localScale = buyNowBaseScale;
-		HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", buyNowBaseScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo) );
+		HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButton.transform.localScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo) );
 		isTween = false;
 	}
 	

@@ -33,9 +33,6 @@ public class WS_GameOutPopUp : MonoBehaviour {
 
 	bool isTween = false;
 
-	Vector3 cancelBaseScale;
-	bool cancelBaseScaleSaved = false;
-
 
 
 	public void ShowPopup()
@@ -73,16 +70,11 @@ public class WS_GameOutPopUp : MonoBehaviour {
 	public void TweenComp()
 	{
 		// Yoyo loop with int.MaxValue loops pulses the cancel button for as long as the popup is
-		// up. The previous pulse is killed and the scale restored to the first-seen base, so
-		// every open pulses to the same 1.07 target.
-		HOTween.Kill( buttonCancel.transform);
-		if ( !cancelBaseScaleSaved)
-		{
-			cancelBaseScale = buttonCancel.transform.localScale;
-			cancelBaseScaleSaved = true;
-		}
-		buttonCancel.transform.localScale = cancelBaseScale;
-		HOTween.To( buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", cancelBaseScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+		// up. The previous pulse is rewound to its starting scale and killed first, so every open
+		// pulses to the same 1.07 target.
+		HOTween.Rewind(buttonCancel.transform);
+		HOTween.Kill(buttonCancel.transform);
+		HOTween.To( buttonCancel.transform, 0.7f, new TweenParms().Prop("localScale", buttonCancel.transform.localScale*1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
 
 		isTween = false;
 	}

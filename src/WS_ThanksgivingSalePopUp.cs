@@ -45,7 +45,6 @@ public class WS_ThanksgivingSalePopUp : MonoBehaviour
     bool IsThisPopUpOpened = false;
 
     bool isTween = false;
-    Vector3? BuyNowButtonScale;
 
 	string TimerFormat1 = "EXPIRES IN ";
 	string TimerFormat2 = "{0} days ";
@@ -174,10 +173,9 @@ public class WS_ThanksgivingSalePopUp : MonoBehaviour
     public void TweenComp()
     {
 		// Tween BuyNowButton
-		if (BuyNowButtonScale == null) BuyNowButtonScale = BuyNowButton.transform.localScale;
+		HOTween.Rewind(BuyNowButton.transform);
 		HOTween.Kill(BuyNowButton.transform);
-		BuyNowButton.transform.localScale = BuyNowButtonScale.Value;
-		HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButtonScale.Value * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
+		HOTween.To(BuyNowButton.transform, 0.7f, new TweenParms().Prop("localScale", BuyNowButton.transform.localScale * 1.07f).Ease(EaseType.EaseInBack).Loops(int.MaxValue, LoopType.Yoyo));
         isTween = false;
     }
 

@@ -15,8 +15,6 @@ public class WS_VungleHeartPopup : MonoBehaviour {
 	public GameObject Main;
 	public WSLobby _WSLobby;
 	private bool isTween = false;
-	private Vector3 buttonBaseScale;
-	private bool buttonScaleSaved = false;
 
 	public GameObject tTitle;					// 팝업 제목
 	public GameObject tDes;
@@ -85,13 +83,9 @@ public class WS_VungleHeartPopup : MonoBehaviour {
 	public void TweenComp() {
 		// Yoyo with int.MaxValue loops pulses the button 7% larger for as long as it exists; each
 		// open replaces the previous pulse and starts again from the original size.
-		if (!buttonScaleSaved) {
-			buttonBaseScale = buttonOkay.transform.localScale;
-			buttonScaleSaved = true;
-		}
+		HOTween.Rewind (buttonOkay.transform);
 		HOTween.Kill (buttonOkay.transform);
-		buttonOkay.transform.localScale = buttonBaseScale;
-		HOTween.To (buttonOkay.transform, 0.7f, new TweenParms ().Prop ("localScale", buttonBaseScale * 1.07f).Ease (EaseType.EaseInBack).Loops (int.MaxValue, LoopType.Yoyo));
+		HOTween.To (buttonOkay.transform, 0.7f, new TweenParms ().Prop ("localScale", buttonOkay.transform.localScale * 1.07f).Ease (EaseType.EaseInBack).Loops (int.MaxValue, LoopType.Yoyo));
 		isTween = false;
 	}
 
