@@ -58,19 +58,18 @@ public class BringdownAbleZone : MonoBehaviour {
 				GameObject _arrowObj = PathologicalGames.PoolManager.Pools["PoolManager"].Spawn("tile_arrow").gameObject;
 				s_util.setSpritePosition(_arrowObj, _PosX, _PosY, 40);	
 			}
+		}
 
-			// This tile scan sits inside the column loop, so it runs once per entry and repeats
-			// any arrows it spawns.
-			for ( int k = 0 ; k < BlockDefine.BLOCK_ROW_TOTAL_COUNT ; k++ ) {
-				for ( int j = 0 ; j < BlockDefine.BLOCK_COL_TOTAL_COUNT ; j++ ) {
-					TileData _tData = _gameManager._tileUtil.getTile(k, j);
-					if ( _tData != null ) {
-						if ( _tData is EmptyTile && _tData._isBringDownAble ) {
-							int _PosX = _tData._posX * 80 + 40;
-							int _PosY = (_tData._posY - 3) * 80 - 57;
-							GameObject _arrowObj = PathologicalGames.PoolManager.Pools["PoolManager"].Spawn("tile_arrow").gameObject;
-							s_util.setSpritePosition(_arrowObj, _PosX, _PosY, 40);	
-						}
+		// Empty tiles marked as bringdown exits get their arrows too.
+		for ( int k = 0 ; k < BlockDefine.BLOCK_ROW_TOTAL_COUNT ; k++ ) {
+			for ( int j = 0 ; j < BlockDefine.BLOCK_COL_TOTAL_COUNT ; j++ ) {
+				TileData _tData = _gameManager._tileUtil.getTile(k, j);
+				if ( _tData != null ) {
+					if ( _tData is EmptyTile && _tData._isBringDownAble ) {
+						int _PosX = _tData._posX * 80 + 40;
+						int _PosY = (_tData._posY - 3) * 80 - 57;
+						GameObject _arrowObj = PathologicalGames.PoolManager.Pools["PoolManager"].Spawn("tile_arrow").gameObject;
+						s_util.setSpritePosition(_arrowObj, _PosX, _PosY, 40);	
 					}
 				}
 			}

@@ -12,6 +12,7 @@ public static class Prefabs
 		["StageComponent/Unlock_NextStage"] = "=tk2dUIItem+BoxCollider Flag/Unlock Flag/Open Photo/Slot1/Img=SpriteRenderer Photo/Slot2/Img=SpriteRenderer Photo/Slot3/Img=SpriteRenderer",
 		["ProfileFramePool/UserPhoto"] = "=UserPhoto Frame=tk2dSprite",
 		["ProfileFramePool/"] = "Amount=EasyFontTextMesh",
+		["PoolManager/tile_arrow"] = "=tk2dSprite",
 	};
 
 	static readonly Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
@@ -30,6 +31,8 @@ public static class Prefabs
 			cache[key] = go = Scenes.MakeObject(name, spec, true);
 			// Each frame prefab draws its own frame image around the photo.
 			if (name.StartsWith("UserPhoto")) go.transform.Find("Frame").GetComponent<tk2dSprite>().SetSprite(name);
+			// The bringdown exit arrow draws its own image.
+			if (name == "tile_arrow") go.GetComponent<tk2dSprite>().SetSprite(name);
 		}
 		return go.transform;
 	}

@@ -156,6 +156,21 @@ public class StageJobsTests
         Assert.Contains("_missionText: \"5\"", screens[3]);     // the line took three layers
     }
 
+    // Level 5 brings pieces down through an exit under every column; an empty cell marked as an exit gets an
+    // arrow too, and each exit gets one.
+    [Fact]
+    public void ABringdownLevelMarksEachExitWithOneArrow()
+    {
+        using var game = GameSession.At(5);
+        var l = game.Server.Levels[4];
+        l["map_data"] = l["map_data"].Substring(0, l["map_data"].LastIndexOf('/')) + "/XB^N:B05^N:B04^N:B03^N:B02^N:B01^N:B04^N:B03";
+        string screen = game.Play(Guest, Lobby, "call WS_NoticePopUp Close", "wait 1", "call WS_BoostItemUnlockPopUp ClosePopUp", "wait 2",
+            "call LB_StageManager OnClickLevelBall LevelBall05/Ball", "wait 2", "call WS_GameStartPopUp LevelStart", "wait 3", "show");
+
+        Assert.StartsWith("GamePlay", screen.Split("scene: ")[^1]);
+        Assert.Equal(8 + 1, screen.Split("[tile_arrow]").Length - 1);
+    }
+
     [Fact]
     public void MeetingTheMissionCountsTheScorePaysStarsUnlocksTheNextLevelAndOpensItInTheLobby()
     {
