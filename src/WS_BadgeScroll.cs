@@ -29,9 +29,9 @@ public class WS_BadgeScroll : MonoBehaviour
     {
         // Waits for the stage data to arrive, since every slot's setStage reads it.
         yield return new WaitUntil(() => DorteRia.Networks.c_xml.gameInfoObj != null);
-        SetFriendsList();
-
         _mainCamera= Camera.main.transform.GetComponent<tk2dCamera>(); ;
+
+        SetFriendsList();
     }
 
     // Update is called once per frame
