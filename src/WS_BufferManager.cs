@@ -81,19 +81,18 @@ public class WS_BufferManager : MonoBehaviour
         }
 
     }
-    public static void SetImage(Sprite image, Texture2D texture)
+    public static void SetImage(ref Sprite image, Texture2D texture)
     {
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         image = sprite;
-        Destroy(sprite);
     }
-    public static void SetImage(Sprite image, byte[] textureData)
+    public static void SetImage(ref Sprite image, byte[] textureData)
     {
         if (null != image && null != textureData)
         {
             Texture2D texture = new Texture2D(0, 0, TextureFormat.ARGB32, false);
             texture.LoadImage(textureData);
-            SetImage(image, texture);
+            SetImage(ref image, texture);
         }
     }
     public static void SendRequest(string uid, ResponseImgDelegate _mResponseImgDelegate)
