@@ -66,8 +66,8 @@ public class WS_FriendScroll : MonoBehaviour {
                     s_util.destroyGameObject(FriendsList[i]);
                 }
             }
-            // One row holds two friends, so 7 friends give 7/2+1 = 4 slots. Only 3 rows are built,
-            // and an odd last friend gets no row.
+            // One row holds two friends, so 7 friends give 7/2+1 = 4 slots, the last row holding the
+            // odd friend alone.
             FriendsList = new GameObject[ GlobalVariable.c_gv.friendsModel.Length / 2 +1];
         }
         for(int i = 0; i < Content.transform.childCount; i++)
@@ -105,12 +105,12 @@ public class WS_FriendScroll : MonoBehaviour {
             if(Networks.c_xml.inviteObj != null && ViewFriends == 0){
                 FriendsList = new GameObject[ Networks.c_xml.inviteObj.Count/2 +1];
             }
-            maxFriends = Networks.c_xml.inviteObj.Count / 2;
+            maxFriends = (Networks.c_xml.inviteObj.Count + 1) / 2;
 
             int i = 0;
             int startI = ViewFriends;
 
-            for(i = startI; i < Networks.c_xml.inviteObj.Count / 2 ; i++)
+            for(i = startI; i < (Networks.c_xml.inviteObj.Count + 1) / 2 ; i++)
             {    
                 
                 // Yields a frame per row so that building many rows does not stall a single frame.
@@ -148,12 +148,12 @@ public class WS_FriendScroll : MonoBehaviour {
             if(ViewFriends < maxFriends)
                 yield return StartCoroutine("CheckListPoint");
         }else{
-            maxFriends = GlobalVariable.c_gv.friendsModel.Length / 2 ;
+            maxFriends = (GlobalVariable.c_gv.friendsModel.Length + 1) / 2 ;
 
             int i = 0;
             int startI = ViewFriends;
 
-            for(i = startI; i < GlobalVariable.c_gv.friendsModel.Length / 2 ; i++)
+            for(i = startI; i < (GlobalVariable.c_gv.friendsModel.Length + 1) / 2 ; i++)
             {    
                 
                 yield return null;

@@ -45,6 +45,8 @@ public class WS_InviteFriendSlot : MonoBehaviour {
         _WS_FriendScroll.CheckAll1(isCheck1,_SendUID1);
 	}
     public void CheckButton2(){  //  체크 버튼 클릭 이벤트
+        if(_SendUID2 == string.Empty)
+            return;
         if(isCheck2){
             isCheck2 = false;
             _checkImg2.SetActive(false);
@@ -59,13 +61,14 @@ public class WS_InviteFriendSlot : MonoBehaviour {
         _WS_FriendScroll = __WS_FriendScroll;
     }
     /// <summary>
-    /// Row idx shows data entries idx*2 and idx*2+1, which must both exist. New rows follow the
-    /// list's current check-all state.
+    /// Row idx shows data entries idx*2 and idx*2+1; the last row of an odd list has no second
+    /// friend. New rows follow the list's current check-all state.
     /// </summary>
     public void SetData(int idx){ //   친구 목록 친구 slot Data 설정
         if(_type == POPUP_DEFINE.POPUP_INVITEFRIEND){
             string name_Str = Networks.c_xml.inviteObj[idx*2]["first_name"];
-            string name_Str1 = Networks.c_xml.inviteObj[idx*2+1]["first_name"];
+            bool hasSecond = idx*2+1 < Networks.c_xml.inviteObj.Count;
+            string name_Str1 = hasSecond ? Networks.c_xml.inviteObj[idx*2+1]["first_name"] : string.Empty;
             if (name_Str.Length>8) {
                 name_Str = name_Str.Substring(0, 8);
             }
@@ -91,11 +94,12 @@ public class WS_InviteFriendSlot : MonoBehaviour {
             }
 
             _SendUID1 = Networks.c_xml.inviteObj[idx*2]["uid"];
-            _SendUID2 = Networks.c_xml.inviteObj[idx*2+1]["uid"];
+            _SendUID2 = hasSecond ? Networks.c_xml.inviteObj[idx*2+1]["uid"] : string.Empty;
             
         }else{
             string name_Str = GlobalVariable.c_gv.friendsModel[idx*2].fb_name;
-            string name_Str1 = GlobalVariable.c_gv.friendsModel[idx*2+1].fb_name;
+            bool hasSecond = idx*2+1 < GlobalVariable.c_gv.friendsModel.Length;
+            string name_Str1 = hasSecond ? GlobalVariable.c_gv.friendsModel[idx*2+1].fb_name : string.Empty;
             if (name_Str.Length>8) {
                 name_Str = name_Str.Substring(0, 8);
             }
@@ -120,14 +124,14 @@ public class WS_InviteFriendSlot : MonoBehaviour {
             }
 
             _SendUID1 = GlobalVariable.c_gv.friendsModel[idx*2].uid;
-            _SendUID2 = GlobalVariable.c_gv.friendsModel[idx*2+1].uid;
+            _SendUID2 = hasSecond ? GlobalVariable.c_gv.friendsModel[idx*2+1].uid : string.Empty;
             
         }
         if(_WS_FriendScroll.isCheckAll){
             isCheck1 = true;
             _checkImg.SetActive(true);
             isCheck2 = true;
-            _checkImg2.SetActive(true);
+            _checkImg2.SetActive(_SendUID2 != string.Empty);
         }else{
             isCheck1 = false;
             _checkImg.SetActive(false);
@@ -140,7 +144,7 @@ public class WS_InviteFriendSlot : MonoBehaviour {
         isCheck1 = __ischeck;
         _checkImg.SetActive(__ischeck);
         isCheck2 = __ischeck;
-        _checkImg2.SetActive(__ischeck);
+        _checkImg2.SetActive(__ischeck && _SendUID2 != string.Empty);
     }
 
     void CheckallCheck(){

@@ -43,15 +43,20 @@ public class SocialJobsTests
         var guest = game.Server.NewUser("0123456789abcdef0123456789abcdef");
         guest.GameLevel = 3;
         var rosa = game.Server.NewUser("fb-rosa");
-        guest.Friends.Add(rosa.Uid);
+        var sam = game.Server.NewUser("fb-sam");
+        var tom = game.Server.NewUser("fb-tom");
+        tom.Name = "Tom";
+        guest.Friends.AddRange(new[] { rosa.Uid, sam.Uid, tom.Uid });
         string screen = game.Play("call MainTitle touchBtnGeust", "call WS_MoreLifePopUp AskFriendButton", "wait 2",
             "call WS_InviteFriendPopUp ShowPopup 7", "wait 1", "show", "call WS_InviteFriendSlot CheckButton1", "call WS_FriendScroll SendButton", "wait 1",
-            "call WS_InviteFriendPopUp ShowPopup 8", "wait 1", "call WS_FriendScroll SendButton", "wait 1", "show");
+            "call WS_InviteFriendPopUp ShowPopup 8", "wait 1", "show", "call WS_InviteFriendSlot CheckButton2", "call WS_FriendScroll SendButton", "wait 1", "show");
         // Signed in from the lobby: the guest's record now carries the sign-in token.
         Assert.Equal("local-token-1000000001", guest.Token);
         Assert.Contains("_WS_FriendScroll/Content/Prefab_Friend_slot(Clone)/_name1: \"Dmitri\"", screen);
-        // Alice unticked: the invite goes to the other three; then a life request to the friend who plays.
-        Assert.Equal(new[] { "invite 2000000002", "invite 2000000003", "invite 2000000004", "life_request " + rosa.Uid }, guest.Requests);
+        // The third friend has a row of his own.
+        Assert.Contains("Prefab_Friend_slot(Clone)/_name: \"Tom", screen);
+        // Alice unticked: the invite goes to the other three; then, the second friend unticked, life requests to the others.
+        Assert.Equal(new[] { "invite 2000000002", "invite 2000000003", "invite 2000000004", "life_request " + rosa.Uid, "life_request " + tom.Uid }, guest.Requests);
         Assert.Contains("popup: none", screen.Substring(screen.LastIndexOf("scene:")));
     }
 
