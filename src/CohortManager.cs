@@ -120,6 +120,9 @@ public class CohortManager : MonoBehaviour
 					}
 				}
 
+				if (GlobalVariable.c_gv.EventLeftTime > 0)
+					GlobalVariable.c_gv.EventLeftTime -= resumedTime - pausedTime;
+
 				// 14400 seconds = 4 hours; only state 2 queues the sale popup, once, for level 20
 				// and above.
 				if (GlobalVariable.c_gv.iGameState == 2 && resumedTime - pausedTime > 14400f && GlobalVariable.c_gv.EventLeftTime > 0f)
