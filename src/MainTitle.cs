@@ -539,6 +539,9 @@ public class MainTitle : MonoBehaviour
 			touchBtnGeust();
 			return;
 		}
+		// As elsewhere, a login can start only once the SDK has been initialised.
+		if(c_facebook.isInit == false)
+			return;
 		
 		GlobalVariable.c_gv.bMoveToMain = false;
 		GlobalVariable.c_gv.bLoading = true;
