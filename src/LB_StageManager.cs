@@ -51,8 +51,8 @@ public class LB_StageManager : MonoBehaviour
     private int _currentStageIndex;
     private Stage _tempStage;
     /// <summary>
-    /// Shared target of the asynchronous photo callback SetUserPhoto. Whichever renderer was stored
-    /// here last, when the image arrives, gets the sprite.
+    /// Shared target of the asynchronous photo callback SetUserPhoto. Each fetch sets it back to its
+    /// own renderer when the image arrives.
     /// </summary>
     private SpriteRenderer _targetPhotoRenderer;
     private Dictionary<int, Sprite> _spriteDictionary;
@@ -639,9 +639,9 @@ public class LB_StageManager : MonoBehaviour
                     }
                     else
                     {
-                        // The fetched image goes to whatever _targetPhotoRenderer holds when it
-                        // arrives, not necessarily to this slot.
-                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], SetUserPhoto);
+                        // Each slot's fetch points the shared target back at its own renderer.
+                        var slotRenderer = _targetPhotoRenderer;
+                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], img => { _targetPhotoRenderer = slotRenderer; SetUserPhoto(img); });
                     }
                 }
             }
@@ -665,7 +665,8 @@ public class LB_StageManager : MonoBehaviour
                     }
                     else
                     {
-                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], SetUserPhoto);
+                        var slotRenderer = _targetPhotoRenderer;
+                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], img => { _targetPhotoRenderer = slotRenderer; SetUserPhoto(img); });
                     }
                 }
             }
@@ -1578,13 +1579,14 @@ public class LB_StageManager : MonoBehaviour
         _myPhotoTransform.GetComponent<UserPhoto>().SetParticleScale(1.0f);
         _myPhotoTransform.SetAsLastSibling();
 
-        // Makes this photo the target of SetUserPhoto. A later assignment to _targetPhotoRenderer
-        // before the image arrives redirects the image.
+        // Makes this photo the target of SetUserPhoto; the fetch points the target back at it when
+        // the image arrives.
         _targetPhotoRenderer = _myPhotoTransform.GetComponent<UserPhoto>().UserPhotoSpriteRenderer;
 
         if(GlobalVariable.c_gv.bLogin)
         {
-            WS_BufferManager.instance.GetImage(GlobalVariable.c_gv.myInfo.uid, SetUserPhoto);
+            var myRenderer = _targetPhotoRenderer;
+            WS_BufferManager.instance.GetImage(GlobalVariable.c_gv.myInfo.uid, img => { _targetPhotoRenderer = myRenderer; SetUserPhoto(img); });
             _targetPhotoRenderer.transform.localPosition = new Vector3(0, 0, -0.5f);
         }
 

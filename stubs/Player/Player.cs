@@ -188,7 +188,7 @@ public static class Player
 			else if (c is EasyFontTextMesh ef && ef.Text != "") bits.Add("\"" + ef.Text + "\"");
 			else if (c is UnityEngine.UI.Text ut && ut.text != "") bits.Add("\"" + ut.text + "\"");
 			else if (c is tk2dBaseSprite sp && sp.spriteName != "") bits.Add("[" + sp.spriteName + "]");
-			else if (c is SpriteRenderer sr && sr.sprite != null && sr.sprite.name != "") bits.Add("[" + sr.sprite.name + "]");
+			else if (c is SpriteRenderer sr && sr.sprite != null) bits.Add("[" + (sr.sprite.name != "" ? sr.sprite.name : "photo") + "]");   // a downloaded picture has no name
 		}
 		if (bits.Count > 0) sb.Append(path).Append(": ").AppendLine(string.Join(" ", bits));
 		foreach (Transform ch in go.transform) ShowTree(ch.gameObject, path, sb, board);

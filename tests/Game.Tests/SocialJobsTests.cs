@@ -131,6 +131,9 @@ public class SocialJobsTests
         string screen = game.Play("call MainTitle touchBtnLogin", "wait 2", "key Escape", "wait 1", "key Escape", "wait 1", "show",
             "call WS_OpenNewStageUnlock OpenNewStage", "wait 2", "show");
         Assert.Empty(rosa.Messages);
+        // Each sender's photo stands in its own slot of the gate's button.
+        foreach (string slot in new[] { "Slot1", "Slot2" })
+            Assert.Contains("Unlock_NextStage/Photo/" + slot + "/Img: [photo]", screen.Split("scene:")[^2]);
         Assert.Contains("popup: POPUP_OPENNEWSTAGE", screen.Split("scene:")[^2]);
         Assert.Contains("popup: POPUP_NEWSTAGEUNLOCK", screen.Split("scene:")[^1]);
         Assert.Equal(new[] { 1, 2, 3 }, me.Gates);
