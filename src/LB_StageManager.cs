@@ -51,8 +51,8 @@ public class LB_StageManager : MonoBehaviour
     private int _currentStageIndex;
     private Stage _tempStage;
     /// <summary>
-    /// Shared target of the asynchronous photo callback SetUserPhoto. Each fetch sets it back to its
-    /// own renderer when the image arrives.
+    /// The photo renderer being set up. A photo fetch hands its renderer to SetUserPhoto, since
+    /// this changes before the image arrives.
     /// </summary>
     private SpriteRenderer _targetPhotoRenderer;
     private Dictionary<int, Sprite> _spriteDictionary;
@@ -639,9 +639,9 @@ public class LB_StageManager : MonoBehaviour
                     }
                     else
                     {
-                        // Each slot's fetch points the shared target back at its own renderer.
+                        // Each slot's fetch fills its own renderer.
                         var slotRenderer = _targetPhotoRenderer;
-                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], img => { _targetPhotoRenderer = slotRenderer; SetUserPhoto(img); });
+                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], img => SetUserPhoto(img, slotRenderer));
                     }
                 }
             }
@@ -666,7 +666,7 @@ public class LB_StageManager : MonoBehaviour
                     else
                     {
                         var slotRenderer = _targetPhotoRenderer;
-                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], img => { _targetPhotoRenderer = slotRenderer; SetUserPhoto(img); });
+                        WS_BufferManager.instance.GetImage(c_xml.keySenderInfoObj[stageNum - 1][i]["uid"], img => SetUserPhoto(img, slotRenderer));
                     }
                 }
             }
@@ -1380,10 +1380,11 @@ public class LB_StageManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Callback for the player's and key senders' photos. An image that arrives after the game
-    /// state has changed is dropped. A null image leaves the renderer unchanged.
+    /// Callback for the player's and key senders' photos, each fetch naming its own renderer. An
+    /// image that arrives after the game state has changed is dropped. A null image leaves the
+    /// renderer unchanged.
     /// </summary>
-    private void SetUserPhoto (Texture2D img2D)
+    private void SetUserPhoto (Texture2D img2D, SpriteRenderer targetRenderer)
     {
         Sprite newSprite = null;
 
@@ -1393,13 +1394,13 @@ public class LB_StageManager : MonoBehaviour
                 return;
             
             // Set sprite
-            if (_targetPhotoRenderer == null)
+            if (targetRenderer == null)
             {
                 return;
             }
 
             newSprite = Sprite.Create(img2D, new Rect(0, 0, (float)img2D.width, (float)img2D.height), new Vector2(0.5f, 0.5f), 0.6f);
-            _targetPhotoRenderer.sprite = newSprite;
+            targetRenderer.sprite = newSprite;
         }
     }
 
@@ -1579,14 +1580,13 @@ public class LB_StageManager : MonoBehaviour
         _myPhotoTransform.GetComponent<UserPhoto>().SetParticleScale(1.0f);
         _myPhotoTransform.SetAsLastSibling();
 
-        // Makes this photo the target of SetUserPhoto; the fetch points the target back at it when
-        // the image arrives.
+        // This photo's renderer, which its fetch hands to SetUserPhoto.
         _targetPhotoRenderer = _myPhotoTransform.GetComponent<UserPhoto>().UserPhotoSpriteRenderer;
 
         if(GlobalVariable.c_gv.bLogin)
         {
             var myRenderer = _targetPhotoRenderer;
-            WS_BufferManager.instance.GetImage(GlobalVariable.c_gv.myInfo.uid, img => { _targetPhotoRenderer = myRenderer; SetUserPhoto(img); });
+            WS_BufferManager.instance.GetImage(GlobalVariable.c_gv.myInfo.uid, img => SetUserPhoto(img, myRenderer));
             _targetPhotoRenderer.transform.localPosition = new Vector3(0, 0, -0.5f);
         }
 
